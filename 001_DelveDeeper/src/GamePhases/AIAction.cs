@@ -1,0 +1,25 @@
+namespace DelveDeeper.GamePhases
+{
+    /// <summary>
+    /// NONE is 0, so a default-initialized field means no action chosen.
+    /// </summary>
+    public enum AIAction
+    {
+		NONE,
+		GRAB_LOCAL_TREASURE,
+		GRAB_LOCAL_RELIC,
+		GRAB_REACHABLE_TREASURE,
+		GRAB_REACHABLE_RELIC,
+		ATTACK_REACHABLE_MONSTER,
+		ATTACK_REACHABLE_SINGLE_DWARF,
+		ATTACK_REACHABLE_DWARF_PARTY,
+		PLACE_LANTERNS_AROUND_BASE,
+		MINE,
+		HEAL,
+		REACHABLE_BANK,
+		REACHABLE_BAZAAR,
+		CLOSEST_RELIC_SELL,
+		CLOSEST_TREASURE_SELL,
+		TO_HOME_BASE,
+		TO_LOADED_DWARF};
+}
