@@ -8,8 +8,7 @@ using Microsoft.Xna.Framework.Audio;
 using DelveDeeper.Combat;
 using DelveDeeper.Graphics;
 using DelveDeeper.Monsters;
-using DelveDeeper.Players;
-using DelveDeeper.Utilities.Sound;
+using static DelveDeeper.Utilities.Sound;
 using DelveDeeper.Utilities;
 
 namespace DelveDeeper.GamePhases

@@ -9,8 +9,6 @@ using DelveDeeper.Graphics;
 using DelveDeeper.GamePhases;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.Content;
-using RelicData;
-using MapData;
 namespace DelveDeeper.GamePhases
 {
     /// <summary>

@@ -11,13 +11,10 @@ using Microsoft.Xna.Framework.Input;
 
 using DelveDeeper.Graphics;
 using DelveDeeper.Utilities;
-using DelveDeeper.Input;
 using DelveDeeper.Monsters;
 
 using System.Xml.Serialization;
 
-using MapData;
-using RelicData;
 
 #endregion
 

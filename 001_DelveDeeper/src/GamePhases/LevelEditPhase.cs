@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using DelveDeeper.Buttons;
 using DelveDeeper.Monsters;
 using DelveDeeper.Utilities;
 using System.Windows.Forms;

@@ -23,9 +23,9 @@ namespace DelveDeeper.GamePhases
         /// </summary>
         public override void Load(GraphicsDevice device, GameTime gameTime)
         {
-            this.spriteBatch = new SpriteBatch(device);
-            this.dwarfMenu = new Menu(this.menuFont, game.blankTexture);
-            this.monsterManager.Load(this.game, game.Content);
+            spriteBatch = new SpriteBatch(device);
+            this.dwarfMenu = new Menu(menuFont, game.blankTexture);
+            monsterManager.Load(this.game, game.Content);
 
             this.statbox.Load(this.game.Content);
             this.scoreboard.Load(this.game.Content);
@@ -38,7 +38,7 @@ namespace DelveDeeper.GamePhases
 
 
 
-            this.background.LoadContent(this.game.Content, this.game.GraphicsDevice);
+            background.LoadContent(this.game.Content, this.game.GraphicsDevice);
 
             // The battle overlay is sized to the whole viewport as it stands at load time, so a
             // later change in viewport size does not resize it.
@@ -77,7 +77,7 @@ namespace DelveDeeper.GamePhases
             // drop the old objects and not merge them.
             this.treasurePiles = this.map.LoadMapTreasurePiles(game.GraphicsDevice, game, loadMapMonstersAndTreasures);
             this.relics = this.map.LoadMapRelics(game.GraphicsDevice, game, loadMapMonstersAndTreasures);
-            this.map.LoadMapMonsters(game.GraphicsDevice, game.Content, this.monsterManager, loadMapMonstersAndTreasures, game);
+            this.map.LoadMapMonsters(game.GraphicsDevice, game.Content, monsterManager, loadMapMonstersAndTreasures, game);
             this.treasures = this.map.LoadMapTreasures(game.GraphicsDevice, loadMapMonstersAndTreasures, game);
             this.dirtParties = this.map.LoadMonsterParty(Depth.DIRT, loadMapMonstersAndTreasures, game);
             this.stoneParties = this.map.LoadMonsterParty(Depth.STONE, loadMapMonstersAndTreasures, game);
@@ -169,7 +169,7 @@ namespace DelveDeeper.GamePhases
                             }
                             else
                             {
-                                var msg = tutorial.GetMessage(DelveDeeper.Utilities.Tutorial.PopUpTriggers.WELCOME_MESSAGE, game);
+                                var msg = tutorial.GetMessage(global::DelveDeeper.Utilities.Tutorial.PopUpTriggers.WELCOME_MESSAGE, game);
                                 if (msg != null) popUpWindows.Add(msg);
                             }
                         }
@@ -315,8 +315,8 @@ namespace DelveDeeper.GamePhases
                         for(int j = 0; j < this.mouseMovingDwarves.Count; j++)
                         {
                             if (this.mouseMovingDwarves[j].MoveAIDwarf(this.map.playableHexes, this.combats, this.playerData.dwarves,
-                                                            this.monsterManager.monsters, this.relics, this.treasurePiles,  
-                                                            this.monsterManager, game, this.popUpWindows, this.tutorial, this.playerData))
+                                                            monsterManager.monsters, this.relics, this.treasurePiles,  
+                                                            monsterManager, game, this.popUpWindows, this.tutorial, this.playerData))
                             {
                                 // The current player is saved before MoveDwarf runs, so the
                                 // team-move transition happens only if that call did not hand the
@@ -327,7 +327,7 @@ namespace DelveDeeper.GamePhases
                                     // CurrentPlayer * 5 is passed as the player's base index, so
                                     // player 2 gives 10.
                                     MoveDwarf(this.mouseMovingDwarves[j].dwarf, this.mouseMovingDwarves[j].destinationHexId, this.playerData.CurrentPlayer * 5, this.dwarfMenu.CurrentElement, 
-                                        DelveDeeper.Graphics.Openings.NONE);
+                                        global::DelveDeeper.Graphics.Openings.NONE);
                                     
                                 }
                                 else
@@ -368,19 +368,19 @@ namespace DelveDeeper.GamePhases
                         var project = this.camera.ProjectionMatrix;
 
             
-                        this.tileEffect.Update(view, project, gameTime);
-                        this.tileEffectIncidental.Update(view, project, gameTime);
+                        tileEffect.Update(view, project, gameTime);
+                        tileEffectIncidental.Update(view, project, gameTime);
 
-                        this.texturedColoredEffect.Update(view, project, turnCounter.ambient);
-                        this.ghostTileBasicEffect.Update(view, project);
-                        this.miningCampBasicEffect.Update(view, project);
+                        texturedColoredEffect.Update(view, project, turnCounter.ambient);
+                        ghostTileBasicEffect.Update(view, project);
+                        miningCampBasicEffect.Update(view, project);
                         
 
-                        this.simpleColoredVertexBasicEffect.Update(view, project);
-                        this.simpleTexturedBasicEffect.Update(view, project);
+                        simpleColoredVertexBasicEffect.Update(view, project);
+                        simpleTexturedBasicEffect.Update(view, project);
 
                         this.treasureSparkles.Update(this.curTime, view, project, game.randomClass);
-                        this.backgroundIncidentals.Update(gameTime, new Vector4(turnCounter.ambient.X, turnCounter.ambient.Y, turnCounter.ambient.Z, 0));
+                        backgroundIncidentals.Update(gameTime, new Vector4(turnCounter.ambient.X, turnCounter.ambient.Y, turnCounter.ambient.Z, 0));
 
                         UpdateMiningCamps(view, project);
                     
@@ -466,7 +466,7 @@ namespace DelveDeeper.GamePhases
                         // Only the first warning axe animates. The others wait their turn.
                         if (this.warningAxes.Count > 0)
                             this.warningAxes[0].Update(this.curTime);
-                        this.monsterManager.Update(game.GraphicsDevice, gameTime.TotalGameTime.TotalMilliseconds, this.map.playableHexes,
+                        monsterManager.Update(game.GraphicsDevice, gameTime.TotalGameTime.TotalMilliseconds, this.map.playableHexes,
                             this.combats, this.playerData.dwarves, this.map, game, view, project, this.playerData);
                         #endregion
 

@@ -7,12 +7,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 
 using DelveDeeper.Graphics;
-using DelveDeeper.GUI;
-using DelveDeeper.Hexes;
-using DelveDeeper.Sprites;
-using DelveDeeper.GUI.MapMenu;
 using DelveDeeper.Utilities;
-using DelveDeeper.Utilities.Delegates;
 
 namespace DelveDeeper.GamePhases
 {
@@ -110,15 +105,15 @@ namespace DelveDeeper.GamePhases
                         }
                         // Dirt treasures always use the dirt gold texture whatever their
                         // TreasureType.
-                        if (treasures[j].Depth == DelveDeeper.Graphics.Depth.DIRT)
+                        if (treasures[j].Depth == global::DelveDeeper.Depth.DIRT)
                         {
                             treasures[j].Draw(game.GraphicsDevice, game.mineralGoldDirtTexture, tileEffect,
                                 tiles[i2].TileLightType);
                             break;
                         }
-                        else if (treasures[j].Depth == DelveDeeper.Graphics.Depth.STONE)
+                        else if (treasures[j].Depth == global::DelveDeeper.Depth.STONE)
                         {
-                            if (treasures[j].TreasureType == DelveDeeper.Graphics.TreasureType.GOLD)
+                            if (treasures[j].TreasureType == global::DelveDeeper.Graphics.TreasureType.GOLD)
                             {
                                 treasures[j].Draw(game.GraphicsDevice, game.mineralGoldStoneTexture, tileEffect,
                                     tiles[i2].TileLightType);
@@ -133,13 +128,13 @@ namespace DelveDeeper.GamePhases
                         }
                         else
                         {
-                            if (treasures[j].TreasureType == DelveDeeper.Graphics.TreasureType.GOLD)
+                            if (treasures[j].TreasureType == global::DelveDeeper.Graphics.TreasureType.GOLD)
                             {
                                 treasures[j].Draw(game.GraphicsDevice, game.mineralGoldDeepTexture, tileEffect,
                                     tiles[i2].TileLightType);
                                 break;
                             }
-                            else if (treasures[j].TreasureType == DelveDeeper.Graphics.TreasureType.GEM)
+                            else if (treasures[j].TreasureType == global::DelveDeeper.Graphics.TreasureType.GEM)
                             {
                                 treasures[j].Draw(game.GraphicsDevice, game.mineralGemDeepTexture, tileEffect,
                                     tiles[i2].TileLightType);
@@ -481,7 +476,7 @@ namespace DelveDeeper.GamePhases
                                 blankHexes[i].Draw(game.GraphicsDevice,
                                     simpleTexturedBasicEffect, sheet_null_dirt.TilesetTexture);
                             }
-                            else if (topDepth != DelveDeeper.Graphics.Depth.DIRT)
+                            else if (topDepth != global::DelveDeeper.Depth.DIRT)
                             {
                                 blankHexes[i].DrawAsInvalid(game.GraphicsDevice,
                                     simpleTexturedBasicEffect, sheet_null_dirt.TilesetTexture);
@@ -498,7 +493,7 @@ namespace DelveDeeper.GamePhases
                                 blankHexes[i].Draw(game.GraphicsDevice, simpleTexturedBasicEffect,
                                     sheet_null_stone.TilesetTexture);
                             }
-                            else if (topDepth != DelveDeeper.Graphics.Depth.STONE)
+                            else if (topDepth != global::DelveDeeper.Depth.STONE)
                             {
                                 blankHexes[i].DrawAsInvalid(game.GraphicsDevice,
                                     simpleTexturedBasicEffect, sheet_null_stone.TilesetTexture);
@@ -515,7 +510,7 @@ namespace DelveDeeper.GamePhases
                                 blankHexes[i].Draw(game.GraphicsDevice,
                                     simpleTexturedBasicEffect, sheet_null_deep.TilesetTexture);
                             }
-                            else if (topDepth != DelveDeeper.Graphics.Depth.DEEP)
+                            else if (topDepth != global::DelveDeeper.Depth.DEEP)
                             {
                                 blankHexes[i].DrawAsInvalid(game.GraphicsDevice,
                                     simpleTexturedBasicEffect, sheet_null_deep.TilesetTexture);

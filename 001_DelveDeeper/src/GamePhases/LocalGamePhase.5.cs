@@ -6,8 +6,6 @@ using System;
 using System.Linq;
 using DelveDeeper.Utilities;
 using DelveDeeper.Graphics;
-using DelveDeeper.Graphics.Animation;
-using DelveDeeper.Graphics.Terrain;
 using DelveDeeper.Combat;
 
 

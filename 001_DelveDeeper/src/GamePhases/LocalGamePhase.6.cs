@@ -6,12 +6,11 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 using DelveDeeper.Utilities;
 using DelveDeeper.Graphics;
-using DelveDeeper.Utilities.Sound;
+using static DelveDeeper.Utilities.Sound;
 
 using System.Xml.Serialization;
 
@@ -519,7 +518,7 @@ namespace DelveDeeper.GamePhases
             Vector3 LR = game.GraphicsDevice.Viewport.Project(Vector3.Zero,
                                                               camera.ProjectionMatrix,
                                                               camera.ViewMatrix,
-                                                              Matrix.CreateTranslation(new Vector3(campLRPos.X + GamePhase.CAMERABOUNDSMINY, 0.3f, campLRPos.Z)));
+                                                              Matrix.CreateTranslation(new Vector3(campLRPos.X + LocalGamePhase.CAMERABOUNDSMINY, 0.3f, campLRPos.Z)));
 
             // The height is raised to 0.3 so the camp's box is projected at its own level. The
             // right edge is widened by the CAMERABOUNDSMINY value.
@@ -536,8 +535,8 @@ namespace DelveDeeper.GamePhases
 
             // The hex under the camera center is treated as a box ±CAMERABOUNDSMINY wide along X
             // and ±201 deep along Z.
-            Vector3 curTileMin = new Vector3(curTilePos.X - GamePhase.CAMERABOUNDSMINY, 0f, curTilePos.Z - 201);
-            Vector3 curTileMax = new Vector3(curTilePos.X + GamePhase.CAMERABOUNDSMINY, 0f, curTilePos.Z + 201);
+            Vector3 curTileMin = new Vector3(curTilePos.X - LocalGamePhase.CAMERABOUNDSMINY, 0f, curTilePos.Z - 201);
+            Vector3 curTileMax = new Vector3(curTilePos.X + LocalGamePhase.CAMERABOUNDSMINY, 0f, curTilePos.Z + 201);
 
             Viewport curTileVP = game.GraphicsDevice.Viewport;
             Vector3 UL = curTileVP.Project(Vector3.Zero,

@@ -6,8 +6,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using DelveDeeper.Graphics;
 using DelveDeeper.Utilities;
-using DelveDeeper.Utilities.Sound;
-using GameStates;
+using static DelveDeeper.Utilities.Sound;
 using PopUpTriggers = DelveDeeper.Utilities.Tutorial.PopUpTriggers;
 
 namespace DelveDeeper.GamePhases

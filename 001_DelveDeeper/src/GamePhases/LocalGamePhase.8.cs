@@ -4,10 +4,8 @@ using System.Linq;
 
 using DelveDeeper.Graphics;
 
-using DelveDeeper.Utilities.InputControl;
-using DelveDeeper.Utilities.Sound;
+using static DelveDeeper.Utilities.Sound;
 using DelveDeeper.Utilities;
-using DelveDeeper.Utilities.Buttons;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;

@@ -6,13 +6,10 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using DelveDeeper.Graphics;
-using DelveDeeper.Graphics.Camera;
-using DelveDeeper.Messages;
 using DelveDeeper.Monsters;
 using DelveDeeper.Utilities;
-using DelveDeeper.Utilities.Sound;
+using static DelveDeeper.Utilities.Sound;
 using DelveDeeper.Combat;
 #endregion
 

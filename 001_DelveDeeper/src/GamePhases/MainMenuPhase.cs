@@ -5,7 +5,7 @@ using System.IO;
 using System.Xml.Serialization;
 using DelveDeeper.Graphics;
 using DelveDeeper.Utilities;
-using DelveDeeper.Utilities.Sound;
+using static DelveDeeper.Utilities.Sound;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;

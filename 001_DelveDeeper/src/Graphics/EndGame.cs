@@ -10,7 +10,7 @@ using Microsoft.Xna.Framework.Input;
 
 using DelveDeeper.GamePhases;
 using DelveDeeper.Utilities;
-using DelveDeeper.Utilities.Sound;
+using static DelveDeeper.Utilities.Sound;
 #endregion
 namespace DelveDeeper.Graphics
 {

@@ -331,4 +331,12 @@ namespace DelveDeeper.Graphics
         private static Color _gem_5 = new Color(0.0f, 0.0f, 1f, 1.0f);
         private static Color _gem_6 = new Color(0.5f, 0.5f, 1f, 1.0f);
     }
+
+    public class MithrilScoreSparkleGenerator
+    {
+    }
+
+    public class ScoreboardScoreSparkleGenerator
+    {
+    }
 }

@@ -2,7 +2,7 @@ namespace DelveDeeper.Graphics
 {
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
-    using DelveDeeper.GamePhases;
+    using global::DelveDeeper.GamePhases;
 
     /// <summary>
     /// Class that abstracts out a mining camp.

@@ -4,8 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Graphics;
-using DelveDeeper.Utilities.Input;
-using DelveDeeper.Utilities.Sound;
+using static DelveDeeper.Utilities.Sound;
 
 namespace DelveDeeper.Graphics
 {

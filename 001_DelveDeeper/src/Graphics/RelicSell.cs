@@ -5,8 +5,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using DelveDeeper.Utilities.Sound;
-using DelveDeeper.Utilities.Input;
+using static DelveDeeper.Utilities.Sound;
 using DelveDeeper.GamePhases;
 
 namespace DelveDeeper.Graphics

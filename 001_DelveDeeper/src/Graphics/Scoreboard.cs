@@ -236,7 +236,7 @@ namespace DelveDeeper.Graphics
         /// evil row. Rows then wrap through the players and the evil row, so the first row is
         /// always the highlighted one.
         /// </summary>
-        public void Draw(SpriteBatch spriteBatch, DelveDeeper.GamePhases.PlayersData playerData, int curPlayer)
+        public void Draw(SpriteBatch spriteBatch, global::DelveDeeper.GamePhases.PlayersData playerData, int curPlayer)
         {
             spriteBatch.Begin();
 

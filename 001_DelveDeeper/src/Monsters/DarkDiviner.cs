@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
 using DelveDeeper.Combat;
 using DelveDeeper.Graphics;
-using DelveDeeper.GameDataManager;
 using DelveDeeper.GamePhases;
 using DelveDeeper.Utilities;
 

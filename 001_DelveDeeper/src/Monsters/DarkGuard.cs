@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Storage;
 using DelveDeeper.Utilities;
 using DelveDeeper.GamePhases;
-using DelveDeeper.GUI;
 using DelveDeeper.Graphics;
 using DelveDeeper.Combat;
 #endregion

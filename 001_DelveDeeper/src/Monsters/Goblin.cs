@@ -6,7 +6,6 @@ using DelveDeeper;
 using DelveDeeper.Combat;
 using DelveDeeper.Graphics;
 using DelveDeeper.GamePhases;
-using DelveDeeper.Character_Development;
 using DelveDeeper.Utilities;
 
 namespace DelveDeeper.Monsters

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using DelveDeeper.Graphics;
 using DelveDeeper.Combat;
-using DelveDeeper.GameStates;
 using DelveDeeper.Utilities;
 using DelveDeeper.GamePhases;
 

@@ -4,7 +4,7 @@ namespace DelveDeeper.Utilities
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
-    using Sound;
+    using static global::DelveDeeper.Utilities.Sound;
 
     /// <summary>
     /// Audio options screen: three volume rows on a 0..9 scale plus Accept and Cancel, driven by

@@ -6,9 +6,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using MapData;
-using GameEffects;
-using GameOptions;
 
 namespace DelveDeeper.Utilities
 {

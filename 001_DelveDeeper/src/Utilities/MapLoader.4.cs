@@ -1,4 +1,5 @@
 using System.IO;
+using Path = System.IO.Path;
 using DelveDeeper.Monsters;
 using DelveDeeper.Graphics;
 using Microsoft.Xna.Framework;

@@ -1,10 +1,9 @@
  using System;
 using System.Collections.Generic;
 using DelveDeeper.Monsters;
-using DelveDeeper.Items;
-using DelveDeeper.Tiles;
 using System.Xml.Serialization;
 using System.IO;
+using Path = System.IO.Path;
 
 namespace DelveDeeper.Utilities
 {

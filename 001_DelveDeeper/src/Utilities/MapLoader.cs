@@ -12,7 +12,7 @@ namespace DelveDeeper.Utilities
     /// <summary>
     /// Used to load map's treasures xml file into mainprogram
     /// </summary>
-    public class MapLoader
+    public partial class MapLoader
     {
         String mapName;
 

@@ -1,0 +1,6 @@
+namespace DelveDeeper.GamePhases
+{
+    public class LevelEditHex
+    {
+    }
+}

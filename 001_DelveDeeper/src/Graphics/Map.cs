@@ -1,0 +1,6 @@
+namespace DelveDeeper.Graphics
+{
+    public class Map
+    {
+    }
+}
