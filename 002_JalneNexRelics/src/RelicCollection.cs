@@ -179,10 +179,10 @@ namespace JalneNex.Relics {
 		
 		// Serialization into bytes...
 		public byte[] Serialize() {
-			// Fixed 454-byte record: 30-byte title, 400-byte description, then seven big-endian
+			// Fixed 458-byte record: 30-byte title, 400-byte description, then seven big-endian
 			// ints. A title over 30 ASCII bytes spills into the description slot, and text past
 			// 430 bytes makes CopyTo throw.
-			byte[] output = new byte[30+400 + 4*6];
+			byte[] output = new byte[30+400 + 4*7];
 			const byte xor = 0xDE;
 			
 			// Encode the name and description.
@@ -314,10 +314,9 @@ namespace JalneNex.Relics {
 					
 					while(true) {
 						try {
-							// Reads 74 bytes per record while SerializeUserData writes 80, so each
-							// record after the first starts 6 bytes later.
-							cur = rdr.ReadBytes(60+6+8);
-							if(cur.Length < (60+6+8))
+							// Reads the 80-byte records SerializeUserData writes; only 74 bytes carry data.
+							cur = rdr.ReadBytes(60+20);
+							if(cur.Length < (60+20))
 								break;
 								
 							for(int i = 0; i < 60; i++)
@@ -356,8 +355,8 @@ namespace JalneNex.Relics {
 			FileStream strm = new FileStream(filename, FileMode.Open, FileAccess.Read);
 			BinaryReader rdr = new BinaryReader(strm);
 
-			// Relic records use 460-byte slots here: the 454 bytes RelicData.Deserialize reads
-			// plus 6 unread trailing bytes.
+			// Relic records use 460-byte slots here: the 458 bytes RelicData.Deserialize reads
+			// plus 2 unread trailing bytes.
 			byte[] tmp = new byte[460];
 			
 			// Read in the bundle itself...
