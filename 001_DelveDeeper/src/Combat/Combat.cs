@@ -1190,12 +1190,12 @@ namespace DelveDeeper.Combat
                     {
                         defenceDwarves[i].IsInCombat = false;
                     }
-                    // 1.) The attackers lost
-                    if (defenceDwarves.Count > 0)
+                    // 1.) The attackers lost; a hex with no defenders goes to the monsters
+                    if (defenceDwarves.Count > 0 || winnerColor == PlayerColor.MONSTER)
                     {
                         // The attackers are monsters, so a dwarf winner can only be the defending
                         // owner.
-                        if (defenceDwarves[0].Owner == winnerColor)
+                        if (defenceDwarves.Count > 0 && defenceDwarves[0].Owner == winnerColor)
                         {
                             playerData.players[winningPlayerIndex].monstersKilled += attackerMonsters.Count;
 
@@ -2746,6 +2746,18 @@ namespace DelveDeeper.Combat
                     for (int i = 0; i < attackerMonsters.Count; i++)
                     {
                         if (attackerMonsters[i].monsterType == MonsterType.DARK_DIVINER && attackerStates[i] == CombatState.UNMOVED)
+                        {
+                            attackerStates[i] = CombatState.MOVING;
+                            attackerMonsters[i].UpdateAnimationType((int)MonsterAnimationType.Attacking);
+                            return;
+                        }
+                    }
+
+                    // 0: DRAGONS
+                    for (int i = 0; i < attackerMonsters.Count; i++)
+                    {
+                        if ((attackerMonsters[i].monsterType == MonsterType.BLACK_DRAGON || attackerMonsters[i].monsterType == MonsterType.RED_DRAGON
+                            || attackerMonsters[i].monsterType == MonsterType.GREEN_DRAGON) && attackerStates[i] == CombatState.UNMOVED)
                         {
                             attackerStates[i] = CombatState.MOVING;
                             attackerMonsters[i].UpdateAnimationType((int)MonsterAnimationType.Attacking);

@@ -309,7 +309,7 @@ namespace DelveDeeper.GamePhases
 
                 // The fudge factor is taken from the attacking and defending owners before the
                 // combat is built, because the constructor needs it.
-                Combat.Combat.FudgeFactor ff =
+                int ff =
                     playerData.GetFudgeFactor(testDwarf.Owner,
                     map.playableHexes[testIndex].Owner);
 

@@ -448,7 +448,7 @@ namespace DelveDeeper.Monsters
             // 10. An unlisted value leaves these stats untouched.
             switch (monsterSaturation)
             {
-                case (int)DelveDeeper.MonsterSaturationType.LIGHT:
+                case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                     this.hp = 150;
                     this.maxHp = 150;
                     this.minDmg = 10;
@@ -456,7 +456,7 @@ namespace DelveDeeper.Monsters
                     this.critChance = 8;
                     break;
 
-                case (int)DelveDeeper.MonsterSaturationType.MEDIUM:
+                case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                     this.hp = 175;
                     this.maxHp = 175;
                     this.minDmg = 13;
@@ -464,7 +464,7 @@ namespace DelveDeeper.Monsters
                     this.critChance = 9;
                     break;
 
-                case (int)DelveDeeper.MonsterSaturationType.HEAVY:
+                case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                     this.hp = 200;
                     this.maxHp = 200;
                     this.minDmg = 15;
@@ -472,7 +472,7 @@ namespace DelveDeeper.Monsters
                     this.critChance = 10;
                     break;
 
-                case (int)DelveDeeper.MonsterSaturationType.INSANE:
+                case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                     this.hp = 250;
                     this.maxHp = 250;
                     this.minDmg = 17;
@@ -480,7 +480,7 @@ namespace DelveDeeper.Monsters
                     this.critChance = 11;
                     break;
 
-                case (int)DelveDeeper.MonsterSaturationType.OVERLYINSANE:
+                case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                     this.hp = 300;
                     this.maxHp = 300;
                     this.minDmg = 20;

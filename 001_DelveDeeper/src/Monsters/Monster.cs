@@ -18,6 +18,7 @@ namespace DelveDeeper.Monsters
         public MonsterType monsterType;
         public Facing facing;
         public enum Facing { DONTUSE, RIGHT, LEFT };
+        public enum AnimationType { DONTUSE, IDLE };
         public string name;
         public float alpha;
         public float textureIndexX;
@@ -633,9 +634,11 @@ namespace DelveDeeper.Monsters
             }
             for (int i = 0; i < combats.Count; i++)
             {
-                // Only one fight runs per hex, and it is matched by row and column, so entering a
-                // hex that is already fighting adds this monster as another attacker.
-                if (combats[i].Location.X == playableHexes[mapIndex].Row && combats[i].Location.Y == playableHexes[mapIndex].Column)
+                // A monster fight on the hex is matched by row and column, so entering a hex that
+                // monsters are already attacking adds this monster as another attacker; a dwarf
+                // fight there has no monster side, so the monster starts its own fight below.
+                if (combats[i].Location.X == playableHexes[mapIndex].Row && combats[i].Location.Y == playableHexes[mapIndex].Column
+                    && combats[i].CombatType == CombatType.MOB_V_DWARF)
                 {
                     combats[i].AddAttacker(this, monsterIndex);
                     return true;
