@@ -235,6 +235,9 @@ namespace DelveDeeper
         public Texture2D greenDragonTexture;
         public Texture2D redDragonTexture;
         public Texture2D blackDragonTexture;
+        // Read only by the level editor; the incidental sheets are the ones Bazaar, Bank and Fairy load.
+        public Texture2D bazaarTexture, beholderTexture, bankTexture, gnomeTexture, fountainTexture, fairyTexture;
+        public Texture2D pinkDragonTexture, gnightTexture;
         public Texture2D lockTexture;
 
         //the spritebatch and menu fonts
@@ -560,6 +563,14 @@ namespace DelveDeeper
             greenDragonTexture = Content.Load<Texture2D>(@"Sprites\greenDragon");
             redDragonTexture = Content.Load<Texture2D>(@"Sprites\redDragon");
             blackDragonTexture = Content.Load<Texture2D>(@"Sprites\blackDragon");
+            pinkDragonTexture = Content.Load<Texture2D>(@"Sprites\pinkDragon");
+            gnightTexture = Content.Load<Texture2D>(@"Sprites\gnights");
+            beholderTexture = Content.Load<Texture2D>(@"Sprites\beholder");
+            bazaarTexture = Content.Load<Texture2D>(@"Tilesets\Incidentals\bazaar");
+            gnomeTexture = Content.Load<Texture2D>(@"Sprites\gnomes");
+            bankTexture = Content.Load<Texture2D>(@"Tilesets\Incidentals\bank");
+            fairyTexture = Content.Load<Texture2D>(@"Sprites\fairy");
+            fountainTexture = Content.Load<Texture2D>(@"Tilesets\Incidentals\fountain");
 
             sheet_background = Content.Load<Texture2D>(@"Tilesets\final\sheet_background");
             sheet_null_dirt = Content.Load<Texture2D>(@"Tilesets\final\sheet_null_dirt");
@@ -677,6 +688,15 @@ namespace DelveDeeper
         internal void ToggleFullScreen()
         {
             deferredFullscreenToggle = true;
+        }
+
+        /// <summary>
+        /// The folder the level editor saves its .map files to and lists them from, next to the
+        /// "mapdata" folder MapLoader writes.
+        /// </summary>
+        public static string GetCustomMapDirectory()
+        {
+            return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "custommaps");
         }
     }
 }

@@ -108,7 +108,7 @@ namespace DelveDeeper.GamePhases {
                     // Once the navigator has switched itself off, the selection is dropped and
                     // SetUpPlayHexIds runs again, presumably to pick up changes made through the
                     // navigator.
-                    if (len.navigatorState == NavigatorState.OFF && selectedHexId != -1) {
+                    if (len.navigatorState == LevelEditNavagator.NavigatorState.NONE && selectedHexId != -1) {
                         levelEditHexes[selectedHexId].isSelected = false;
                         selectedHexId = -1;
                         SetUpPlayHexIds();

@@ -311,6 +311,7 @@ namespace DelveDeeper.GamePhases
                     // The whole map is written as one serialized value. Only MapWriteException is
                     // caught here.
                     bw.Write(md.Serialize());
+                    System.Windows.Forms.MessageBox.Show(string.Format("{0} saved.", mapName));
                 }
                 catch (MapWriteException)
                 {
@@ -322,7 +323,6 @@ namespace DelveDeeper.GamePhases
                 // message box closes.
                 delayCursor = true;
                 previousCursorGt = dd.curTime;
-                System.Windows.Forms.MessageBox.Show(string.Format("{0} saved.", mapName));
             } //end if form state is none
         } //end SaveButtonCallback
 
@@ -513,7 +513,7 @@ namespace DelveDeeper.GamePhases
         {
             if (editDescriptionAcceptBounds.Contains(mouseX, mouseY))
             {
-                isEditingMapName = false;
+                isEditingMapDescription = false;
                 this.secondaryFormState = SecondaryFormState.NONE;
                 delayCursor = true;
                 previousCursorGt = dd.curTime;

@@ -23,5 +23,10 @@ namespace DelveDeeper.Monsters
 		RED_DRAGON,
 		BLACK_DRAGON,
 		GELATINOUS_CUBE,
+		// Named only by the level editor. Appended after the last member so the numbers above,
+		// which .map files store, stay as they are.
+		PINK_DRAGON,
+		GNOME_GNIGHT,
+		GNIGHT_ERRANT,
 	}
 }

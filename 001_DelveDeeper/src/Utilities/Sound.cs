@@ -211,6 +211,7 @@ namespace DelveDeeper.Utilities
                 public static Cue Guard { get { return fx.GetCue("CombatAttackGuard"); } }
                 public static Cue Diviner { get { return fx.GetCue("CombatAttackDiviner"); } }
                 public static Cue Mimic { get { return fx.GetCue("CombatAttackMimic"); } }
+                public static Cue Gnight { get { return fx.GetCue("CombatAttackGnight"); } }
             }
 
             //Whack!
@@ -253,6 +254,7 @@ namespace DelveDeeper.Utilities
                 public static Cue Guard { get { return fx.GetCue("CombatHurtGuard"); } }
                 public static Cue Diviner { get { return fx.GetCue("CombatHurtDiviner"); } }
                 public static Cue Mimic { get { return fx.GetCue("CombatHurtMimic"); } }
+                public static Cue Gnight { get { return fx.GetCue("CombatHurtGnight"); } }
             }
 
             //Enemy dies
@@ -274,6 +276,7 @@ namespace DelveDeeper.Utilities
                 public static Cue Guard { get { return fx.GetCue("CombatDeathGuard"); } }
                 public static Cue Diviner { get { return fx.GetCue("CombatDeathDiviner"); } }
                 public static Cue Mimic { get { return fx.GetCue("CombatDeathMimic"); } }
+                public static Cue Gnight { get { return fx.GetCue("CombatDeathGnight"); } }
             }
 
             //Monster awaken and ready to attack
