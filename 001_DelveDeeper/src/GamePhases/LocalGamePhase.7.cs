@@ -502,7 +502,7 @@ namespace DelveDeeper.GamePhases
                         case (int)TreasureType.MITHRIL:
                             controllerLayout.SetAButton("Pick Up Mithril");
                             break;
-                        case (int)TreasureType.TREASURE_CHEST:
+                        case 4: // a mixed pile (TreasurePile.PileType.MIXED)
                             controllerLayout.SetAButton("Pick Up Treasure");
                             break;
                     }
@@ -523,13 +523,13 @@ namespace DelveDeeper.GamePhases
                         {
                             switch ((int)relics[i].TextureLocX)
                             {
-                                case (int)Relic.RelicType.dDusty:
+                                case 1:
                                     controllerLayout.SetAButton("Pick Up Dusty Relic");
                                     return;
-                                case (int)Relic.RelicType.dRelic:
+                                case 2:
                                     controllerLayout.SetAButton("Pick Up Relic");
                                     return;
-                                case (int)Relic.RelicType.dEpic:
+                                case 3:
                                     controllerLayout.SetAButton("Pick Up Epic Relic");
                                     return;
                                 default:
@@ -752,14 +752,14 @@ namespace DelveDeeper.GamePhases
                     ghostTile.Center = new Vector3(camera.Position.X, 0, camera.Position.Z);
                     ghostTile.Update(game.GraphicsDevice);
                     ghostTileBasicEffect.SetAmbientLightColor(new Vector3(1f, 1f, 0.25f));
-                    hexCursor.UpdateTextureLocation(game.GraphicsDevice, HexCursor.TextureLocationY.ACCEPT);
+                    hexCursor.UpdateTextureLocation(game.GraphicsDevice, 2); // accept
                 }
                 else
                 {
                     ghostTile.Center = new Vector3(camera.Position.X, 0, camera.Position.Z);
                     ghostTile.Update(game.GraphicsDevice);
                     ghostTileBasicEffect.SetAmbientLightColor(Vector3.Right);
-                    hexCursor.UpdateTextureLocation(game.GraphicsDevice, HexCursor.TextureLocationY.REJECT);
+                    hexCursor.UpdateTextureLocation(game.GraphicsDevice, 3); // reject
                 }
 
                 Rectangle projectionRect = GetProjectedGhostTileBounds();
@@ -792,7 +792,7 @@ namespace DelveDeeper.GamePhases
             }
             else
             {
-                hexCursor.UpdateTextureLocation(game.GraphicsDevice, HexCursor.TextureLocationY.MOVE);
+                hexCursor.UpdateTextureLocation(game.GraphicsDevice, 1); // move, as after a placement
             }
 
             if (curTreasure != null)
@@ -885,7 +885,7 @@ namespace DelveDeeper.GamePhases
                 // assumes that MapIndices[0] + 1 is the second camp hex.
                 int first = miningCamps[k].MapIndices[0];
 
-                if (map.playableHexes[first].Owner == HexOwner.NONE)
+                if (map.playableHexes[first].Owner == PlayerColor.NONE)
                 {
                     OuterHex outHex1, outHex2;
                     outHex1 = new OuterHex(map.playableHexes[first].Center, first, 1, false, 1);

@@ -195,11 +195,11 @@ namespace DelveDeeper.Graphics
             sparkles.Add(newSparkle);
         }
 
-        private static Color _gold_1 = new Color(1.0f, 1f, 0.0f, 1.0f);
-        private static Color _gold_2 = new Color(1.0f, 1f, 1f, 1.0f);
-        private static Color _gold_3 = new Color(0.9f, 0.7f, 0f, 1.0f);
-        private static Color _gold_4 = new Color(1.0f, 1f, .3f, 1.0f);
-        private static Color _gold_5 = new Color(1.0f, 1f, .6f, 1.0f);
+        protected Color _gold_1 = new Color(1.0f, 1f, 0.0f, 1.0f);
+        protected Color _gold_2 = new Color(1.0f, 1f, 1f, 1.0f);
+        protected Color _gold_3 = new Color(0.9f, 0.7f, 0f, 1.0f);
+        protected Color _gold_4 = new Color(1.0f, 1f, .3f, 1.0f);
+        protected Color _gold_5 = new Color(1.0f, 1f, .6f, 1.0f);
     }
 
     /// <summary>
@@ -332,11 +332,82 @@ namespace DelveDeeper.Graphics
         private static Color _gem_6 = new Color(0.5f, 0.5f, 1f, 1.0f);
     }
 
-    public class MithrilScoreSparkleGenerator
+    /// <summary>
+    /// The gold emitter with mithril's silver and pale blue in its five colour slots.
+    /// </summary>
+    public class MithrilScoreSparkleGenerator : GoldScoreSparkleGenerator
     {
+        public MithrilScoreSparkleGenerator(Vector2 pos, Vector2 direction, bool isOpenOnStatbox)
+            : base(pos, direction, isOpenOnStatbox)
+        {
+            _gold_1 = new Color(0.75f, 0.85f, 1f, 1.0f);
+            _gold_2 = new Color(1.0f, 1f, 1f, 1.0f);
+            _gold_3 = new Color(0.6f, 0.7f, 0.9f, 1.0f);
+            _gold_4 = new Color(0.85f, 0.9f, 0.95f, 1.0f);
+            _gold_5 = new Color(0.5f, 0.8f, 1f, 1.0f);
+        }
     }
 
+    /// <summary>
+    /// A burst beside the scoreboard when points are scored: for its first 20 updates it spawns
+    /// rising ScoreboardScoreSparkles in gold, gem and mithril colours where it stands, then
+    /// finishes once the last of them has faded.
+    /// </summary>
     public class ScoreboardScoreSparkleGenerator
     {
+        Vector2 pos;
+        int updates = 0;
+
+        System.Collections.Generic.List<ScoreboardScoreSparkle> sparkles;
+
+        public bool isFinished = false;
+
+        public ScoreboardScoreSparkleGenerator(Vector2 pos)
+        {
+            this.pos = pos;
+            sparkles = new System.Collections.Generic.List<ScoreboardScoreSparkle>();
+        }
+
+        public void Update(System.Random randomClass)
+        {
+            for (int i = 0; i < sparkles.Count; ++i)
+            {
+                sparkles[i].Update();
+            }
+            sparkles.RemoveAll(sparkle => sparkle.isFinished);
+
+            if (updates++ >= 20)
+            {
+                isFinished = sparkles.Count == 0;
+                return;
+            }
+
+            int numberToGen = randomClass.Next(10, 20);
+            for (int i = 0; i < numberToGen; ++i)
+            {
+                sparkles.Add(new ScoreboardScoreSparkle(
+                    new Vector2(pos.X + randomClass.Next(-5, 6), pos.Y + randomClass.Next(-5, 6)),
+                    randomClass.Next(2, 8),
+                    randomClass.Next(1, 15),
+                    randomClass.Next(0, 360),
+                    randomClass.Next(1, 6)));
+            }
+        }
+
+        public void Draw(SpriteBatch sb, Texture2D sparkleTexture)
+        {
+            sb.Begin();
+
+            for (int i = 0; i < sparkles.Count; ++i)
+            {
+                sb.Draw(sparkleTexture, sparkles[i].pos, null, _colors[sparkles[i].colorIndex - 1], sparkles[i].rot, Vector2.Zero, SpriteEffects.None, 0);
+            }
+
+            sb.End();
+        }
+
+        private static Color[] _colors = {
+            new Color(1.0f, 1f, 0.0f, 1.0f), new Color(0.9f, 0.7f, 0f, 1.0f), new Color(1.0f, 0.0f, 0f, 1.0f),
+            new Color(0.0f, 1.0f, 0f, 1.0f), new Color(0.75f, 0.85f, 1f, 1.0f) };
     }
 }

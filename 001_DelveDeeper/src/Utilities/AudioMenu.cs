@@ -324,11 +324,11 @@ namespace DelveDeeper.Utilities
                 }
             }
             // user key input
-            if (_game.handlers[(int)GameScreen.ScreenPad.GAME].IsCommandActive(Command.SELECT)
-                || _game.handlers[(int)GameScreen.ScreenPad.AUDIO_MENU].IsCommandActive(Command.SELECT)
-                || _game.handlers[(int)GameScreen.ScreenPad.GAME_MENU].IsCommandActive(Command.SELECT)
-                || _game.handlers[(int)GameScreen.ScreenPad.MENU].IsCommandActive(Command.SELECT)
-                || _game.handlers[(int)GameScreen.ScreenPad.INV].IsCommandActive(Command.SELECT))
+            if (_game.handlers[0].IsCommandActive(Command.SELECT)
+                || _game.handlers[1].IsCommandActive(Command.SELECT)
+                || _game.handlers[2].IsCommandActive(Command.SELECT)
+                || _game.handlers[3].IsCommandActive(Command.SELECT)
+                || _game.handlers[4].IsCommandActive(Command.SELECT))
             {
                 switch (current)
                 {
@@ -364,20 +364,20 @@ namespace DelveDeeper.Utilities
                         break;
                 }
             }
-            else if (_game.handlers[(int)GameScreen.ScreenPad.GAME].IsCommandActive(Command.CANCEL)
-                || _game.handlers[(int)GameScreen.ScreenPad.AUDIO_MENU].IsCommandActive(Command.CANCEL)
-                || _game.handlers[(int)GameScreen.ScreenPad.GAME_MENU].IsCommandActive(Command.CANCEL)
-                || _game.handlers[(int)GameScreen.ScreenPad.MENU].IsCommandActive(Command.CANCEL)
-                || _game.handlers[(int)GameScreen.ScreenPad.INV].IsCommandActive(Command.CANCEL))
+            else if (_game.handlers[0].IsCommandActive(Command.CANCEL)
+                || _game.handlers[1].IsCommandActive(Command.CANCEL)
+                || _game.handlers[2].IsCommandActive(Command.CANCEL)
+                || _game.handlers[3].IsCommandActive(Command.CANCEL)
+                || _game.handlers[4].IsCommandActive(Command.CANCEL))
             {
                 MenuSounds.Cancel.Play();
                 CancelEvent(CancelArg);
             }
-            else if (_game.handlers[(int)GameScreen.ScreenPad.GAME].IsCommandActive(Command.RIGHT)
-                || _game.handlers[(int)GameScreen.ScreenPad.AUDIO_MENU].IsCommandActive(Command.RIGHT)
-                || _game.handlers[(int)GameScreen.ScreenPad.GAME_MENU].IsCommandActive(Command.RIGHT)
-                || _game.handlers[(int)GameScreen.ScreenPad.MENU].IsCommandActive(Command.RIGHT)
-                || _game.handlers[(int)GameScreen.ScreenPad.INV].IsCommandActive(Command.RIGHT))
+            else if (_game.handlers[0].IsCommandActive(Command.RIGHT)
+                || _game.handlers[1].IsCommandActive(Command.RIGHT)
+                || _game.handlers[2].IsCommandActive(Command.RIGHT)
+                || _game.handlers[3].IsCommandActive(Command.RIGHT)
+                || _game.handlers[4].IsCommandActive(Command.RIGHT))
             {
                 switch (current)
                 {
@@ -397,11 +397,11 @@ namespace DelveDeeper.Utilities
                         break;
                 }
             }
-            else if (_game.handlers[(int)GameScreen.ScreenPad.GAME].IsCommandActive(Command.LEFT)
-                || _game.handlers[(int)GameScreen.ScreenPad.AUDIO_MENU].IsCommandActive(Command.LEFT)
-                || _game.handlers[(int)GameScreen.ScreenPad.GAME_MENU].IsCommandActive(Command.LEFT)
-                || _game.handlers[(int)GameScreen.ScreenPad.MENU].IsCommandActive(Command.LEFT)
-                || _game.handlers[(int)GameScreen.ScreenPad.INV].IsCommandActive(Command.LEFT))
+            else if (_game.handlers[0].IsCommandActive(Command.LEFT)
+                || _game.handlers[1].IsCommandActive(Command.LEFT)
+                || _game.handlers[2].IsCommandActive(Command.LEFT)
+                || _game.handlers[3].IsCommandActive(Command.LEFT)
+                || _game.handlers[4].IsCommandActive(Command.LEFT))
             {
                 switch (current)
                 {
@@ -419,11 +419,11 @@ namespace DelveDeeper.Utilities
                         break;
                 }
             }
-            else if (_game.handlers[(int)GameScreen.ScreenPad.GAME].IsCommandActive(Command.UP)
-                || _game.handlers[(int)GameScreen.ScreenPad.AUDIO_MENU].IsCommandActive(Command.UP)
-                || _game.handlers[(int)GameScreen.ScreenPad.GAME_MENU].IsCommandActive(Command.UP)
-                || _game.handlers[(int)GameScreen.ScreenPad.MENU].IsCommandActive(Command.UP)
-                || _game.handlers[(int)GameScreen.ScreenPad.INV].IsCommandActive(Command.UP))
+            else if (_game.handlers[0].IsCommandActive(Command.UP)
+                || _game.handlers[1].IsCommandActive(Command.UP)
+                || _game.handlers[2].IsCommandActive(Command.UP)
+                || _game.handlers[3].IsCommandActive(Command.UP)
+                || _game.handlers[4].IsCommandActive(Command.UP))
             {
                 MenuSounds.Prev.Play();
                 // Adding 4 modulo 5 steps back one entry and wraps MASTER to CANCEL; this and the
@@ -431,11 +431,11 @@ namespace DelveDeeper.Utilities
                 // order.
                 current = (OptionVal)(((int)current + 4) % 5);
             }
-            else if (_game.handlers[(int)GameScreen.ScreenPad.GAME].IsCommandActive(Command.DOWN)
-                || _game.handlers[(int)GameScreen.ScreenPad.AUDIO_MENU].IsCommandActive(Command.DOWN)
-                || _game.handlers[(int)GameScreen.ScreenPad.GAME_MENU].IsCommandActive(Command.DOWN)
-                || _game.handlers[(int)GameScreen.ScreenPad.MENU].IsCommandActive(Command.DOWN)
-                || _game.handlers[(int)GameScreen.ScreenPad.INV].IsCommandActive(Command.DOWN))
+            else if (_game.handlers[0].IsCommandActive(Command.DOWN)
+                || _game.handlers[1].IsCommandActive(Command.DOWN)
+                || _game.handlers[2].IsCommandActive(Command.DOWN)
+                || _game.handlers[3].IsCommandActive(Command.DOWN)
+                || _game.handlers[4].IsCommandActive(Command.DOWN))
             {
                 MenuSounds.Next.Play();
                 current = (OptionVal)(((int)current + 1) % 5);
