@@ -194,7 +194,7 @@ namespace DelveDeeper.Combat
             // transparent rather than skipped.
             Color spriteColor = new Color(1.0f, 1.0f, 1.0f, alpha);
 
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             sb.Draw(alphaOverlay, safeDrawBounds, spriteColor);
             sb.Draw(battleOverlay, safeDrawBounds, spriteColor);

@@ -430,7 +430,7 @@ namespace DelveDeeper.Combat
             // Draw a visual signal that this is a crit
             if (makeDwarfCrit)
             {
-                sb.Begin();
+                sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 sb.Draw(
                     blankTexture,
                     new Rectangle(0, 0, 1280, 720),
@@ -442,7 +442,7 @@ namespace DelveDeeper.Combat
 
             if (makeMobCrit)
             {
-                sb.Begin();
+                sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 sb.Draw(
                     blankTexture,
                     new Rectangle(0, 0, 1280, 720),

@@ -209,7 +209,7 @@ namespace DelveDeeper.GamePhases {
             // fading in images
             DrawFadeIns(sb, dd);
 
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // credits
             sb.DrawString(dd.menuFont, creditStrings[0], new Vector2(delveDeeperDevelopmentTeamBounds[0].Left, delveDeeperDevelopmentTeamBounds[0].Top), Color.White);
@@ -425,7 +425,7 @@ namespace DelveDeeper.GamePhases {
         }
 
         private void DrawFadeIns(SpriteBatch sb, DelveDeeper dd) {
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             for (int x = 0; x < fadeInAlphas.Length; x++) {
                 if (fadeInAlphas[x] != 0) {
                     switch (fadeInImages[x]) {

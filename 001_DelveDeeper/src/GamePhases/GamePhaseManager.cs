@@ -268,7 +268,7 @@ namespace DelveDeeper.GamePhases
         inputModeMessage = sb.ToString();
       }
 
-      spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+      spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
       spriteBatch.DrawString(systemSpriteFont, inputModeMessage, fontPos, textColor);
       spriteBatch.End();
     }

@@ -14,7 +14,7 @@ namespace DelveDeeper.GamePhases {
 
 			// Everything up to End() goes into one batch. Sprites are layered in call order, so
 			// later draws land on top of earlier ones.
-			spriteBatch.Begin();
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
 			// First pass draws only the flat fills: empty hexes in their own colour and selected
 			// hexes in yellow. All of them go down before any tile art, so the art, which is

@@ -564,7 +564,7 @@ namespace DelveDeeper.GamePhases
                 Vector2 textOrigin = new Vector2((game.Viewport.Width - textSize.X) / 2 + game.Viewport.X,
                     (game.Viewport.Height - textSize.Y) / 2 + game.Viewport.Y);
 
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.DrawString(game.menuFont, "Select your starting location", textOrigin, Color.White);
                 spriteBatch.End();
             }
@@ -633,7 +633,7 @@ namespace DelveDeeper.GamePhases
                     && !playerData.players[playerData.CurrentPlayer].IsGamePad
                     && playerData.players[playerData.CurrentPlayer].isHuman)
                 {
-                    spriteBatch.Begin();
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                     if (inputMode == InputMode.TILEDROP)
                     {
                         // Button art is a strip of 120x70 cells. Row 0 is the highlighted frame
@@ -844,7 +844,7 @@ namespace DelveDeeper.GamePhases
             if (inputMode == InputMode.TILEDROP && isCentered && !cameraAutoMove && pauseMode == PauseMode.NONE
                 && !playerData.players[playerData.CurrentPlayer].IsGamePad)
             {
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
                 if (tileDropAcceptBounds.Contains(game.cursor.GetLocation()))
                 {
@@ -984,7 +984,7 @@ namespace DelveDeeper.GamePhases
                     center = new Vector2((game.TitleSafeArea.Width - (menuSize * game.menuBG.Width)) / 2,
                         (game.TitleSafeArea.Height - (menuSize * game.menuBG.Height)) / 2);
 
-                    spriteBatch.Begin();
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                     // A full-viewport mask dims the board behind each pause screen.
                     spriteBatch.Draw(game.blankTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height),
                         MenuMask);
@@ -1005,7 +1005,7 @@ namespace DelveDeeper.GamePhases
                     center = new Vector2((game.TitleSafeArea.Width - (menuSize * game.menuBG.Width)) / 2,
                         (game.TitleSafeArea.Height - (menuSize * game.menuBG.Height)) / 2);
 
-                    spriteBatch.Begin();
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                     spriteBatch.Draw(game.blankTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height),
                         MenuMask);
                     spriteBatch.Draw(game.menuBG,
@@ -1020,7 +1020,7 @@ namespace DelveDeeper.GamePhases
                     center = new Vector2((game.TitleSafeArea.Width - (menuSize * game.keyboardTexture.Width)) / 2,
                         (game.TitleSafeArea.Height - (menuSize * game.keyboardTexture.Height)) / 2);
 
-                    spriteBatch.Begin();
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                     spriteBatch.Draw(game.blankTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height),
                         MenuMask);
                     spriteBatch.Draw(game.keyboardTexture,
@@ -1033,7 +1033,7 @@ namespace DelveDeeper.GamePhases
                     center = new Vector2((game.TitleSafeArea.Width - (menuSize * game.controlTexture.Width)) / 2,
                         (game.TitleSafeArea.Height - (menuSize * game.controlTexture.Height)) / 2);
 
-                    spriteBatch.Begin();
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                     spriteBatch.Draw(game.blankTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height),
                         MenuMask);
                     spriteBatch.Draw(game.controlTexture,
@@ -1085,7 +1085,7 @@ namespace DelveDeeper.GamePhases
                     yesBounds = new Rectangle((int)trueOrigin4.X, (int)trueOrigin4.Y,
                         (int)textCenter4.X, (int)textCenter4.Y);
 
-                    spriteBatch.Begin();
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                     spriteBatch.Draw(game.blankTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height),
                         MenuMask);
                     spriteBatch.Draw(game.smallBG,
@@ -1142,7 +1142,7 @@ namespace DelveDeeper.GamePhases
                     yesBounds = new Rectangle((int)trueOrigin4.X, (int)trueOrigin4.Y,
                         (int)textCenter4.X, (int)textCenter4.Y);
 
-                    spriteBatch.Begin();
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                     spriteBatch.Draw(game.blankTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height),
                         MenuMask);
                     spriteBatch.Draw(game.smallBG,

@@ -747,7 +747,7 @@ namespace DelveDeeper.GamePhases {
             Vector2 strLen = game.cookies14.MeasureString(currentActionMessage);
             // Opens and closes its own batch, so it must be called while no other Begin is open on
             // this SpriteBatch; XNA throws on a nested Begin.
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             sb.DrawString(game.cookies14, currentActionMessage, new Vector2(game.Viewport.Width - (int)strLen.X - 50, 50), Color.White);
             sb.End();
         }

@@ -651,8 +651,7 @@ namespace DelveDeeper.GamePhases
 
             // Blend state for premultiplied alpha: the source is added in full and the destination
             // is scaled by one minus the source alpha.
-            game.GraphicsDevice.RenderState.SourceBlend = Blend.One;
-            game.GraphicsDevice.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+            game.GraphicsDevice.BlendState = BlendState.AlphaBlend;
 
 			Relic newRelic = new Relic(Depth.DIRT, game.randomClass, 
 				game.options.MonsterSaturation);

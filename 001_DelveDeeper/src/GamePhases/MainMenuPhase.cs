@@ -1761,7 +1761,7 @@ namespace DelveDeeper.GamePhases
                     logoPosition = new Vector2((game.TitleSafeArea.Width - scale * lgLogoTexture.Width) / 2f,
                                                (game.TitleSafeArea.Height - scale * lgLogoTexture.Height) / 2f);
 
-                    spriteBatch.Begin();
+                    spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                     spriteBatch.Draw(lgLogoTexture,
                         new Rectangle((int)logoPosition.X + game.TitleSafeArea.X, (int)logoPosition.Y + game.TitleSafeArea.Y,
                                       (int)(scale * lgLogoTexture.Width), (int)(scale * lgLogoTexture.Height)),
@@ -1777,7 +1777,7 @@ namespace DelveDeeper.GamePhases
                 float scale = 0.75f;
                 Vector2 position = new Vector2((game.TitleSafeArea.Width - scale * game.keyboardTexture.Width) / 2f,
                                                (game.TitleSafeArea.Height - scale * game.keyboardTexture.Height) / 2f);
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.Draw(DDLogoTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height), new Color(0.5f, 0.5f, 0.5f, 1f));
                 spriteBatch.Draw(game.keyboardTexture,
                     new Rectangle((int)position.X + game.TitleSafeArea.X, 0,
@@ -1791,7 +1791,7 @@ namespace DelveDeeper.GamePhases
                 float scale = 0.75f;
                 Vector2 position = new Vector2((game.TitleSafeArea.Width - scale * game.controlTexture.Width) / 2f,
                                                (game.TitleSafeArea.Height - scale * game.controlTexture.Height) / 2f);
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.Draw(DDLogoTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height), new Color(0.5f, 0.5f, 0.5f, 1f));
                 spriteBatch.Draw(game.controlTexture,
                     new Rectangle((int)position.X + game.TitleSafeArea.X, 0,
@@ -1805,7 +1805,7 @@ namespace DelveDeeper.GamePhases
                 float scale = 0.75f;
                 Vector2 position = new Vector2((game.TitleSafeArea.Width - scale * game.menuBG.Width) / 2f,
                                                (game.TitleSafeArea.Height - scale * game.menuBG.Height) / 2f);
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.Draw(DDLogoTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height), new Color(0.5f, 0.5f, 0.5f, 1f));
                 spriteBatch.Draw(game.menuBG,
                     new Rectangle((int)position.X + game.TitleSafeArea.X, 0,
@@ -1820,7 +1820,7 @@ namespace DelveDeeper.GamePhases
                 float scale = 0.75f;
                 Vector2 position = new Vector2((game.TitleSafeArea.Width - scale * game.menuBG.Width) / 2f,
                                                (game.TitleSafeArea.Height - scale * game.menuBG.Height) / 2f);
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.Draw(DDLogoTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height), new Color(0.5f, 0.5f, 0.5f, 1f));
                 spriteBatch.Draw(game.menuBG,
                     new Rectangle((int)position.X + game.TitleSafeArea.X, 0,
@@ -1836,7 +1836,7 @@ namespace DelveDeeper.GamePhases
             }
             else if (isMapSelect)
             {
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.Draw(DDLogoTexture, new Rectangle(0, 0, game.Viewport.Width, game.Viewport.Height), new Color(0.5f, 0.5f, 0.5f, 1f));
                 spriteBatch.Draw(blankTexture, miniMapBounds, new Color((byte)218, (byte)165, (byte)32, (byte)128));
 
@@ -1926,7 +1926,7 @@ namespace DelveDeeper.GamePhases
             }
             else if (startingGame)
             {
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.Draw(selectionBg,
                     new Rectangle((game.Viewport.Width - selectionBg.Width) / 2, (game.Viewport.Height - selectionBg.Height) / 2,
                                   selectionBg.Width, selectionBg.Height),
@@ -1943,7 +1943,7 @@ namespace DelveDeeper.GamePhases
                 float scale = Math.Min(columnWidth / controllerTexture.Width, rowHeight / controllerTexture.Height);
                 Vector2 bannerSize = new Vector2(scale * bannerBlue.Width, scale * bannerBlue.Height);
 
-                game.spriteBatch.Begin();
+                game.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 for (int player = 0; player < 4; player++)
                 {
                     // A seat is drawn as active when its pad is connected or when the mouse user
@@ -2158,7 +2158,7 @@ namespace DelveDeeper.GamePhases
                 {
                     if (game.DoneLoadingContent)
                     {
-                        spriteBatch.Begin();
+                        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                         spriteBatch.Draw(DDLogoTexture,
                             new Rectangle((game.Viewport.Width - DDLogoTexture.Width) / 2, (game.Viewport.Height - DDLogoTexture.Height) / 2,
                                           DDLogoTexture.Width, DDLogoTexture.Height),
@@ -2198,7 +2198,7 @@ namespace DelveDeeper.GamePhases
                     else
                     {
                         Vector2 loadingSize = game.largeMenuFont.MeasureString("Loading...");
-                        spriteBatch.Begin();
+                        spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                         spriteBatch.DrawString(game.largeMenuFont, "Loading...",
                             new Vector2(game.TitleSafeArea.Center.X - loadingSize.X / 2f, game.TitleSafeArea.Center.Y - loadingSize.Y / 2f),
                             Color.White);
@@ -2214,7 +2214,7 @@ namespace DelveDeeper.GamePhases
             {
                 currentOpacity += 0.01f;
                 Vector2 loadingSize = game.menuFont.MeasureString("Loading...");
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.Draw(blankTexture, game.Viewport, new Color(0f, 0f, 0f, currentOpacity));
                 spriteBatch.DrawString(game.menuFont, "Loading...",
                     new Vector2(game.TitleSafeArea.Center.X - loadingSize.X / 2f, game.TitleSafeArea.Center.Y - loadingSize.Y / 2f),

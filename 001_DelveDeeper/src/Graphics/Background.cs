@@ -21,6 +21,7 @@ namespace DelveDeeper.Graphics
         VertexPositionTexture[] backgroundVerticesLeft;
         VertexPositionTexture[] backgroundVerticesRight;
         static VertexDeclaration backgroundVertexDeclaration;
+        static readonly SamplerState linearMirror = new SamplerState { Filter = TextureFilter.Linear, AddressU = TextureAddressMode.Mirror, AddressV = TextureAddressMode.Mirror };
 
         string mapName;
         string bgName;
@@ -92,8 +93,7 @@ namespace DelveDeeper.Graphics
             // Loaded per instance, not cached, so each Background call loads its own pair.
             this.backgroundTextureLeft = content.Load<Texture2D>("Backgrounds\\" + this.bgName + "_Left");
             this.backgroundTextureRight = content.Load<Texture2D>("Backgrounds\\" + this.bgName + "_Right");
-            // Building the vertices needs width and length from the constructor. The declaration
-            // is static, so the last instance to load sets it for all.
+            // Building the vertices needs width and length from the constructor.
             this.LoadVerticies(device);
         }
 
@@ -179,37 +179,28 @@ namespace DelveDeeper.Graphics
             backgroundVerticesRight[5].TextureCoordinate.X = 1.0f;
             backgroundVerticesRight[5].TextureCoordinate.Y = 0.0f;
 
-            backgroundVertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
 
         /// <summary>
-        /// The sampler state is set inside the pass, after pass.Begin, and is left in place after
+        /// The sampler state is set inside the pass, after pass.Apply, and is left in place after
         /// drawing. Mirror addressing and linear filtering then stay set for later draws.
         /// </summary>
         public void DrawLeft(GraphicsDevice device, TexturedColoredEffectManager textureColoredEffect)
         {
             textureColoredEffect.SetEffectParams(this.origin, 1f, this.backgroundTextureLeft);
 
-            textureColoredEffect.Effect.Begin();
 
             foreach (EffectPass pass in textureColoredEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.SamplerStates[0].AddressU = TextureAddressMode.Mirror;
-                device.SamplerStates[0].AddressV = TextureAddressMode.Mirror;
-                device.SamplerStates[0].MagFilter = TextureFilter.Linear;
-                device.SamplerStates[0].MinFilter = TextureFilter.Linear;
-                device.SamplerStates[0].MipFilter = TextureFilter.Linear;
+                device.SamplerStates[0] = linearMirror;
 
-                device.VertexDeclaration = backgroundVertexDeclaration;
                 device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList, backgroundVerticesLeft,
                     0, 2);
 
-                pass.End();
             }
 
-            textureColoredEffect.Effect.End();
         }
 
         /// <summary>
@@ -220,26 +211,18 @@ namespace DelveDeeper.Graphics
         {
             textureColoredEffect.SetEffectParams(this.origin, 1f, this.backgroundTextureRight);
 
-            textureColoredEffect.Effect.Begin();
 
             foreach (EffectPass pass in textureColoredEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.SamplerStates[0].AddressU = TextureAddressMode.Mirror;
-                device.SamplerStates[0].AddressV = TextureAddressMode.Mirror;
-                device.SamplerStates[0].MagFilter = TextureFilter.Linear;
-                device.SamplerStates[0].MinFilter = TextureFilter.Linear;
-                device.SamplerStates[0].MipFilter = TextureFilter.Linear;
+                device.SamplerStates[0] = linearMirror;
 
-                device.VertexDeclaration = backgroundVertexDeclaration;
                 device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList, backgroundVerticesRight,
                     0, 2);
 
-                pass.End();
             }
 
-            textureColoredEffect.Effect.End();
         }
     }
 }

@@ -64,16 +64,8 @@ namespace DelveDeeper.Graphics
         public void Load(GraphicsDevice device, ContentManager content)
         {
             gnomeVertexDeclarations = new VertexDeclaration[4];
-            gnomeVertexDeclarations[0] = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            gnomeVertexDeclarations[1] = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            gnomeVertexDeclarations[2] = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            gnomeVertexDeclarations[3] = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
 
-            supportsVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            bgincidetnalVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
 
-            // The declarations above must exist before this call, because LoadVertices stores into
-            // the gnome declaration array.
             LoadVertices(device, false);
 
             // The textures are static, so the first bank to load fills them and later banks reuse
@@ -189,9 +181,6 @@ namespace DelveDeeper.Graphics
                     gnomeVertices[i * 6 + 5].TextureCoordinate.Y = 0f;
                 }
 
-                // This writes into the array created in Load. Load must therefore run before
-                // Update, because Update calls this method.
-                gnomeVertexDeclarations[i] = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
             }
 
             // Update passes true, so only the gnome quads are rebuilt each animation step. The
@@ -296,8 +285,6 @@ namespace DelveDeeper.Graphics
 
                 // ---------------------------------------------------------- //
 
-                supportsVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-                bgincidetnalVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
             }
         }
 
@@ -435,24 +422,20 @@ namespace DelveDeeper.Graphics
         public void DrawBGIncidentals(GraphicsDevice device, TileEffectManager tileEffect)
         {
             tileEffect.SetEffectParams(depth, tileLightType, center, 1f, bankTexture, false, isHilighted);
-            tileEffect.Effect.Begin();
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
                 // Blending is switched on for the draw and off after the effect ends, so later
                 // draws start with it disabled.
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = bgincidetnalVertexDeclaration;
+                device.BlendState = BlendState.NonPremultiplied;
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, bgincidentalVertices, 0, 2);
 
-                pass.End();
             }
-            tileEffect.Effect.End();
 
-            // This is reset after Effect.End so the blend state does not leak into other map
+            // This is reset after the passes so the blend state does not leak into other map
             // draws.
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         public void DrawGnomes(GraphicsDevice device, TileEffectManager tileEffectIncidentalEffect)
@@ -462,22 +445,18 @@ namespace DelveDeeper.Graphics
                 // One effect setup per gnome, since each has its own world position. The bank
                 // center is passed alongside it.
                 tileEffectIncidentalEffect.SetEffectParams(this.tileLightType, gnomeTexture, this.gnomeCenters[i], this.center, true, 1f, Vector4.Zero);
-                tileEffectIncidentalEffect.Effect.Begin();
                 foreach (EffectPass pass in tileEffectIncidentalEffect.Effect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
+                    pass.Apply();
 
-                    device.RenderState.AlphaBlendEnable = true;
-                    device.VertexDeclaration = gnomeVertexDeclarations[i];
+                    device.BlendState = BlendState.NonPremultiplied;
                     // This draws 2 triangles starting at vertex i*6, which is this gnome's quad.
                     device.DrawUserPrimitives(PrimitiveType.TriangleList, gnomeVertices, (i * 6), 2);
 
-                    pass.End();
                 }
-                tileEffectIncidentalEffect.Effect.End();
 
                 // Blending is reset after each gnome, so state stays the same between iterations.
-                device.RenderState.AlphaBlendEnable = false;
+                device.BlendState = BlendState.Opaque;
             }
         }
 
@@ -486,21 +465,17 @@ namespace DelveDeeper.Graphics
             // This uses the same parameters as the backdrop. Only the vertex UVs choose the
             // supports half of the texture.
             tileEffect.SetEffectParams(depth, tileLightType, center, 1f, bankTexture, false, isHilighted);
-            tileEffect.Effect.Begin();
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = supportsVertexDeclaration;
+                device.BlendState = BlendState.NonPremultiplied;
                 // The supports lie at height 0.8, above the gnomes.
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, supportsVertices, 0, 2);
 
-                pass.End();
             }
-            tileEffect.Effect.End();
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>

@@ -42,9 +42,7 @@ namespace DelveDeeper.Graphics
                 // texture are off.
                 if (lightTextureEnabled)
                 {
-                    // A null effect pool means this effect shares no parameters with other
-                    // effects.
-                    effect = new BasicEffect(device, null);
+                    effect = new BasicEffect(device);
                     effect.Alpha = 1.0f;
                     effect.DiffuseColor = Vector3.One;
                     // White diffuse, specular and ambient light leave texture colors unchanged.
@@ -56,7 +54,7 @@ namespace DelveDeeper.Graphics
                 }
                 else if (vertexColorEnabled)
                 {
-                    effect = new BasicEffect(device, null);
+                    effect = new BasicEffect(device);
                     effect.VertexColorEnabled = vertexColorEnabled;
                 }
 

@@ -8,7 +8,7 @@ namespace DelveDeeper.Graphics
     /// <summary>
     /// Draws one market tile in three layers: a ground quad, a supports quad and a floating
     /// beholder sprite. Load must run before any Draw or Update, because it builds every vertex
-    /// array and declaration.
+    /// array.
     /// </summary>
     public class Bazaar
     {
@@ -77,9 +77,6 @@ namespace DelveDeeper.Graphics
 
         public void Load(GraphicsDevice device, ContentManager content)
         {
-            this.beholderVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.supportsVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.bgincidetnalVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
             this.LoadVertices(device, false);
 
             // Textures are static and shared by every Bazaar, so only the first Load call reads
@@ -226,28 +223,24 @@ namespace DelveDeeper.Graphics
                 false,
                 this.isHilighted);
 
-            tileEffect.Effect.Begin();
 
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                // Alpha blending is switched on after pass.Begin so that any state the pass
-                // applies cannot override it. It is switched off again after Effect.End so later
+                // Alpha blending is switched on after pass.Apply so that any state the pass
+                // applies cannot override it. It is switched off again after the passes so later
                 // draws start opaque.
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                device.VertexDeclaration = this.bgincidetnalVertexDeclaration;
                 // Two triangles from six vertices make one quad.
                 device.DrawUserPrimitives<VertexPositionNormalTexture>(
                     PrimitiveType.TriangleList, this.bgincidentalVertices, 0, 2);
 
-                pass.End();
             }
 
-            tileEffect.Effect.End();
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         public void DrawBeholder(GraphicsDevice device, TileEffectManager tileEffectIncidentalEffect)
@@ -263,24 +256,20 @@ namespace DelveDeeper.Graphics
                 0.9f,
                 Vector4.Zero);
 
-            tileEffectIncidentalEffect.Effect.Begin();
 
             foreach (EffectPass pass in tileEffectIncidentalEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                device.VertexDeclaration = this.beholderVertexDeclaration;
                 device.DrawUserPrimitives<VertexPositionNormalTexture>(
                     PrimitiveType.TriangleList, this.beholderVertices, 0, 2);
 
-                pass.End();
             }
 
-            tileEffectIncidentalEffect.Effect.End();
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -298,24 +287,20 @@ namespace DelveDeeper.Graphics
                 false,
                 this.isHilighted);
 
-            tileEffect.Effect.Begin();
 
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                device.VertexDeclaration = this.supportsVertexDeclaration;
                 device.DrawUserPrimitives<VertexPositionNormalTexture>(
                     PrimitiveType.TriangleList, this.supportsVertices, 0, 2);
 
-                pass.End();
             }
 
-            tileEffect.Effect.End();
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -544,11 +529,8 @@ namespace DelveDeeper.Graphics
                 this.bgincidentalVertices[5].TextureCoordinate.X = 0.5f;
                 this.bgincidentalVertices[5].TextureCoordinate.Y = 0.0f;
 
-                this.supportsVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-                this.bgincidetnalVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
             }
 
-            this.beholderVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
         }
 
         #region Properties

@@ -55,8 +55,6 @@ namespace DelveDeeper.Graphics
             // Generate the list of vertices
             if (vertices == null)
             {
-                // LoadVerticies also creates the vertex declaration, which Draw sets on the
-                // device.
                 LoadVerticies(device);
             }
 
@@ -69,9 +67,9 @@ namespace DelveDeeper.Graphics
             // Create and fill the vertex buffer
             if (vertexBuffer == null)
             {
-                // Vertex count times size of one vertex in bytes
-                vertexBuffer = new VertexBuffer(device,
-                    vertices.Length * VertexPositionColor.SizeInBytes,
+                // Vertex count; the vertex type gives the size of one vertex
+                vertexBuffer = new VertexBuffer(device, typeof(VertexPositionColor),
+                    vertices.Length,
                     BufferUsage.WriteOnly);
                 // Must follow LoadVerticies; the buffer is sized from and filled with the static
                 // vertex array.
@@ -90,31 +88,26 @@ namespace DelveDeeper.Graphics
         }
 
         /// <summary>
-        /// Load must run first so the shared buffers and declaration exist.
+        /// Load must run first so the shared buffers exist.
         /// </summary>
         public void Draw(GraphicsDevice device, BasicEffectManager basicEffect)
         {
             basicEffect.SetWorld(center);
 
-            basicEffect.Effect.Begin();
             foreach (EffectPass effectPass in
                 basicEffect.Effect.CurrentTechnique.Passes)
             {
-                effectPass.Begin();
+                effectPass.Apply();
 
-                device.Vertices[0].SetSource(vertexBuffer, 0,
-                    VertexPositionColor.SizeInBytes);
+                device.SetVertexBuffer(vertexBuffer);
                 device.Indices = indexBuffer;
-                device.VertexDeclaration = vertexDeclaration;
                 // Seven vertices starting at zero and six triangles; these must match the arrays
                 // built in LoadVerticies and LoadIndices.
                 device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0,
                     7, 0, 6);
 
-                effectPass.End();
 
             }
-            basicEffect.Effect.End();
         }
         // END: public methods -------------------------------------------------
 
@@ -165,8 +158,6 @@ namespace DelveDeeper.Graphics
             vertices[6].Position.Z = -z;
             vertices[6].Color = Color.Black;
 
-            vertexDeclaration = new VertexDeclaration(device,
-                VertexPositionColor.VertexElements);
         }
 
         private static void LoadIndices()

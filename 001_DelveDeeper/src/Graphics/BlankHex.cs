@@ -38,7 +38,7 @@ namespace DelveDeeper.Graphics
         }
 
         /// <summary>
-        /// This must run before any Draw call. The vertices and declaration stay null until then.
+        /// This must run before any Draw call. The vertices stay null until then.
         /// </summary>
         public void Load(GraphicsDevice device)
         {
@@ -50,20 +50,16 @@ namespace DelveDeeper.Graphics
             basicEffect.SetWorld(center);
             basicEffect.SetTexture(blankHexTexture);
 
-            basicEffect.Effect.Begin();
 
             foreach (EffectPass pass in basicEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.VertexDeclaration = vertexDeclaration;
 
                 // Render the hex
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                pass.End();
             }
-            basicEffect.Effect.End();
         }
 
         public void DrawAsInvalid(GraphicsDevice device, BasicEffectManager basicEffect, Texture2D blankHexTexture)
@@ -74,20 +70,16 @@ namespace DelveDeeper.Graphics
             // Diffuse values above 1 push the red tint past the texture's own brightness.
             basicEffect.SetDiffuseLightColor(new Vector3(3.0f, 1.0f, 1.0f));
 
-            basicEffect.Effect.Begin();
 
             foreach (EffectPass pass in basicEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.VertexDeclaration = vertexDeclaration;
 
                 // Render the hex
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                pass.End();
             }
-            basicEffect.Effect.End();
             // These reset the tint to white afterwards. Draw never sets light colours, so without
             // this reset later tiles would stay red.
             basicEffect.SetAmbientLightColor(Vector3.One);
@@ -101,20 +93,16 @@ namespace DelveDeeper.Graphics
             basicEffect.SetAmbientLightColor(new Vector3(0.8f, 1.0f, 0.3f));
             basicEffect.SetDiffuseLightColor(new Vector3(2.0f, 3.0f, 1.0f));
 
-            basicEffect.Effect.Begin();
 
             foreach (EffectPass pass in basicEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.VertexDeclaration = vertexDeclaration;
 
                 // Render the hex
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                pass.End();
             }
-            basicEffect.Effect.End();
             // These reset the tint to white afterwards so the green does not carry into later
             // draws.
             basicEffect.SetAmbientLightColor(Vector3.One);
@@ -175,9 +163,6 @@ namespace DelveDeeper.Graphics
             vertices[5].TextureCoordinate.X = (i / 2.0f);
             vertices[5].TextureCoordinate.Y = (j / 3.0f);
 
-            // The declaration is tied to the device passed to Load, so it must be rebuilt if that
-            // device changes.
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
         }
 
         private static void LoadIndices()

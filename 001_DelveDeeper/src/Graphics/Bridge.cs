@@ -59,8 +59,6 @@ namespace DelveDeeper.Graphics
 
         public void Load(GraphicsDevice device)
         {
-            // Only vertices is checked, so the declaration is built in the same call; InitVertices
-            // must keep setting both.
             if (vertices == null)
             {
                 InitVertices(device);
@@ -68,8 +66,8 @@ namespace DelveDeeper.Graphics
         }
 
         /// <summary>
-        /// Load must have run on some bridge first, or the static vertex data and declaration are
-        /// still null when drawn.
+        /// Load must have run on some bridge first, or the static vertex data is still null when
+        /// drawn.
         /// </summary>
         public void Draw(GraphicsDevice device, Texture2D bridgeTexture,
             Depth depth, TileLightType tileLightType, TileEffectManager tileEffect)
@@ -78,21 +76,17 @@ namespace DelveDeeper.Graphics
             // reload.
             tileEffect.SetEffectParams(depth, tileLightType, origin, 1f,
                 bridgeTexture, false, isHilighted);
-            tileEffect.Effect.Begin();
             foreach (EffectPass effectPass in
                 tileEffect.Effect.CurrentTechnique.Passes)
             {
-                effectPass.Begin();
+                effectPass.Apply();
 
-                device.VertexDeclaration = vertexDeclaration;
                 // Two triangles from six vertices, drawn from a client-side array with no vertex
                 // buffer.
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices,
                     0, 2);
 
-                effectPass.End();
             }
-            tileEffect.Effect.End();
         }
         // END: public methods -------------------------------------------------
 
@@ -154,9 +148,6 @@ namespace DelveDeeper.Graphics
             vertices[5].TextureCoordinate.X = 1;
             vertices[5].TextureCoordinate.Y = 0;
 
-            // definition
-            vertexDeclaration = new VertexDeclaration(device,
-                VertexPositionNormalTexture.VertexElements);
         }
         // END: private methods ------------------------------------------------
     }

@@ -71,7 +71,7 @@ namespace DelveDeeper.Graphics
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // A button with no text is drawn grey with no label. The glyph sheet holds 80-pixel
             // cells in the order A, B, X, Y.

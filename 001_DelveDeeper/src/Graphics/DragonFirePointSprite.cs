@@ -8,7 +8,7 @@ namespace DelveDeeper.Graphics
     /// <summary>
     /// Point-sprite vertex layout: a position followed by a size.
     /// </summary>
-    public struct DragonFirePointSprite
+    public struct DragonFirePointSprite : IVertexType
     {
         private Vector3 position;
         private float pointSize;
@@ -21,9 +21,11 @@ namespace DelveDeeper.Graphics
 
         public readonly static VertexElement[] VertexElements = new VertexElement[]
         {
-            new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
-            new VertexElement(0, sizeof(float) * 3, VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.PointSize, 0)
+            new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0),
+            new VertexElement(sizeof(float) * 3, VertexElementFormat.Single, VertexElementUsage.PointSize, 0)
         };
+        public static readonly VertexDeclaration VertexDeclaration = new VertexDeclaration(VertexElements);
+        VertexDeclaration IVertexType.VertexDeclaration { get { return VertexDeclaration; } }
 
         /// <summary>
         /// 16 bytes: three position floats plus one size float.

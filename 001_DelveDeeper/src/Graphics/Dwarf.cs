@@ -527,19 +527,15 @@ namespace DelveDeeper.Graphics
                 tileEffectIncidental.SetEffectParams(TileLightType.FULL, Dwarf.dwarfTexture, this.origin, Vector3.Zero, true, 1f, Vector4.Zero);
             }
 
-            tileEffectIncidental.Effect.Begin();
             foreach (EffectPass pass  in tileEffectIncidental.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
                 // Alpha blending is turned on per pass and turned off afterwards, so the
                 // transparent sprite edges do not affect later draws.
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = vertexDeclaration;
+                device.BlendState = BlendState.NonPremultiplied;
                 device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList, vertices, 0, 2);
-                pass.End();
             }
-            tileEffectIncidental.Effect.End();
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -1631,7 +1627,6 @@ namespace DelveDeeper.Graphics
                 vertices[5].TextureCoordinate.X = textureIndexX / NUM_TEXTURES_X;
                 vertices[5].TextureCoordinate.Y = (textureIndexY - 1f) / NUM_TEXTURES_Y;
             }
-            this.vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
 
         /// <summary>

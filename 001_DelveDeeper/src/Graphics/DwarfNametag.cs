@@ -113,7 +113,7 @@ namespace DelveDeeper.Graphics
         public void Draw(SpriteBatch spriteBatch, Texture2D blankTexture)
         {
             // Opens and closes its own batch, so the caller must not have a batch already begun.
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(blankTexture, bounds, bgColor);
             // The top and left edges are light and the bottom and right edges dark, which gives
             // the box a raised look.

@@ -479,7 +479,7 @@ namespace DelveDeeper.Graphics
             // Every channel is scaled by the fade factor, so the scene rises from black and
             // transparent to full colour together.
             Color newColor = new Color(this.colorFactor, this.colorFactor, this.colorFactor, this.colorFactor);
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             // The two background textures each cover half the viewport width, left and right.
             int halfWidth = bounds.Center.X;
             sb.Draw(backgroundTextureLeft, new Rectangle(bounds.Left, bounds.Top, halfWidth, this.bounds.Height), newColor);

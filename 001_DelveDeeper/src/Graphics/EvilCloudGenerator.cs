@@ -40,8 +40,6 @@ namespace DelveDeeper.Graphics
         {
             evilClouds = new List<EvilCloud>();
 
-            // Create dust sprite vertex declaration
-            pointSpriteVertexDeclaration = new VertexDeclaration(device, DustPointSprite.VertexElements);
         }
         #endregion
 
@@ -126,23 +124,16 @@ namespace DelveDeeper.Graphics
                 particleEffect.SetEffectParams(evilCloudTexture, ambient, alpha);
 
                 particleEffect.Effect.CurrentTechnique = particleEffect.Effect.Techniques["PointSpritesEvilCloud"];
-                device.RenderState.PointSpriteEnable = true;
 
-                particleEffect.Effect.Begin();
                 foreach (EffectPass currentPass in particleEffect.Effect.CurrentTechnique.Passes)
                 {
-                    currentPass.Begin();
+                    currentPass.Apply();
 
-                    device.VertexDeclaration = pointSpriteVertexDeclaration;
                     device.DrawUserPrimitives<DustPointSprite>(
                             PrimitiveType.PointList, vertices, 0, vertices.Length);
 
-                    currentPass.End();
                 }
-                particleEffect.Effect.End();
 
-                // Point sprites are switched off again so later draws render normally.
-                device.RenderState.PointSpriteEnable = false;
             }
         }
         #endregion

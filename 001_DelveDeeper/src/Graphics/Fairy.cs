@@ -148,8 +148,6 @@ namespace DelveDeeper.Graphics
 
         public void Load(GraphicsDevice device, Microsoft.Xna.Framework.Content.ContentManager content)
         {
-            fairyVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            bgincidetnalVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
 
             fairyDustEffect = new FairyDustEffect();
             fairyDustEffect.Load(content);
@@ -333,26 +331,22 @@ namespace DelveDeeper.Graphics
             // relative to it.
             tileEffect.SetEffectParams(this.depth, this.tileLightType, this.center, 1f, fountainTexture, false, isHilighted);
 
-            tileEffect.Effect.Begin();
 
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                // The alpha blend state is set inside the pass, after pass.Begin, and turned back
+                // The alpha blend state is set inside the pass, after pass.Apply, and turned back
                 // off once all passes are done.
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                device.VertexDeclaration = this.bgincidetnalVertexDeclaration;
                 device.DrawUserPrimitives<VertexPositionNormalTexture>(PrimitiveType.TriangleList, bgincidentalVertices,
                     0, 2);
 
-                pass.End();
             }
 
-            tileEffect.Effect.End();
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         //Also modeled after treasure sack
@@ -369,24 +363,20 @@ namespace DelveDeeper.Graphics
 
             // Draw the sprite
 
-            tileEffectIncidentalEffect.Effect.Begin();
 
             foreach (EffectPass pass in tileEffectIncidentalEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = this.fairyVertexDeclaration;
+                device.BlendState = BlendState.NonPremultiplied;
                 device.DrawUserPrimitives<VertexPositionNormalTexture>(PrimitiveType.TriangleList, fairyVertices,
                     0, 2);
 
-                pass.End();
             }
 
-            tileEffectIncidentalEffect.Effect.End();
 
             //Set the AlphaBlendEnabled back to false for further drawing
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -460,7 +450,6 @@ namespace DelveDeeper.Graphics
             fairyVertices[5].TextureCoordinate.X = right;
             fairyVertices[5].TextureCoordinate.Y = 0f;
 
-            this.fairyVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
 
             // The fountain only needs new vertices when its frame has changed
             if (justFairy)
@@ -513,7 +502,6 @@ namespace DelveDeeper.Graphics
             bgincidentalVertices[5].TextureCoordinate.X = fountainFrameLocX / 3f;
             bgincidentalVertices[5].TextureCoordinate.Y = 0f;
 
-            this.bgincidetnalVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
         }
 
         #endregion Rendering

@@ -9,7 +9,7 @@ namespace DelveDeeper.Graphics
     /// Vertex layout for one point sprite: position (12 bytes) followed by size (4 bytes). Field
     /// order must match VertexElements and SizeInBytes.
     /// </summary>
-    public struct FairyDustPointSprite
+    public struct FairyDustPointSprite : IVertexType
     {
         private Vector3 position;
         private float pointSize;
@@ -23,9 +23,11 @@ namespace DelveDeeper.Graphics
         public static readonly VertexElement[] VertexElements =
             new VertexElement[]
             {
-                new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
-                new VertexElement(0, sizeof(float) * 3, VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.PointSize, 0),
+                new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0),
+                new VertexElement(sizeof(float) * 3, VertexElementFormat.Single, VertexElementUsage.PointSize, 0),
             };
+        public static readonly VertexDeclaration VertexDeclaration = new VertexDeclaration(VertexElements);
+        VertexDeclaration IVertexType.VertexDeclaration { get { return VertexDeclaration; } }
 
         public static int SizeInBytes = sizeof(float) * 4;
     }
@@ -177,7 +179,6 @@ namespace DelveDeeper.Graphics
             // Load must run before Update or Draw, because the particle list is created here.
             this.fairyDust = new List<FairyDust>();
 
-            this.pointSpriteVertexDeclaration = new VertexDeclaration(device, FairyDustPointSprite.VertexElements);
         }
 
         public void Update(double totalGameTime, Vector3 origin, Random randomClass)
@@ -306,27 +307,21 @@ namespace DelveDeeper.Graphics
 
                 particleEffect.Effect.CurrentTechnique = particleEffect.Effect.Techniques["FairyDust"];
 
-                // Point sprites and blending are switched off after drawing so later geometry is
+                // Blending is switched off after drawing so later geometry is
                 // unaffected.
-                device.RenderState.PointSpriteEnable = true;
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                particleEffect.Effect.Begin();
 
                 foreach (EffectPass pass in particleEffect.Effect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
+                    pass.Apply();
 
-                    device.VertexDeclaration = this.pointSpriteVertexDeclaration;
                     device.DrawUserPrimitives<FairyDustPointSprite>(PrimitiveType.PointList, vertices, 0, vertices.Length);
 
-                    pass.End();
                 }
 
-                particleEffect.Effect.End();
 
-                device.RenderState.PointSpriteEnable = false;
-                device.RenderState.AlphaBlendEnable = false;
+                device.BlendState = BlendState.Opaque;
             }
         }
 

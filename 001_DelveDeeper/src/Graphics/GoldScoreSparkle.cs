@@ -147,7 +147,7 @@ namespace DelveDeeper.Graphics
         {
             // Each call opens and closes its own batch, so it must not be called inside another
             // Begin/End pair.
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             for (int i = 0; i < sparkles.Count; ++i)
             {
@@ -276,7 +276,7 @@ namespace DelveDeeper.Graphics
 
         public void Draw(SpriteBatch sb, Texture2D sparkleTexture)
         {
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             for (int i = 0; i < sparkles.Count; ++i)
             {

@@ -227,6 +227,8 @@ namespace DelveDeeper.Graphics
 
         private VertexDeclaration pointSpriteVertexDeclaration;
 
+        private static readonly BlendState oneOneBlend = new BlendState { ColorSourceBlend = Blend.One, AlphaSourceBlend = Blend.One, ColorDestinationBlend = Blend.One, AlphaDestinationBlend = Blend.One };
+
         private bool IsFacingLeft;
 
         private FireType fireType;
@@ -248,7 +250,6 @@ namespace DelveDeeper.Graphics
         {
             fireballs = new List<Fireball>();
             
-            pointSpriteVertexDeclaration = new VertexDeclaration(device, DragonFirePointSprite.VertexElements);
         }
 
         public void Update(double totalGameTime, Random randomClass)
@@ -352,30 +353,19 @@ namespace DelveDeeper.Graphics
                 particleEffect.SetEffectParams(fireballTexture, fireballs[0].Color);
                 particleEffect.Effect.CurrentTechnique = particleEffect.Effect.Techniques["Fireball"];
 
-                device.RenderState.PointSpriteEnable = true;
-                device.RenderState.AlphaBlendEnable = true;
                 // One/One blending is additive, so overlapping particles brighten each other.
-                device.RenderState.SourceBlend = Blend.One;
-                device.RenderState.DestinationBlend = Blend.One;
+                device.BlendState = oneOneBlend;
 
-                particleEffect.Effect.Begin();
 
                 foreach (EffectPass pass in particleEffect.Effect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
-                    device.VertexDeclaration = pointSpriteVertexDeclaration;
+                    pass.Apply();
                     device.DrawUserPrimitives<DragonFirePointSprite>(PrimitiveType.PointList, pointSprites, 0, pointSprites.Length);
-                    pass.End();
                 }
 
-                particleEffect.Effect.End();
 
-                // These states are restored afterwards, so later drawing gets the usual alpha
-                // blending again.
-                device.RenderState.PointSpriteEnable = false;
-                device.RenderState.AlphaBlendEnable = false;
-                device.RenderState.SourceBlend = Blend.One;
-                device.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+                // Blending is switched off again afterwards, so later drawing is not additive.
+                device.BlendState = BlendState.Opaque;
             }
         }
 

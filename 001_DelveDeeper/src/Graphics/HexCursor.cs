@@ -75,25 +75,21 @@ namespace DelveDeeper.Graphics
 
             basicEffect.Effect.Texture = texture;
 
-            basicEffect.Effect.Begin();
 
             foreach (var pass in basicEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                // Blending is turned on inside the pass and turned off again after Effect.End, so
+                // Blending is turned on inside the pass and turned off again after the passes, so
                 // later draws are not left blended.
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                device.VertexDeclaration = vertexDeclaration;
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                pass.End();
             }
 
-            basicEffect.Effect.End();
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
 
@@ -147,7 +143,6 @@ namespace DelveDeeper.Graphics
             vertices[5].TextureCoordinate.X = (0.0f / 3.0f);
             vertices[5].TextureCoordinate.Y = 0.0f;
 
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
         }
 
 

@@ -139,25 +139,22 @@ namespace DelveDeeper.Graphics
             basicEffect.SetWorld(origin);
 
             basicEffect.Effect.Texture = lanternTexture;
+            // Lighting off: these quads carry no normals, and the unlit colour equals the lit one here.
+            basicEffect.Effect.LightingEnabled = false;
 
-            basicEffect.Effect.Begin();
 
             foreach (EffectPass pass in basicEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.SamplerStates[0].MipFilter = TextureFilter.Point;
-                device.SamplerStates[0].MinFilter = TextureFilter.Point;
-                device.SamplerStates[0].MagFilter = TextureFilter.Point;
+                device.SamplerStates[0] = SamplerState.PointClamp;
 
-                device.VertexDeclaration = vertexDeclaration;
 
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                pass.End();
             }
+            basicEffect.Effect.LightingEnabled = true;
 
-            basicEffect.Effect.End();
         }
 
 
@@ -193,7 +190,6 @@ namespace DelveDeeper.Graphics
             vertices[5].TextureCoordinate.X    = ((textureLocX) / 3.0f);
             vertices[5].TextureCoordinate.Y    = 0.0f;
 
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
     }
 }

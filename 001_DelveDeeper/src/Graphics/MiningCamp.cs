@@ -90,7 +90,7 @@ namespace DelveDeeper.Graphics
         public void Init(GraphicsDevice device)
         {
             mapIndices = new int[3];
-            effect = new BasicEffect(device, null);
+            effect = new BasicEffect(device);
             effect.Alpha = 1;
             effect.DiffuseColor = new Vector3(1.0f, 1.0f, 1.0f);
             effect.SpecularColor = new Vector3(1.0f, 1.0f, 1.0f);
@@ -101,16 +101,7 @@ namespace DelveDeeper.Graphics
             effect.World = Matrix.Identity;
             
             // Builds the vertex arrays, which must exist before any Draw or MousePosition call.
-            // LoadVerticies already creates the four declarations, so the ones below replace them.
             LoadVerticies(device);//Creates all of the Mining Camp Verticies
-            //Bottom Camp Texture
-            bottomCampVertexDeclartaion = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            //Top camp Texture
-            topCampVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            //Incidental Texture
-            incidentalVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            //Banner Texture
-            bannerVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
         }
 
         /// <summary>
@@ -142,21 +133,17 @@ namespace DelveDeeper.Graphics
                 tileLightIncidentals.SetEffectParams(TileLightType.FULL, campTexture, botOrigin, botOrigin, true, 1.0f, Vector4.Zero);
             // The highlight adds the Vector4 (2,2,0,1) as a tint parameter. Without a highlight it
             // passes zero.
-            tileLightIncidentals.Effect.Begin();
             foreach (EffectPass pass in tileLightIncidentals.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
                 // Alpha blending is switched on inside the pass and always switched off
                 // afterwards, so later draws start opaque.
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = bottomCampVertexDeclartaion;
+                device.BlendState = BlendState.NonPremultiplied;
                 // Six vertices form two triangles. The bottom layer uses the lower-left quarter of
                 // the camp texture, U 0 to 0.5 and V 0.5 to 1.
                 device.DrawUserPrimitives<VertexPositionNormalTexture>(PrimitiveType.TriangleList, bottomCampVertices, 0, 2);
-                pass.End();
             }
-            tileLightIncidentals.Effect.End();
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }//--------------------------------------------------------------------------------
 
         /// <summary>
@@ -169,54 +156,40 @@ namespace DelveDeeper.Graphics
             //Top camp Texture
             texturedColoredEffect.SetEffectParams(topOrigin, 1.0f, campTexture);
             // Blending stays on for all three foreground layers and is cleared once at the end.
-            device.RenderState.AlphaBlendEnable = true;
-            texturedColoredEffect.Effect.Begin();
+            device.BlendState = BlendState.NonPremultiplied;
             foreach (EffectPass pass in texturedColoredEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
-                device.VertexDeclaration = topCampVertexDeclaration;
+                pass.Apply();
                 // The top layer sits at Y = 1 over the tiles and samples the top half of the
                 // texture, V 0 to 0.5.
                 device.DrawUserPrimitives<VertexPositionNormalTexture>(PrimitiveType.TriangleList, topCampVertices, 0, 2);
-                pass.End();
             }
-            texturedColoredEffect.Effect.End();
 
             //Incidental Texture
             if(isHilighted)
                 tileLightIncidentals.SetEffectParams(TileLightType.FULL, campTexture, botOrigin, botOrigin, true, 1.0f, new Vector4(2,2,0,1));
             else
                 tileLightIncidentals.SetEffectParams(TileLightType.FULL, campTexture, botOrigin, botOrigin, true, 1.0f, Vector4.Zero);
-            tileLightIncidentals.Effect.Begin();
             foreach (EffectPass pass in tileLightIncidentals.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
-                device.VertexDeclaration = incidentalVertexDeclaration;
+                pass.Apply();
                 // The overlay uses the lower-right quarter, U 0.5 to 1 and V 0.5 to 1, lit the
                 // same way as the bottom layer.
                 device.DrawUserPrimitives<VertexPositionNormalTexture>(PrimitiveType.TriangleList, incidentalVertices, 0, 2);
-                pass.End();
             }
-            tileLightIncidentals.Effect.End();
             
             //Banner draw
             if (textureIndex != -1)
             {
                 texturedColoredEffect.SetEffectParams(bannerOrigin, 1.0f, bannerTexture);
-                texturedColoredEffect.Effect.Begin();
                 foreach (EffectPass pass in texturedColoredEffect.Effect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
-                    // Uses the top declaration; all four declarations share the same vertex
-                    // format.
-                    device.VertexDeclaration = topCampVertexDeclaration;
+                    pass.Apply();
                     device.DrawUserPrimitives<VertexPositionNormalTexture>(PrimitiveType.TriangleList, bannerVertices, 0, 2);
-                    pass.End();
                 }
-                texturedColoredEffect.Effect.End();
             }
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -423,16 +396,6 @@ namespace DelveDeeper.Graphics
             bannerVertices[5].TextureCoordinate.Y = 0.0f;
             #endregion
 
-            #region Create Declarations
-            //Bottom Camp Texture
-            bottomCampVertexDeclartaion = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            //Top camp Texture
-            topCampVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            //Incidental Texture
-            incidentalVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            //Banner Texture
-            bannerVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            #endregion
         }
         #endregion
     }

@@ -486,7 +486,7 @@ namespace DelveDeeper.Graphics
         }
 
         /// <summary>
-        /// Draws each digit with its own world transform and effect Begin/End, then draws the sign
+        /// Draws each digit with its own world transform and effect pass loop, then draws the sign
         /// quad for COMBAT_DAMAGE and HEALING.
         /// </summary>
         public void Draw(GraphicsDevice device, Texture2D treasureNumbersTexture,
@@ -494,6 +494,8 @@ namespace DelveDeeper.Graphics
         {
             // One texture holds every digit and sign cell, 12 columns by 4 rows.
             basicEffect.Effect.Texture = treasureNumbersTexture;
+            // Lighting off: these quads carry no normals, and the unlit colour equals the lit one here.
+            basicEffect.Effect.LightingEnabled = false;
 
             switch (numberDigits)
             {
@@ -510,21 +512,17 @@ namespace DelveDeeper.Graphics
                             basicEffect.SetWorldAndAlpha(origin[0], alpha);
                         }
 
-                        basicEffect.Effect.Begin();
 
                         foreach (var pass in basicEffect.Effect.CurrentTechnique.Passes)
                         {
-                            pass.Begin();
+                            pass.Apply();
 
-                            device.VertexDeclaration = vertexDeclarationOnes;
 
                             device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList,
                               verticesOnes, 0, 2);
 
-                            pass.End();
                         }
 
-                        basicEffect.Effect.End();
                         break;
                     }
                 case 2:
@@ -540,21 +538,17 @@ namespace DelveDeeper.Graphics
                             basicEffect.SetWorldAndAlpha(origin[0], alpha);
                         }
 
-                        basicEffect.Effect.Begin();
 
                         foreach (var pass in basicEffect.Effect.CurrentTechnique.Passes)
                         {
-                            pass.Begin();
+                            pass.Apply();
 
-                            device.VertexDeclaration = vertexDeclarationOnes;
 
                             device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList,
                               verticesOnes, 0, 2);
 
-                            pass.End();
                         }
 
-                        basicEffect.Effect.End();
 
                         // draw the second
 
@@ -567,21 +561,17 @@ namespace DelveDeeper.Graphics
                             basicEffect.SetWorldAndAlpha(origin[1], alpha);
                         }
 
-                        basicEffect.Effect.Begin();
 
                         foreach (var pass in basicEffect.Effect.CurrentTechnique.Passes)
                         {
-                            pass.Begin();
+                            pass.Apply();
 
-                            device.VertexDeclaration = vertexDeclarationTens;
 
                             device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList,
                               verticesTens, 0, 2);
 
-                            pass.End();
                         }
 
-                        basicEffect.Effect.End();
                         break;
                     }
                 case 3:
@@ -597,21 +587,17 @@ namespace DelveDeeper.Graphics
                             basicEffect.SetWorldAndAlpha(origin[0], alpha);
                         }
 
-                        basicEffect.Effect.Begin();
 
                         foreach (var pass in basicEffect.Effect.CurrentTechnique.Passes)
                         {
-                            pass.Begin();
+                            pass.Apply();
 
-                            device.VertexDeclaration = vertexDeclarationOnes;
 
                             device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList,
                               verticesOnes, 0, 2);
 
-                            pass.End();
                         }
 
-                        basicEffect.Effect.End();
 
                         // draw the second
                         if (numberType == NumberType.COMBAT_DAMAGE)
@@ -623,21 +609,17 @@ namespace DelveDeeper.Graphics
                             basicEffect.SetWorldAndAlpha(origin[1], alpha);
                         }
 
-                        basicEffect.Effect.Begin();
 
                         foreach (var pass in basicEffect.Effect.CurrentTechnique.Passes)
                         {
-                            pass.Begin();
+                            pass.Apply();
 
-                            device.VertexDeclaration = vertexDeclarationTens;
 
                             device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList,
                               verticesTens, 0, 2);
 
-                            pass.End();
                         }
 
-                        basicEffect.Effect.End();
 
                         // draw the third
                         if (numberType == NumberType.COMBAT_DAMAGE)
@@ -649,21 +631,17 @@ namespace DelveDeeper.Graphics
                             basicEffect.SetWorldAndAlpha(origin[2], alpha);
                         }
 
-                        basicEffect.Effect.Begin();
 
                         foreach (var pass in basicEffect.Effect.CurrentTechnique.Passes)
                         {
-                            pass.Begin();
+                            pass.Apply();
 
-                            device.VertexDeclaration = vertexDeclarationHundreds;
 
                             device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList,
                               verticesHundreds, 0, 2);
 
-                            pass.End();
                         }
 
-                        basicEffect.Effect.End();
                         break;
                     }
             }
@@ -710,24 +688,19 @@ namespace DelveDeeper.Graphics
                             break;
                         }
                 }
-                basicEffect.Effect.Begin();
 
                 foreach (var pass in basicEffect.Effect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
+                    pass.Apply();
 
-                    // Reuses the Ones declaration. It has the same VertexPositionTexture layout as
-                    // vertexDeclarationPlus.
-                    device.VertexDeclaration = vertexDeclarationOnes;
 
                     device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList,
                       verticesPlus, 0, 2);
 
-                    pass.End();
                 }
 
-                basicEffect.Effect.End();
             }
+            basicEffect.Effect.LightingEnabled = true;
         }
 
         /// <summary>
@@ -771,8 +744,6 @@ namespace DelveDeeper.Graphics
                         verticesOnes[5].TextureCoordinate.X = (digits[0]) / 12.0f;
                         verticesOnes[5].TextureCoordinate.Y = (numberLocY - 1) / 4.0f;
 
-                        vertexDeclarationOnes = new VertexDeclaration(device,
-                          VertexPositionTexture.VertexElements);
 
 
                         break;
@@ -805,8 +776,6 @@ namespace DelveDeeper.Graphics
                         verticesOnes[5].TextureCoordinate.X = (digits[0]) / 12.0f;
                         verticesOnes[5].TextureCoordinate.Y = (numberLocY - 1) / 4.0f;
 
-                        vertexDeclarationOnes = new VertexDeclaration(device,
-                          VertexPositionTexture.VertexElements);
 
 
                         // In a two-digit number, the Tens quad shows the second, lower-place
@@ -837,8 +806,6 @@ namespace DelveDeeper.Graphics
                         verticesTens[5].TextureCoordinate.X = (digits[1]) / 12.0f;
                         verticesTens[5].TextureCoordinate.Y = (numberLocY - 1) / 4.0f;
 
-                        vertexDeclarationTens = new VertexDeclaration(device,
-                          VertexPositionTexture.VertexElements);
 
                         break;
                     }
@@ -870,8 +837,6 @@ namespace DelveDeeper.Graphics
                         verticesOnes[5].TextureCoordinate.X = (digits[0]) / 12.0f;
                         verticesOnes[5].TextureCoordinate.Y = (numberLocY - 1) / 4.0f;
 
-                        vertexDeclarationOnes = new VertexDeclaration(device,
-                          VertexPositionTexture.VertexElements);
 
 
                         verticesTens = new VertexPositionTexture[6];
@@ -900,8 +865,6 @@ namespace DelveDeeper.Graphics
                         verticesTens[5].TextureCoordinate.X = (digits[1]) / 12.0f;
                         verticesTens[5].TextureCoordinate.Y = (numberLocY - 1) / 4.0f;
 
-                        vertexDeclarationTens = new VertexDeclaration(device,
-                          VertexPositionTexture.VertexElements);
 
                         // In a three-digit number, the Hundreds quad shows the last, ones-place
                         // digit.
@@ -931,8 +894,6 @@ namespace DelveDeeper.Graphics
                         verticesHundreds[5].TextureCoordinate.X = (digits[2]) / 12.0f;
                         verticesHundreds[5].TextureCoordinate.Y = (numberLocY - 1) / 4.0f;
 
-                        vertexDeclarationHundreds = new VertexDeclaration(device,
-                          VertexPositionTexture.VertexElements);
 
                         break;
                     }
@@ -971,8 +932,6 @@ namespace DelveDeeper.Graphics
                         verticesPlus[5].TextureCoordinate.X = (11) / 12.0f;
                         verticesPlus[5].TextureCoordinate.Y = (numberLocY - 1) / 4.0f;
 
-                        vertexDeclarationPlus = new VertexDeclaration(device,
-                          VertexPositionTexture.VertexElements);
 
                         break;
                     }
@@ -1005,8 +964,6 @@ namespace DelveDeeper.Graphics
                         verticesPlus[5].TextureCoordinate.X = (12) / 12.0f;
                         verticesPlus[5].TextureCoordinate.Y = (numberLocY - 1) / 4.0f;
 
-                        vertexDeclarationPlus = new VertexDeclaration(device,
-                          VertexPositionTexture.VertexElements);
 
                         break;
                     }

@@ -72,15 +72,11 @@ namespace DelveDeeper.Graphics
 
         #region Load
         /// <summary>
-        /// Sets up VertexDeclaration
+        /// Sets up the vertices
         /// </summary>
         public void Load(GraphicsDevice device)
         {
-            // Vertices are built first; LoadVerticies also creates a declaration, and the one
-            // created here replaces it.
             LoadVerticies(device);
-            vertexDeclaration = new VertexDeclaration(device,
-            VertexPositionNormalTexture.VertexElements);
         }
         #endregion
 
@@ -92,32 +88,23 @@ namespace DelveDeeper.Graphics
         public void Draw(GraphicsDevice device, Texture2D outerHexTexture, TexturedColoredEffectManager textureColoredEffect)
         {
             textureColoredEffect.SetEffectParams(this.center, 1f, outerHexTexture);
-            textureColoredEffect.Effect.Begin();
 
-            // Sampler states are set inside each pass, after pass.Begin, so every pass draws with
+            // Sampler states are set inside each pass, after pass.Apply, so every pass draws with
             // the same settings.
             foreach (EffectPass pass in textureColoredEffect.Effect.CurrentTechnique.Passes) 
             {
-                pass.Begin();
+                pass.Apply();
                 // Set texture settings.
-                device.SamplerStates[0].AddressU = TextureAddressMode.Clamp;
                 // Clamping keeps coordinates at the tile's edge from wrapping round to the
                 // opposite side of the sheet.
-                device.SamplerStates[0].AddressV = TextureAddressMode.Clamp;
                 // Point filtering reads single texels, so no colour from a neighbouring tile
                 // blends in at the tile's edges.
-                device.SamplerStates[0].MagFilter = TextureFilter.Point;
-                device.SamplerStates[0].MipFilter = TextureFilter.Point;
-                device.SamplerStates[0].MinFilter = TextureFilter.Point;
-                // Tell the device what kind of vertex data we're using.
-                device.VertexDeclaration = vertexDeclaration;
+                device.SamplerStates[0] = SamplerState.PointClamp;
                 // Draw the sprite.
                 device.DrawUserPrimitives(
                 PrimitiveType.TriangleList,
                     vertices, 0, 2);
-                pass.End();
             }
-            textureColoredEffect.Effect.End();
         }
         #endregion
 
@@ -301,7 +288,6 @@ namespace DelveDeeper.Graphics
                     vertices[5].TextureCoordinate.Y = 0.6691543f;
                 }
             }
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
         }
         #endregion
 

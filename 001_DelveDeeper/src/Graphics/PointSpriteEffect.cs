@@ -8,7 +8,7 @@ using Microsoft.Xna.Framework.Content;
 namespace DelveDeeper.Graphics
 {
     #region VertexDeclarationNeeded
-    public struct TreasurePointSprite
+    public struct TreasurePointSprite : IVertexType
     {
         /// <summary>
         /// Position is a Vector3 at offset 0, so the point size follows at byte 12; the field order
@@ -17,16 +17,16 @@ namespace DelveDeeper.Graphics
         public static readonly VertexElement[] VertexElements = new VertexElement[]
         {
              new VertexElement(
-             0, // stream
              0, // offset
              VertexElementFormat.Vector3, // format
-             VertexElementMethod.Default, // method type
              VertexElementUsage.Position, // usage
              0),  // usage index
 
-            new VertexElement(0, 12, VertexElementFormat.Single, VertexElementMethod.Default,
+            new VertexElement(12, VertexElementFormat.Single,
                 VertexElementUsage.PointSize, 0)
         };
+        public static readonly VertexDeclaration VertexDeclaration = new VertexDeclaration(VertexElements);
+        VertexDeclaration IVertexType.VertexDeclaration { get { return VertexDeclaration; } }
 
         // Describes the byte size of the structure.
         public static int SizeInBytes = (3 + 1) * sizeof(float);
@@ -45,21 +45,21 @@ namespace DelveDeeper.Graphics
     /// Same layout as TreasurePointSprite; the cloud generator reuses this declaration for its
     /// sprites too.
     /// </summary>
-    public struct DustPointSprite
+    public struct DustPointSprite : IVertexType
     {
         public static readonly VertexElement[] VertexElements = new VertexElement[]
         {
              new VertexElement(
-             0, // stream
              0, // offset
              VertexElementFormat.Vector3, // format
-             VertexElementMethod.Default, // method type
              VertexElementUsage.Position, // usage
              0),  // usage index
 
-            new VertexElement(0, 12, VertexElementFormat.Single, VertexElementMethod.Default,
+            new VertexElement(12, VertexElementFormat.Single,
                 VertexElementUsage.PointSize, 0)
         };
+        public static readonly VertexDeclaration VertexDeclaration = new VertexDeclaration(VertexElements);
+        VertexDeclaration IVertexType.VertexDeclaration { get { return VertexDeclaration; } }
 
         // Describes the byte size of the structure.
         public static int SizeInBytes = (3 + 1) * sizeof(float);
@@ -109,8 +109,6 @@ namespace DelveDeeper.Graphics
         {
             dust = new List<Dust>();
 
-            // Create dust sprite vertex declaration
-            pointSpriteVertexDeclaration = new VertexDeclaration(device, DustPointSprite.VertexElements);
         }
         #endregion
 
@@ -225,28 +223,19 @@ namespace DelveDeeper.Graphics
                 {
                     particleEffect.Effect.CurrentTechnique = particleEffect.Effect.Techniques["PointSpritesDustDark"];
                 }
-                device.RenderState.PointSpriteEnable = true;
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                particleEffect.Effect.Begin();
                 foreach (EffectPass currentPass in particleEffect.Effect.CurrentTechnique.Passes)
                 {
-                    currentPass.Begin();
+                    currentPass.Apply();
 
-                    // The declaration is set inside each pass so every pass draws with the point
-                    // sprite layout.
-                    device.VertexDeclaration = pointSpriteVertexDeclaration;
                     device.DrawUserPrimitives<DustPointSprite>(
                             PrimitiveType.PointList, vertices, 0, vertices.Length);
 
-                    currentPass.End();
                 }
-                particleEffect.Effect.End();
 
-                // Render states are switched back off so later draws are not blended or drawn as
-                // point sprites.
-                device.RenderState.AlphaBlendEnable = false;
-                device.RenderState.PointSpriteEnable = false;
+                // Blending is switched back off so later draws are not blended.
+                device.BlendState = BlendState.Opaque;
             }
         }
 

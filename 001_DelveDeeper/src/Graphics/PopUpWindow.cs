@@ -336,7 +336,7 @@ namespace DelveDeeper.Graphics
         #region Draw
         public void Draw(SpriteBatch sb)
         {
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // The box is 633 by 225 pixels; it is always drawn at origin and is not scaled.
             Rectangle origRect = new Rectangle((int)origin.X, (int)origin.Y, 633, 225);

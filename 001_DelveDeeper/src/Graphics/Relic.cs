@@ -115,8 +115,7 @@ namespace DelveDeeper.Graphics
         }
 
         /// <summary>
-        /// Must run before Draw or the mouse corner properties, since it creates the vertices and
-        /// their declaration.
+        /// Must run before Draw or the mouse corner properties, since it creates the vertices.
         /// </summary>
         public void Load(GraphicsDevice device)
         {
@@ -156,7 +155,7 @@ namespace DelveDeeper.Graphics
             }
             
             // The first pass uses the alpha texture with the pulsing ambient. Parameters are set
-            // before Effect.Begin, so the passes pick them up.
+            // before the pass loop, so the passes pick them up.
             tileLightIncidentalEffect.SetEffectParams(
                 tiles[index].TileLightType,
                 relicAlphaTexture,
@@ -164,24 +163,20 @@ namespace DelveDeeper.Graphics
                 tiles[index].Center,
                 true, 1, ambient);
 
-            // Each SetEffectParams call gets its own Begin/End pair, because the texture and
+            // Each SetEffectParams call gets its own pass loop, because the texture and
             // ambient differ between the two passes.
-            tileLightIncidentalEffect.Effect.Begin();
 
             foreach (EffectPass pass in tileLightIncidentalEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
-                // Set after pass.Begin, so a render state applied by the pass cannot turn blending
+                pass.Apply();
+                // Set after pass.Apply, so a render state applied by the pass cannot turn blending
                 // back off. The second loop does not set it again and relies on it still being on.
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = vertexDeclaration;
-                // Two triangles from the six vertices built in LoadVerticies. vertices and
-                // vertexDeclaration are null until Load has run.
+                device.BlendState = BlendState.NonPremultiplied;
+                // Two triangles from the six vertices built in LoadVerticies. vertices are
+                // null until Load has run.
                 device.DrawUserPrimitives(PrimitiveType.TriangleList,
                     vertices, 0, 2);
-                pass.End();
             }
-            tileLightIncidentalEffect.Effect.End();
 
             // The second pass draws the same quad with the relic texture over the first. Ambient
             // is zero, and blending is still enabled.
@@ -192,20 +187,16 @@ namespace DelveDeeper.Graphics
                 tiles[index].Center,
                 true, 1, Vector4.Zero);
 
-            tileLightIncidentalEffect.Effect.Begin();
 
             foreach (EffectPass pass in tileLightIncidentalEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
-                device.VertexDeclaration = vertexDeclaration;
+                pass.Apply();
                 device.DrawUserPrimitives(PrimitiveType.TriangleList,
                     vertices, 0, 2);
-                pass.End();
             }
-            tileLightIncidentalEffect.Effect.End();
             // Blending is switched off only after both passes, so geometry drawn afterwards is not
             // blended.
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -260,11 +251,6 @@ namespace DelveDeeper.Graphics
             vertices[5].Position = new Vector3(WIDTH / 2, 0, -LENGTH / 2);
             vertices[5].TextureCoordinate.X = textureLocX / NUM_TEXTURES_X;
             vertices[5].TextureCoordinate.Y = (textureLocY - 1) / NUM_TEXTURES_Y;
-
-            // Rebuilt on every load along with the vertices. Draw sets it on the device before
-            // each DrawUserPrimitives call.
-            vertexDeclaration = new VertexDeclaration(device,
-            VertexPositionTexture.VertexElements);
 
             // Cleared so that Update rebuilds only after the next change to Opened.
             changed = false;

@@ -201,7 +201,7 @@ namespace DelveDeeper.Graphics
         //////////////////////////////////////////////////////////////////////////
         public void DrawEmpty(SpriteBatch sb)
         {
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             // The empty panel takes a 410x320 source area, while DrawWithData takes 640x480, and
             // both are drawn into the same 640x480 bounds.
             sb.Draw(relicSellTexture, bounds,  new Rectangle(0, 0, 410, 320), Color.White);
@@ -398,7 +398,7 @@ namespace DelveDeeper.Graphics
             ///////////////////////////////////////////////////////
             //DRAW////////////////////////////////////////////////
             ///////////////////////////////////////////////////////
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             sb.Draw(relicSellTexture, bounds, new Rectangle(0, 0, 640, 480), Color.White);
             // Portrait locations are 1-based cells on a 96 pixel grid. For example, PortLocX 3 and
             // PortLocY 2 read the cell at (192, 96).

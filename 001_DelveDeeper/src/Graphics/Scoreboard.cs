@@ -238,7 +238,7 @@ namespace DelveDeeper.Graphics
         /// </summary>
         public void Draw(SpriteBatch spriteBatch, global::DelveDeeper.GamePhases.PlayersData playerData, int curPlayer)
         {
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             //draw backgrop for scoreboard
             switch (numPlayers)

@@ -59,7 +59,6 @@ namespace DelveDeeper.Graphics
         {
             sparkles = new List<Sparkle>();
 
-            pointSpriteVertexDeclaration = new VertexDeclaration(device, TreasurePointSprite.VertexElements);
         }
         #endregion
 
@@ -147,7 +146,7 @@ namespace DelveDeeper.Graphics
         #region Draw
         public void DrawSparkles(GraphicsDevice device, ParticleEffectManager particleEffect, Texture2D sparkleTexture, int camPosY, Random randomClass)
         {
-            // With no sparkles nothing is drawn and the point sprite state is left as it is.
+            // With no sparkles nothing is drawn.
             if (sparkles.Count > 0)
             {
                 //this is the list of points to be a single blit for all sparkles belonging to the one generator
@@ -168,26 +167,18 @@ namespace DelveDeeper.Graphics
                 //set the point sprite technique for rendering
                 particleEffect.Effect.CurrentTechnique = particleEffect.Effect.Techniques["PointSprites"];
 
-                //enable point sprites on the current rendering device
-                device.RenderState.PointSpriteEnable = true;
 
                 //draw with the point sprite particle effect
-                particleEffect.Effect.Begin();
 
                 foreach (EffectPass pass in particleEffect.Effect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
+                    pass.Apply();
 
                     //configure the graphics device to use all point sprite vertices in the array
-                    device.VertexDeclaration = pointSpriteVertexDeclaration;
                     device.DrawUserPrimitives(PrimitiveType.PointList, points, 0, points.Length);
 
-                    pass.End();
                 }
-                particleEffect.Effect.End();
 
-                //point sprites disable
-                device.RenderState.PointSpriteEnable = false;
             }
         }
         #endregion

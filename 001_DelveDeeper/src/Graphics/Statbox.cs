@@ -172,7 +172,7 @@ namespace DelveDeeper.Graphics
                 previousPlayerColor = playerColor;
             }
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // Box frames are always drawn, whether or not the player owns five dwarves. The source
             // rectangles match the 195x260 and 160x115 sizes that UpdateBounds gives the selected

@@ -142,16 +142,6 @@ namespace DelveDeeper.Graphics
             //load the verticies
             LoadVerticies(device);
 
-            //create the vertex declaration
-            this.vertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            // The declarations all describe the same VertexPositionNormalTexture layout; they
-            // differ only in which vertex array they accompany at draw time.
-            this.bgVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.rightStairVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.leftStairVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.bridgeVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.supportsVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.bgVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
 
             //set changed to true
             changed = true;
@@ -181,29 +171,21 @@ namespace DelveDeeper.Graphics
             //set up my tile effect
             tileEffect.SetEffectParams(depth, tileLightType, center, scale, background.TilesetTexture, false, isHilighted);
 
-            //start directing...
-            tileEffect.Effect.Begin();
 
             //loop through my passes
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
                 //start a pass...
-                pass.Begin();
+                pass.Apply();
 
                 //draw the background...
 
-                //set vertex delcaration... device... etc.
-                device.VertexDeclaration = this.bgVertexDeclaration;
 
                 //draw
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, bgvertices, 0, 2);
 
-                //end the pass
-                pass.End();
             }//end loop through passes
 
-            //end the pass
-            tileEffect.Effect.End();
         }
 
         //draws this tile - foreground portion
@@ -212,29 +194,21 @@ namespace DelveDeeper.Graphics
             //set up my tile effect
             tileEffect.SetEffectParams(depth, tileLightType, center, scale, tileset.TilesetTexture, true, isHilighted);
 
-            //start directing...
-            tileEffect.Effect.Begin();
 
             //loop through my passes
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
                 //start a pass...
-                pass.Begin();
+                pass.Apply();
 
                 //draw the foreground...
 
-                //set vertex delcaration... device... etc.
-                device.VertexDeclaration = this.vertexDeclaration;
 
                 //draw
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, fgvertices, 0, 2);
 
-                //end the pass
-                pass.End();
             }//end loop through passes
 
-            //end the pass
-            tileEffect.Effect.End();
         }//end draw
 
         //draws this tile - as the unexplored hex
@@ -245,29 +219,21 @@ namespace DelveDeeper.Graphics
             tileEffectIncidentals.SetEffectParams(TileLightType.FULL, tileset.TilesetTexture, center, center,
                 true, 1f, new Vector4(0.01f, 0.01f, 0.01f, 0.01f));
 
-            //start directing...
-            tileEffectIncidentals.Effect.Begin();
 
             //loop through my passes
             foreach (EffectPass pass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
                 //start a pass...
-                pass.Begin();
+                pass.Apply();
 
                 //draw the foreground...
 
-                //set vertex delcaration... device... etc.
-                device.VertexDeclaration = this.vertexDeclaration;
 
                 //draw
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, fgvertices, 0, 2);
 
-                //end the pass
-                pass.End();
             }//end loop through passes
 
-            //end the pass
-            tileEffectIncidentals.Effect.End();
         }//end draw null
 
         //draws this tile - with up stairs...
@@ -277,45 +243,35 @@ namespace DelveDeeper.Graphics
             //set up my tile effect
             tileEffect.SetEffectParams(depth, tileLightType, center, scale, stairTexture, false, isHilighted);
 
-            //start directing...
-            tileEffect.Effect.Begin();
 
             //loop through my passes
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
                 //start a pass...
-                pass.Begin();
+                pass.Apply();
 
                 //draw with alpha testing   
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
                 //draw the stairs...
                 if (isLeft)
                 {
-                    //set vertex delcaration... device... etc.
-                    device.VertexDeclaration = this.leftStairVertexDeclaration;
 
                     //draw
                     device.DrawUserPrimitives(PrimitiveType.TriangleList, leftStairVertices, 0, 2);
                 }
                 else //draw the other set
                 {
-                    //set vertex delcaration... device... etc.
-                    device.VertexDeclaration = this.rightStairVertexDeclaration;
 
                     //draw
                     device.DrawUserPrimitives(PrimitiveType.TriangleList, rightStairVertices, 0, 2);
                 }//end else for right stairs
 
-                //end the pass
-                pass.End();
             }//end loop through passes
 
-            //end the pass
-            tileEffect.Effect.End();
 
             //turn off blending if we turned it on
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }//end draws stairs
 
         //draws this tile - with a bridge...
@@ -324,33 +280,25 @@ namespace DelveDeeper.Graphics
             //set up my tile effect
             tileEffect.SetEffectParams(depth, tileLightType, center, scale, supportsBridgesTexture, false, isHilighted);
 
-            //start directing...
-            tileEffect.Effect.Begin();
 
             //loop through my passes
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
                 //start a pass...
-                pass.Begin();
+                pass.Apply();
 
                 //draw with alpha testing   
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
                 //draw the bridge...
-                //set vertex delcaration... device... etc.
-                device.VertexDeclaration = this.bridgeVertexDeclaration;
                 //draw
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, bridgeVertices, 0, 2);
 
-                //end the pass
-                pass.End();
             }//end loop through passes
 
-            //end the pass
-            tileEffect.Effect.End();
 
             //turn off blending if we turned it on
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }//end draws bridge
 
         //draws this tile - with supports...
@@ -359,34 +307,26 @@ namespace DelveDeeper.Graphics
             //set up my tile effect
             tileEffect.SetEffectParams(depth, tileLightType, center, scale, supportsBridgesTexture, false, isHilighted);
 
-            //start directing...
-            tileEffect.Effect.Begin();
 
             //loop through my passes
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
                 //start a pass...
-                pass.Begin();
+                pass.Apply();
 
                 //draw with alpha testing   
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
                 //draw the supports...
-                //set vertex delcaration... device... etc.
-                device.VertexDeclaration = this.supportsVertexDeclaration;
 
                 //draw
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, supportsVertices, 0, 2);
 
-                //end the pass
-                pass.End();
             }//end loop through passes
 
-            //end the pass
-            tileEffect.Effect.End();
 
             //turn off blending if we turned it on
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
 
         }//end draws supports...
 
@@ -396,28 +336,20 @@ namespace DelveDeeper.Graphics
             //set up my tile effect
             tileEffect.SetEffectParams(depth, tileLightType, center, scale, bgincidentalsTexture, false, isHilighted);
 
-            //start directing...
-            tileEffect.Effect.Begin();
 
             //loop through my passes
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
                 //start a pass...
-                pass.Begin();
+                pass.Apply();
 
                 //draw the incidentals...
-                //set vertex delcaration... device... etc.
-                device.VertexDeclaration = this.bgincidetnalVertexDeclaration;
 
                 //draw
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, bgincidentalVertices, 0, 2);
 
-                //end the pass
-                pass.End();
             }//end loop through passes
 
-            //end the pass
-            tileEffect.Effect.End();
         }//end
 
         //draws the tile using basic effect
@@ -429,28 +361,20 @@ namespace DelveDeeper.Graphics
             // texture the quad.
             basicEffect.SetTexture(tileset.TilesetTexture);
 
-            //start directing
-            basicEffect.Effect.Begin();
 
             //Loop through my passes
             foreach (EffectPass pass in basicEffect.Effect.CurrentTechnique.Passes)
             {
                 //start a pass
-                pass.Begin();
+                pass.Apply();
 
                 //draw the foreground
-                //set up the vertex declaration
-                device.VertexDeclaration = this.vertexDeclaration;
 
                 //draw
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, fgvertices, 0, 2);
 
-                //end the pass
-                pass.End();
             }
 
-            //end
-            basicEffect.Effect.End();
         }//end draw
 
         //draws the tiles background using basic effect
@@ -460,28 +384,20 @@ namespace DelveDeeper.Graphics
             basicEffect.SetWorld(scale, center);
             basicEffect.SetTexture(background.TilesetTexture);
 
-            //start directing
-            basicEffect.Effect.Begin();
 
             //Loop through my passes
             foreach (EffectPass pass in basicEffect.Effect.CurrentTechnique.Passes)
             {
                 //start a pass
-                pass.Begin();
+                pass.Apply();
 
                 //draw the background
-                //set up the vertex declaration
-                device.VertexDeclaration = this.vertexDeclaration;
 
                 //draw
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, bgvertices, 0, 2);
 
-                //end the pass
-                pass.End();
             }
 
-            //end
-            basicEffect.Effect.End();
         }//end draw
 
 
@@ -936,13 +852,6 @@ namespace DelveDeeper.Graphics
             bgincidentalVertices[5].TextureCoordinate.X = (tileLocX) / 3f;
             bgincidentalVertices[5].TextureCoordinate.Y = (bgincidentalLocY - 1) / 5f;
 
-            //create the vertex declaration
-            this.vertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.bgVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.leftStairVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.rightStairVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.bridgeVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
-            this.bgincidetnalVertexDeclaration = new VertexDeclaration(device, VertexPositionNormalTexture.VertexElements);
         }//end verticies
 
         //returns the texture coordinate offset for this tiles x by depending on type and rotation

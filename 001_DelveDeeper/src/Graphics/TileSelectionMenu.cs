@@ -411,7 +411,7 @@ namespace DelveDeeper.Graphics
         /// </summary>
         public void Draw(SpriteBatch spriteBatch, Depth depth, Texture2D sheet_background, Texture2D sheet_straight, Texture2D sheet_crook, Texture2D sheet_jog, Texture2D sheet_joint_right, Texture2D sheet_joint_left, Texture2D sheet_split, Texture2D sheet_manifold, Texture2D sheet_fork, Texture2D sheet_cross, Texture2D arrowTexture)
         {
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             #region Main Section
 
             // The frame always uses the same 216x301 source region, scaled into either panel

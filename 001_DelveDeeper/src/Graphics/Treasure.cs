@@ -107,16 +107,11 @@ namespace DelveDeeper.Graphics
                                        isHilighted);      
 
             //Draw
-            tileEffect.Effect.Begin();
             foreach (EffectPass pass in tileEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
-                // Set per pass so the device uses this declaration even if other draws changed it.
-                device.VertexDeclaration = vertexDeclaration;
+                pass.Apply();
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2); 
-                pass.End();
             }
-            tileEffect.Effect.End();
         }
 
        
@@ -157,8 +152,6 @@ namespace DelveDeeper.Graphics
             vertices[5].TextureCoordinate.X = ammount / NUM_TEXTURES_X;
             vertices[5].TextureCoordinate.Y = 0.0f;
 
-            // Created with the device passed to Load, so Load must run before Draw.
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
 
         #region Fields

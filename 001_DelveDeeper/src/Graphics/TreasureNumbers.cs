@@ -119,20 +119,19 @@ namespace DelveDeeper.Graphics
         {
             basicEffect.SetWorldAndAlpha(origin, alpha);
             basicEffect.Effect.Texture = treasureNumbersTexture;
+            // Lighting off: these quads carry no normals, and the unlit colour equals the lit one here.
+            basicEffect.Effect.LightingEnabled = false;
 
-            basicEffect.Effect.Begin();
             foreach (EffectPass pass in basicEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.VertexDeclaration = vertexDeclaration;
                 device.DrawUserPrimitives
                 (
                 PrimitiveType.TriangleList, vertices, 0, 2
                 );
-                pass.End();
             }
-            basicEffect.Effect.End();
+            basicEffect.Effect.LightingEnabled = true;
         }
 
         private void LoadVertices(GraphicsDevice device)
@@ -158,7 +157,6 @@ namespace DelveDeeper.Graphics
             vertices[5].TextureCoordinate.X = (textureLocX) / 7f;
             vertices[5].TextureCoordinate.Y = (textureLocY - 1) / 3f;
 
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
     }
 }

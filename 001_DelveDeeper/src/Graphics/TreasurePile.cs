@@ -288,54 +288,42 @@ namespace DelveDeeper.Graphics
             }
 
             tileEffectIncidentalEffect.SetEffectParams(tlt, treasureAlphaTexture, origin, tileCenter, true, 1f, ambient);
-            tileEffectIncidentalEffect.Effect.Begin();
             foreach (EffectPass pass in tileEffectIncidentalEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                // Set inside each pass because pass.Begin can apply render state from the effect.
-                device.RenderState.AlphaBlendEnable = true;
+                // Set inside each pass because pass.Apply can apply render state from the effect.
+                device.BlendState = BlendState.NonPremultiplied;
 
-                device.SamplerStates[0].MagFilter = TextureFilter.Linear;
-                device.SamplerStates[0].MinFilter = TextureFilter.Linear;
-                device.SamplerStates[0].MipFilter = TextureFilter.Linear;
+                device.SamplerStates[0] = SamplerState.LinearClamp;
             
-                device.VertexDeclaration = vertexDeclaration;
 
                 device.DrawUserPrimitives
                 (
                 PrimitiveType.TriangleList, vertices, 0, 2
                 );
-                pass.End();
             }
-            tileEffectIncidentalEffect.Effect.End();
 
             // Reset after each draw so later geometry is not blended.
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
 
             tileEffectIncidentalEffect.SetEffectParams(tlt, treasureTexture, origin, tileCenter, true, 1f, Vector4.Zero);
-            tileEffectIncidentalEffect.Effect.Begin();
             foreach (EffectPass pass in tileEffectIncidentalEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                device.SamplerStates[0].MagFilter = TextureFilter.Linear;
-                device.SamplerStates[0].MinFilter = TextureFilter.Linear;
-                device.SamplerStates[0].MipFilter = TextureFilter.Linear;
+                device.SamplerStates[0] = SamplerState.LinearClamp;
 
-                device.VertexDeclaration = vertexDeclaration;
 
                 device.DrawUserPrimitives
                 (
                 PrimitiveType.TriangleList, vertices, 0, 2
                 );
-                pass.End();
             }
-            tileEffectIncidentalEffect.Effect.End();
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -427,7 +415,6 @@ namespace DelveDeeper.Graphics
             vertices[5].TextureCoordinate.X = 1;
             vertices[5].TextureCoordinate.Y = ((int)pileType-1) * .25f;
 
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
 
             // Moves the origin back by half the length so the quad's near edge stays at curCenter
             // as the pile grows. Without this the pile would spread in both directions.

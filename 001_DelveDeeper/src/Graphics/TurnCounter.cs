@@ -61,7 +61,7 @@ namespace DelveDeeper.Graphics
             // gives 30 + 60 plus the width of " of ".
             int fullTextLen = (int)(totalTurnsOffset + curTurnOffset + textSize.X);
                        
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             sb.DrawString(spriteFont, testString, new Vector2(bounds.Left + (bounds.Width - fullTextLen) * 0.5f + curTurnOffset, bounds.Top + 2 + (bounds.Height - textSize.Y) / 2), Color.White);
 

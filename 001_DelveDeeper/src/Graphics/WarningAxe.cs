@@ -73,50 +73,45 @@ namespace DelveDeeper.Graphics
         public void Draw(GraphicsDevice device, Texture2D warningAxeTexture, Texture2D warningAxeAlphaTexture, BasicEffectManager basicEffect)
         {
             basicEffect.SetWorld(origin);
+            // Lighting off: these quads carry no normals; the tint goes through the diffuse colour.
+            basicEffect.Effect.LightingEnabled = false;
 
 
-            basicEffect.SetAmbientLightColor(alphaColor);
+            basicEffect.SetDiffuseLightColor(alphaColor);
 
             basicEffect.SetTexture(warningAxeAlphaTexture);
 
 
-            basicEffect.Effect.Begin();
 
             foreach (var pass in basicEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = vertexDeclaration;
+                device.BlendState = BlendState.NonPremultiplied;
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                pass.End();
             }
 
-            basicEffect.Effect.End();
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
 
-            // Ambient light and texture are restored so the second pass, and any later user of the
+            // Diffuse colour and texture are restored so the second pass, and any later user of the
             // effect, draws unchanged.
-            basicEffect.SetAmbientLightColor(Vector3.One);
+            basicEffect.SetDiffuseLightColor(Vector3.One);
 
             basicEffect.SetTexture(warningAxeTexture);
 
 
-            basicEffect.Effect.Begin();
 
             foreach (var pass in basicEffect.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.VertexDeclaration = vertexDeclaration;
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                pass.End();
             }
 
-            basicEffect.Effect.End();
+            basicEffect.Effect.LightingEnabled = true;
         }
 
 
@@ -148,7 +143,6 @@ namespace DelveDeeper.Graphics
             vertices[5].TextureCoordinate.X = 1.0f;
             vertices[5].TextureCoordinate.Y = 0.0f;
 
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
     }
 }

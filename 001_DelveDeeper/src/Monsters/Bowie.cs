@@ -228,19 +228,15 @@ namespace DelveDeeper.Monsters
                 tileEffectIncidentals.SetEffectParams(TileLightType.FULL, BowieTexture, origin, Vector3.Zero, isVisable, alpha, Vector4.Zero);
             }
 
-            tileEffectIncidentals.Effect.Begin();
             foreach (EffectPass pass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = vertexDeclaration;
+                pass.Apply();
+                device.BlendState = BlendState.NonPremultiplied;
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
-                pass.End();
             }
 
-            tileEffectIncidentals.Effect.End();
             // Blending is switched off after the effect ends so later draws are not blended.
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -481,7 +477,6 @@ namespace DelveDeeper.Monsters
             // Outside combat the quad is rebuilt only while changed is set, so clearing it here
             // stops a rebuild on every tick.
             changed = false;
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
         private void GetNextCombatFrame(GraphicsDevice device, double gt, float curHexCenterXPos)
         {

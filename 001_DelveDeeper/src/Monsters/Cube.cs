@@ -276,25 +276,22 @@ namespace DelveDeeper.Monsters
                     cubeTexture, origin, Vector3.Zero, isVisable, alpha, Vector4.Zero);
 
 
-            tileEffectIncidentals.Effect.Begin();
             foreach (EffectPass pass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
                 // Alpha blending is enabled for the pass so the alpha fade shows. It is turned off
                 // again after the effect ends so it doesn't affect later draws.
-                device.RenderState.AlphaBlendEnable = true;    device.VertexDeclaration = vertexDeclaration;
+                device.BlendState = BlendState.NonPremultiplied;
 
                 // The six vertices make two triangles, so vertices.Length / 3 gives 2. Together
                 // they form a flat quad on the XZ plane at Y = 0.
                 device.DrawUserPrimitives<VertexPositionTexture>(
                     PrimitiveType.TriangleList, vertices, 0, vertices.Length / 3);
 
-                pass.End();
             }
 
-            tileEffectIncidentals.Effect.End();
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         public override void UpdateAnimationType(int newAnimationType)
@@ -601,8 +598,6 @@ namespace DelveDeeper.Monsters
             // Clearing changed here is what keeps Update from rebuilding the vertices every frame.
             // Any code that changes the frame or facing must set changed again.
             changed = false;
-            vertexDeclaration = new VertexDeclaration(
-                device, VertexPositionTexture.VertexElements);
         }
 
         private void GetNextCombatFrame(GraphicsDevice device, double gt,

@@ -349,32 +349,24 @@ namespace DelveDeeper.Monsters
                 tileEffectIncidentals.SetEffectParams(TileLightType.FULL, divinerTexture, origin, Vector3.Zero, isVisable, alpha, new Vector4(0, 0, 0, 0));
             }
 
-            // Begin effect/technique
-            tileEffectIncidentals.Effect.Begin();
 
             foreach (EffectPass pass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
                 // Begin current pass
-                pass.Begin();
+                pass.Apply();
 
                 // Enable Alpha Blending
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                // Have the graphiscs device use the vertex format with which the vertex array was defined
-                device.VertexDeclaration = vertexDeclaration;
 
                 // Draw the array of vertices
                 device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList, vertices, 0, vertices.Length / 3);
 
-                // End current pass
-                pass.End();
             }
 
-            // Stop effect/technique
-            tileEffectIncidentals.Effect.End();
 
             // Disable Alpha Blending
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         public override void UpdateAnimationType(int newAnimationType)
@@ -626,8 +618,6 @@ namespace DelveDeeper.Monsters
             // reset the changed variable to false
             changed = false;
 
-            // Set the vertexDeclaration
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
 
         /// <summary>

@@ -303,18 +303,15 @@ namespace DelveDeeper.Monsters
             }
 
             // Render the guard
-            tileEffectIncidentals.Effect.Begin();
             foreach (EffectPass pass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = vertexDeclaration;
+                pass.Apply();
+                device.BlendState = BlendState.NonPremultiplied;
                 // Two triangles from six vertices form the sprite quad.
-                device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList, vertices, 0, 2);                pass.End();
+                device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList, vertices, 0, 2);
             }
-            tileEffectIncidentals.Effect.End();
             // Alpha blending is switched off again so later draws are not blended by this state.
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -617,7 +614,6 @@ namespace DelveDeeper.Monsters
                 vertices[5].TextureCoordinate.Y = (textureIndexY - 1) / NUM_TEXTURES_Y;
             }
 
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
 
             changed = false;
         }

@@ -19,7 +19,7 @@ namespace DelveDeeper.Monsters
     /// One point-sprite vertex: a position and a size. The byte layout must match VertexElements
     /// and SizeInBytes.
     /// </summary>
-    public struct DeathPoofPointSprite
+    public struct DeathPoofPointSprite : IVertexType
     {
         private Vector3 position;
         private float pointSize;
@@ -36,9 +36,11 @@ namespace DelveDeeper.Monsters
         public static readonly VertexElement[] VertexElements =
             new VertexElement[]
         {
-	        new VertexElement( 0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0 ),
-	        new VertexElement( 0, sizeof(float) * 3, VertexElementFormat.Single, VertexElementMethod.Default, VertexElementUsage.PointSize, 0 )
+	        new VertexElement( 0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0 ),
+	        new VertexElement( sizeof(float) * 3, VertexElementFormat.Single, VertexElementUsage.PointSize, 0 )
         };
+        public static readonly VertexDeclaration VertexDeclaration = new VertexDeclaration(VertexElements);
+        VertexDeclaration IVertexType.VertexDeclaration { get { return VertexDeclaration; } }
 
         public static int SizeInBytes = (3 + 1) * sizeof(float);
     };
@@ -143,7 +145,6 @@ namespace DelveDeeper.Monsters
         {
             poofs = new List<Poof>();
 
-            pointSpriteVertexDeclaration = new VertexDeclaration(device, DeathPoofPointSprite.VertexElements);
         }
 
         public void Update(double totalGameTime, Random randomClass)
@@ -304,21 +305,14 @@ namespace DelveDeeper.Monsters
                 // afterwards.
                 particleEffect.Effect.CurrentTechnique = particleEffect.Effect.Techniques["DeathPoof"];
 
-                device.RenderState.PointSpriteEnable = true;
-                device.RenderState.AlphaBlendEnable = true;
-                particleEffect.Effect.Begin();
+                device.BlendState = BlendState.NonPremultiplied;
                 foreach (EffectPass pass in particleEffect.Effect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
-                    device.VertexDeclaration = this.pointSpriteVertexDeclaration;
+                    pass.Apply();
                     device.DrawUserPrimitives<DeathPoofPointSprite>(PrimitiveType.PointList, pointList, 0, pointList.Length);
-                    pass.End();
                 }
-                particleEffect.Effect.End();
-                // Point sprites and alpha blending are turned off again so later drawing isn't
-                // affected.
-                device.RenderState.PointSpriteEnable = false;
-                device.RenderState.AlphaBlendEnable = false;
+                // Alpha blending is turned off again so later drawing isn't affected.
+                device.BlendState = BlendState.Opaque;
             }
         }
 

@@ -362,23 +362,19 @@ namespace DelveDeeper.Monsters
                 tileEffectIncidentals.SetEffectParams(TileLightType.FULL, gnightTexture, this.origin, Vector3.Zero, this.isVisable, this.alpha, Vector4.Zero);
 
             //draw the gnight.
-            tileEffectIncidentals.Effect.Begin();
             foreach (EffectPass pass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
                 // Set inside each pass so the sprite's transparent pixels and fading alpha blend;
                 // turned off again after drawing.
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                device.VertexDeclaration = vertexDeclaration;
                 // Two triangles from the six vertices built in LoadVertices.
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                pass.End();
             }
-            tileEffectIncidentals.Effect.End();
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
 
@@ -643,7 +639,6 @@ namespace DelveDeeper.Monsters
             // Cleared here so Update rebuilds only after a frame or facing change.
             changed = false;
 
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
 
         /// <summary>

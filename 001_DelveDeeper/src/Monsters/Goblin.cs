@@ -271,23 +271,19 @@ namespace DelveDeeper.Monsters
             if (!drawn)
                 tileEffectIncidentals.SetEffectParams(TileLightType.FULL, goblinTexture, origin, Vector3.Zero, isVisable, alpha, Vector4.Zero);
 
-            tileEffectIncidentals.Effect.Begin();
 
             foreach (EffectPass pass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
                 // Alpha blending is needed for the dying fade and transparent sprite edges. It is
                 // switched off again after the passes so later draws are not affected.
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = vertexDeclaration;
+                device.BlendState = BlendState.NonPremultiplied;
                 // Six vertices form two triangles, one quad.
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
-                pass.End();
             }
 
-            tileEffectIncidentals.Effect.End();
 
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -644,9 +640,8 @@ namespace DelveDeeper.Monsters
                 vertices[5].TextureCoordinate.Y = (textureIndexY - 1) / NUM_TEXTURES_Y;
             }
 
-            // The declaration is recreated on every rebuild, and clearing changed here stops
-            // Update from rebuilding again until the next frame change.
-            this.vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
+            // Clearing changed here stops Update from rebuilding again until the next frame
+            // change.
 
             this.changed = false;
         }

@@ -206,21 +206,17 @@ namespace DelveDeeper.Monsters
 
             // Alpha blending is enabled inside each pass and turned off after, so the fade alpha
             // only affects this sprite.
-            tileEffectIncidentals.Effect.Begin();
             foreach (EffectPass pass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
 
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                device.VertexDeclaration = vertexDeclaration;
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                pass.End();
 
             }
-            tileEffectIncidentals.Effect.End();
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         public override void UpdateAnimationType(int newAnimationType)
@@ -410,7 +406,6 @@ namespace DelveDeeper.Monsters
 		    }	
 
 		    changed = false;
-		    vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
 
         private void GetNextCombatFrame(GraphicsDevice device, double gt, float curHexCenterXPos)

@@ -272,20 +272,16 @@ namespace DelveDeeper.Monsters
             }
             
 
-            tileEffectIncidentals.Effect.Begin();
             foreach (EffectPass pass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
                 // Blending is enabled so the death fade shows, and it is switched off afterwards
                 // so later draws stay opaque.
-                device.RenderState.AlphaBlendEnable = true;
-                device.VertexDeclaration = vertexDeclaration;
+                device.BlendState = BlendState.NonPremultiplied;
                 // Six vertices make two triangles, which form the quad.
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
-                pass.End();
             }
-            tileEffectIncidentals.Effect.End();
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         } // Draw Public Void
         //-------------------------------------------------------------------------
         // UpdateAnimationType
@@ -572,7 +568,6 @@ namespace DelveDeeper.Monsters
                 vertices[5].TextureCoordinate.Y = (textureIndexY - 1) / NUM_TEXTURES_Y;
             }
             changed = false;
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         } // LoadVertices
         #endregion
         #region Combat methods

@@ -68,7 +68,7 @@ namespace DelveDeeper.Monsters
         #region MonsterInterface Functions
 
         /// <summary>
-        /// Draw relies on the vertices and declaration built here.
+        /// Draw relies on the vertices built here.
         /// </summary>
         public override void Load(GraphicsDevice device)
         {
@@ -276,22 +276,18 @@ namespace DelveDeeper.Monsters
                         Vector3.Zero, this.isVisable, this.alpha, Vector4.Zero);
             }
 
-            tileEffectIncidentals.Effect.Begin();
             foreach (EffectPass effectPass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
-                effectPass.Begin();
+                effectPass.Apply();
                 // Blending is switched on for each pass so the fade alpha shows, and switched off
                 // after the effect ends so later draws are unaffected.
-                device.RenderState.AlphaBlendEnable = true;
+                device.BlendState = BlendState.NonPremultiplied;
 
-                device.VertexDeclaration = vertexDeclaration;
                 // Two triangles from the six vertices built in LoadVertices.
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                effectPass.End();
             }
-            tileEffectIncidentals.Effect.End();
-            device.RenderState.AlphaBlendEnable = false;
+            device.BlendState = BlendState.Opaque;
         }
 
         /// <summary>
@@ -679,7 +675,6 @@ namespace DelveDeeper.Monsters
 
             this.changed = false;
 
-            this.vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace DelveDeeper.Utilities
                 (_game.Viewport.Width - size.X) / 2,
                 _game.TitleSafeArea.Top + 40);
 
-            _game.spriteBatch.Begin();
+            _game.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             _game.spriteBatch.DrawString(
                 _game.menuFont,

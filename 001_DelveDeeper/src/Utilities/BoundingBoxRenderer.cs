@@ -33,16 +33,15 @@ namespace DelveDeeper.Utilities
 
         public static void Render(BoundingBox box, GraphicsDevice graphicsDevice, Matrix view, Matrix projection, Color color)
         {
-            // The effect and declaration are built once, on the device passed in the first time.
+            // The effect is built once, on the device passed in the first time.
             // Later calls reuse them even if a different device is passed.
             if (effect == null)
             {
                 // World stays at its identity default, so box corners must already be in world
                 // space.
-                effect = new BasicEffect(graphicsDevice, null);
+                effect = new BasicEffect(graphicsDevice);
                 effect.VertexColorEnabled = true;
                 effect.LightingEnabled = false;
-                vertDecl = new VertexDeclaration(graphicsDevice, VertexPositionColor.VertexElements);
             }
 
             Vector3[] corners = box.GetCorners();
@@ -52,19 +51,15 @@ namespace DelveDeeper.Utilities
                 verts[i].Color = color;
             }
 
-            graphicsDevice.VertexDeclaration = vertDecl;
             effect.View = view;
             effect.Projection = projection;
-            effect.Begin();
             foreach (EffectPass pass in effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
                 graphicsDevice.DrawUserIndexedPrimitives(PrimitiveType.LineList,
                     verts, 0, 8,
                     indices, 0, indices.Length / 2);
-                pass.End();
             }
-            effect.End();
         }
 
         #endregion

@@ -39,17 +39,12 @@ namespace DelveDeeper.Utilities {
             basicEffect.SetWorldAndAlpha(origin, .5f);
 
             basicEffect.Effect.Texture = blankTexture;
-            basicEffect.Effect.Begin();
             foreach (EffectPass pass in basicEffect.Effect.CurrentTechnique.Passes) {
-                pass.Begin();
+                pass.Apply();
 
-                device.VertexDeclaration = vertexDeclaration;
                 device.DrawUserPrimitives<VertexPositionTexture>(PrimitiveType.TriangleList, vertices, 0, 2);
 
-                pass.End();
             }
-            //End the effect, and effect techniques.
-            basicEffect.Effect.End();
         }
 
         #endregion
@@ -79,7 +74,6 @@ namespace DelveDeeper.Utilities {
             vertices[5].TextureCoordinate.X = 1; 
             vertices[5].TextureCoordinate.Y = 0; 
 
-            vertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
         }
 
         #endregion

@@ -88,7 +88,7 @@ namespace DelveDeeper.Utilities
         {
             // Draw opens and closes its own SpriteBatch pass, so it must not be called inside
             // another Begin/End on the same batch.
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             // Example: with DEFAULT_GOLD (hot spot 3,3) and the mouse at 100,50, the 40x40 cell is
             // drawn from 97,47 to 137,87.
             sb.Draw(cursorTexture, new Rectangle((int)(location.X - hotSpot.X), (int)(location.Y - hotSpot.Y), 40, 40), bounds, Color.White);

@@ -131,7 +131,7 @@ namespace DelveDeeper.Utilities
 
         public void Draw(SpriteBatch spriteBatch, Texture2D arrowTexture)
         {
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 // Each arrow takes one 120-pixel cell of a horizontal strip (cells at 0, 120, 240,
                 // 360) and is drawn at 100 by 100; top and bottom bob vertically in opposite
                 // directions, right and left horizontally.

@@ -75,7 +75,7 @@ namespace DelveDeeper.Utilities
 
             Vector2 textSize = menuFont.MeasureString(HeaderText);
             Vector2 pos = new Vector2((_game.Viewport.Width - textSize.X) / 2, _game.TitleSafeArea.Top + 40);
-            _game.spriteBatch.Begin();
+            _game.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             _game.spriteBatch.DrawString(menuFont, HeaderText, pos, Color.Black);
 
             pos.Y += textSize.Y + 10;

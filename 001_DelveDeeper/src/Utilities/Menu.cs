@@ -218,7 +218,7 @@ namespace DelveDeeper.Utilities
         {
             // Opens and closes its own batch, so it must not be called between another Begin and
             // End on the same SpriteBatch.
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             Vector2 textPosition;
             int yOffset = bufferSize;

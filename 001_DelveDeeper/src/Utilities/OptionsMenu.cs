@@ -57,7 +57,7 @@ namespace DelveDeeper.Utilities {
 
             textPosition = new Vector2((_game.Viewport.Width - textMeasure.X) / 2f, _game.TitleSafeArea.Top + 40);
 
-            _game.spriteBatch.Begin();
+            _game.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             _game.spriteBatch.DrawString(menuFont, HeaderText, textPosition, Color.Black);
             // Each line moves down by the measured height of the text just drawn plus 10 pixels of
