@@ -34,7 +34,7 @@ namespace DelveDeeper.Utilities
         public static void Render(BoundingBox box, GraphicsDevice graphicsDevice, Matrix view, Matrix projection, Color color)
         {
             // The effect is built once, on the device passed in the first time.
-            // Later calls reuse them even if a different device is passed.
+            // Later calls reuse it even if a different device is passed.
             if (effect == null)
             {
                 // World stays at its identity default, so box corners must already be in world
