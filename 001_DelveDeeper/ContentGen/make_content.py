@@ -9,6 +9,7 @@ every sound cue plays a short silent wave. If mgfx.py sits beside this file,
 its build_effects(outdir) writes the effects.
 """
 import os
+import re
 import struct
 import sys
 
@@ -16,11 +17,12 @@ GREY = bytes((128, 128, 128, 255))
 WHITE = bytes((255, 255, 255, 255))
 
 # (name as loaded, width, height). Sizes follow the source rectangles the code
-# cuts from the texture or the Width/Height it lays out by; where the code only
-# stretches the texture or maps it by fractions in 3D, the texture is 4x4.
+# cuts from the texture, or the Width/Height it lays out by (sizes chosen so the
+# layout fits the 1280x720 screen); where the code only stretches the texture or
+# maps it by fractions in 3D, the texture is 4x4.
 SMALL = 4
 TEXTURES = [
-    # Drawn at their own size (layout reads Width/Height).
+    # Drawn at their own size (layout reads Width/Height), or at 35x35 (coins).
     ("Backgrounds/Big_Banner", 800, 300),
     ("Backgrounds/Controls", 960, 960),
     ("Backgrounds/KBControls", 960, 960),
@@ -123,32 +125,17 @@ FONTS = [("Fonts/cookies12pt", 12), ("Fonts/cookies14pt", 14), ("fonts/cookies14
          ("Fonts/cookies22pt", 22), ("Fonts/ds23", 23), ("Fonts/ds36", 36),
          ("Fonts/ds48", 48), ("Fonts/ds72", 72), ("Fonts/testfont", 12)]
 
-# Cue names the code asks of each sound bank (src/Utilities/Sound.cs, plus the
-# direct GetCue/PlayCue calls).
-EFFECT_CUES = """ZoomIn ZoomOut EndTurn Pause Resume CampSelect TilePrevious TileNext TileSelect
-TileRotateCW TileRotateCCW TilePlace TileDiscard DwarfRoundStart EvilRoundStart GameStart
-AmbientGoldMining AmbientGemMining AmbientMithrilMining DwarfSelectNext DwarfSelectPrevious
-DwarfSelectSelect DwarfMoveWalkDirt DwarfMoveWalkStone DwarfMoveWalkDeep DwarfMoveStairs
-DwarfMoveDustyGet DwarfMoveNormalGet DwarfMoveEpicGet DwarfMoveTreasureGet DwarfMoveDropLantern
-DwarfMoveStartMining DwarfMoveEndTurn DwarfMoveBeginCombat PlayerAwakenFighter PlayerAwakenMiner
-PlayerAwakenScout MobSlimeAwaken MobGoblinAwaken MobCubeAwaken MobDivinerAwaken MobGuardAwaken
-MobJarethAwaken MobRatmancerAwaken MobMimicAwaken MobDragonAwaken CombatAttackFighter
-CombatAttackMiner CombatAttackScout CombatAttackSlime CombatAttackGoblin CombatAttackDragon
-CombatAttackCube CombatAttackRatmancer CombatAttackJareth CombatAttackGuard CombatAttackDiviner
-CombatAttackMimic CombatHitFighter CombatHitMiner CombatHitScout CombatHitSlime CombatHitGoblin
-CombatHitDragon CombatHitCube CombatHitRatmancer CombatHitJareth CombatHitGuard CombatHitDiviner
-CombatHitMimic CombatHurtFighter CombatHurtMiner CombatHurtScout CombatHurtSlime CombatHurtGoblin
-CombatHurtDragon CombatHurtCube CombatHurtRatmancer CombatHurtJareth CombatHurtGuard
-CombatHurtDiviner CombatHurtMimic CombatDeathFighter CombatDeathMiner CombatDeathScout
-CombatDeathSlime CombatDeathGoblin CombatDeathDragon CombatDeathCube CombatDeathRatmancer
-CombatDeathJareth CombatDeathGuard CombatDeathDiviner CombatDeathMimic CombatAmbientDragonRoar
-CombatAmbientJareth CombatPlayerVictory CombatPlayerDefeat DingHeal DingLoot DingBogus DingDusty
-DingNormal DingEpic DingGold DingGem DingMithril MenuNext MenuPrev MenuSelect MenuCancel
-MenuSoundFXUp MenuSoundFXDown MenuTeamSelectOne MenuTeamSelectTwo MenuTeamSelectThree
-MenuTeamSelectFour MenuTeamCancel MenuBeginGame TextboxPopup TextboxFade KingSadTalk
-KingNormalTalk KingHappyTalk KingAngryTalk EndgameDrumroll EndgameCoinstack JalneNexLogoFadein
-Clank""".split()
-MUSIC_CUES = "MainThemeLow MainThemeHigh VictoryTheme MenuTheme Clank".split()
+# Every cue the code asks of a bank: the names src/Utilities/Sound.cs gets from
+# it, plus "Clank" that the menus play directly on both banks.
+SOUND_CS = os.path.join(os.path.dirname(os.path.abspath(__file__)), "..", "src", "Utilities", "Sound.cs")
+
+
+def cue_names(bank_field):
+    with open(SOUND_CS) as f:
+        names = re.findall(r'\b%s\.GetCue\("([^"]+)"\)' % bank_field, f.read())
+    return sorted(set(names)) + ["Clank"]
+
+
 CATEGORIES = ["Music", "Effects"]
 # Cue instance variables the code sets with Cue.SetVariable: (name, min, max).
 CUE_VARIABLES = [("Depth", 0.0, 100.0), ("Distance To Dwarf", 0.0, 100000.0)]
@@ -261,9 +248,11 @@ def xsb(bank, cues, category):
     head = b"SDBK" + struct.pack("<HHHIIB", 0, 43, 0, 0, 0, 1)
     head += struct.pack("<HHHHBHHH", len(cues), 0, 0, len(cues), 1, 1, len(names), 0)
     head += struct.pack("<10I", cues_at, 0, names_at, 0, 0, 0, bank_names_at, 0, 0, sound_at)
-    head += bank.encode().ljust(64, b"\0")
+    head += bank.encode().ljust(64, b"\0")  # the sound bank's own name
+    wave_banks = bank.encode().ljust(64, b"\0")  # wave bank 0 has the same name
+    # flags, category, volume (0 dB), pitch, priority, filter, wave 0 of wave bank 0
     sound = struct.pack("<BHBhBHHB", 0, category, 0xB4, 0, 0, 0, 0, 0)
-    return head + bank.encode().ljust(64, b"\0") + sound + struct.pack("<BI", 0, sound_at) * len(cues) + names
+    return head + wave_banks + sound + struct.pack("<BI", 0, sound_at) * len(cues) + names
 
 
 def xwb(bank):
@@ -283,17 +272,17 @@ def xwb(bank):
 def main(outdir):
     for name, w, h in TEXTURES:
         write(outdir, name + ".xnb", texture(w, h))
-    for name in ("Fonts/blank",):
-        write(outdir, name + ".xnb", texture(1, 1, WHITE))
+    # The code draws Fonts/blank tinted and stretched (confetti: scaled by 5) as a white pixel.
+    write(outdir, "Fonts/blank.xnb", texture(1, 1, WHITE))
     for name, points in FONTS:
         write(outdir, name + ".xnb", sprite_font(points))
     here = os.path.dirname(os.path.abspath(__file__))
     if os.path.exists(os.path.join(here, "mgfx.py")):
         import mgfx
         mgfx.build_effects(outdir)
-    write(outdir, "Audio/Effects.xsb", xsb("Effects", EFFECT_CUES, CATEGORIES.index("Effects")))
+    write(outdir, "Audio/Effects.xsb", xsb("Effects", cue_names("fx"), CATEGORIES.index("Effects")))
     write(outdir, "Audio/Effects.xwb", xwb("Effects"))
-    write(outdir, "Audio/Music.xsb", xsb("Music", MUSIC_CUES, CATEGORIES.index("Music")))
+    write(outdir, "Audio/Music.xsb", xsb("Music", cue_names("music"), CATEGORIES.index("Music")))
     write(outdir, "Audio/Music.xwb", xwb("Music"))
     # Written last: the build takes this file as the mark that the folder is complete.
     write(outdir, "Audio/DelveDeeper.xgs", xgs())
