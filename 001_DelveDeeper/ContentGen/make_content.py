@@ -45,6 +45,8 @@ TEXTURES = [
     ("Sprites/blackDragon", 200, 150),
     ("Sprites/greenDragon", 200, 150),
     ("Sprites/redDragon", 200, 150),
+    ("Sprites/pinkDragon", 200, 150),  # editor only
+    ("Sprites/gnights", 100, 170),       # editor only: 2 rows of 100x85
     ("Sprites/coins", 10, 6),            # 3 rows of 10x2
     ("Sprites/cubes", 1200, 100),        # 8 x 150x100
     ("Sprites/gels", 1200, 100),

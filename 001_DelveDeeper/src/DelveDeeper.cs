@@ -300,6 +300,9 @@ namespace DelveDeeper
             // runs. ToggleFullScreen and ApplyChanges in Update change the mode later.
             graphics = new GraphicsDeviceManager(this);
             graphics.PreferMultiSampling = true;
+            // MonoGame asks a new GL context for 32 samples, which most devices refuse; every
+            // OpenGL 3 device must give 4, so that is the count multisampling asks for.
+            graphics.PreparingDeviceSettings += (sender, e) => e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = Math.Min(e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount, 4);
             graphics.PreferredBackBufferWidth = 1280;
             graphics.PreferredBackBufferHeight = 720;
 
