@@ -4,7 +4,7 @@ file the code loads, in the formats MonoGame 3.8.3 reads.
 
 Usage: make_content.py OUTDIR   (the build runs it into 001_DelveDeeper/Content)
 
-Textures are plain grey, fonts draw each character as a plain white box and
+Textures are one plain colour each, fonts draw each character as a plain white box and
 every sound cue plays a short silent wave. If mgfx.py sits beside this file,
 its build_effects(outdir) writes the effects.
 """
@@ -12,8 +12,13 @@ import os
 import re
 import struct
 import sys
+import zlib
 
-GREY = bytes((128, 128, 128, 255))
+def plain_colour(name):
+    # One plain colour a texture, taken from its name, so that sheets drawn side by side
+    # (a menu's stone and gold words, say) can be told apart.
+    h = zlib.crc32(name.lower().encode())
+    return bytes((64 + h % 160, 64 + (h >> 8) % 160, 64 + (h >> 16) % 160, 255))
 WHITE = bytes((255, 255, 255, 255))
 
 # (name as loaded, width, height). Sizes follow the source rectangles the code
@@ -192,7 +197,7 @@ def texture_runs(w, h, pixel):
     return (struct.pack("<iiiii", 0, w, h, 1, w * h * 4) + pixel, w * h - 1)
 
 
-def texture(w, h, pixel=GREY):
+def texture(w, h, pixel):
     head, repeat = texture_runs(w, h, pixel)
     return xnb([TEXTURE_READER], [(bytes([1]) + head, repeat)])
 
@@ -273,7 +278,7 @@ def xwb(bank):
 
 def main(outdir):
     for name, w, h in TEXTURES:
-        write(outdir, name + ".xnb", texture(w, h))
+        write(outdir, name + ".xnb", texture(w, h, plain_colour(name)))
     # The code draws Fonts/blank tinted and stretched (confetti: scaled by 5) as a white pixel.
     write(outdir, "Fonts/blank.xnb", texture(1, 1, WHITE))
     for name, points in FONTS:
