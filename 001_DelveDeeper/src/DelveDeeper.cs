@@ -429,6 +429,10 @@ namespace DelveDeeper
             musicCat = audioEngine.GetCategory("Music");
             effectCat = audioEngine.GetCategory("Effects");
 
+            // The saved volumes are pushed to the categories as soon as they exist.
+            options = new GameOptions();
+            options.SetGame(this);
+
             // Sound gets the banks only after they exist, so nothing can play sound before the
             // constructor reaches this line.
             Utilities.Sound.Initialize(effects, music);

@@ -33,7 +33,7 @@ namespace DelveDeeper.GamePhases {
 
         /// <summary>
         /// The layout code reads entries by fixed index, and betaTestersBounds draws entries 13 to
-        /// 45, so adding or removing names means changing the bound arrays and the hard-coded
+        /// 46, so adding or removing names means changing the bound arrays and the hard-coded
         /// indices together.
         /// </summary>
         private static string[] creditStrings = new string[] {
@@ -96,10 +96,10 @@ namespace DelveDeeper.GamePhases {
         Rectangle[] musicBoundsBounds = new Rectangle[3];
         Rectangle[] soundEngineeringBounds = new Rectangle[2];
         /// <summary>
-        /// Thirty-three slots map to creditStrings[13] through creditStrings[45], covering the
-        /// heading, its rule and thirty-one names; a longer array would read past the string list.
+        /// Thirty-four slots map to creditStrings[13] through creditStrings[46], covering the
+        /// heading, its rule and thirty-two names; a longer array would read past the string list.
         /// </summary>
-        Rectangle[] betaTestersBounds = new Rectangle[33];
+        Rectangle[] betaTestersBounds = new Rectangle[34];
         /// <summary>
         /// False until CalculateInitialBounds runs and again after the white fade completes, which
         /// makes Update and Draw return early and lets the caller recalculate for a fresh run.
@@ -246,6 +246,10 @@ namespace DelveDeeper.GamePhases {
         public void CalculateInitialBounds(double gt, DelveDeeper dd) {
             previousGT = gt;
             initialGT = gt;
+            // Each run fades the pictures in afresh.
+            System.Array.Clear(fadeInFlags, 0, fadeInFlags.Length);
+            System.Array.Clear(fadeInFinished, 0, fadeInFinished.Length);
+            System.Array.Clear(fadeInAlphas, 0, fadeInAlphas.Length);
             Vector2 measureString = new Vector2();
 
             //////////////////////

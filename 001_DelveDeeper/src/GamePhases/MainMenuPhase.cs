@@ -357,14 +357,15 @@ namespace DelveDeeper.GamePhases
                     return;
                 }
 
-                // End of intro. game.options is replaced with a fresh GameOptions here, so the
-                // map-select tutorial toggle and the options screens always have an object to work
-                // with.
+                // End of intro: the menu theme starts. game.options is replaced with a fresh
+                // GameOptions here, so the map-select tutorial toggle and the options screens
+                // always have an object to work with.
                 if (totalMs > checkForAutoSave)
                 {
                     doneWithInto = true;
                     state = SaveState.PENDING;
                     game.options = new GameOptions(game);
+                    menutheme.Play();
                     return;
                 }
             }
@@ -1608,15 +1609,13 @@ namespace DelveDeeper.GamePhases
                                             {
                                                 if (counter == currentDwarfSelection[i])
                                                 {
-                                                    // The gamepad Left step decrements the enum and
-                                                    // wraps SCOUT to FIGHTER. This only undoes the Right
-                                                    // step if the values are ordered the way that wrap
-                                                    // assumes. The keyboard/mouse Left handlers spell
-                                                    // the same reverse cycle out explicitly instead.
-                                                    if (playerData.dwarves[k].DwarfType == DwarfType.SCOUT)
-                                                        playerData.dwarves[k].DwarfType = DwarfType.FIGHTER;
+                                                    // The gamepad Left step undoes the Right step: it
+                                                    // increments the enum and wraps FIGHTER to SCOUT, the
+                                                    // reverse cycle the keyboard/mouse Left handlers spell out.
+                                                    if (playerData.dwarves[k].DwarfType == DwarfType.FIGHTER)
+                                                        playerData.dwarves[k].DwarfType = DwarfType.SCOUT;
                                                     else
-                                                        playerData.dwarves[k].DwarfType--;
+                                                        playerData.dwarves[k].DwarfType++;
 
                                                     j = 5;
                                                     break;
