@@ -17,7 +17,9 @@ namespace DelveDeeper.Graphics
     /// right and on the mine hex below them, 201-227 the outer ring. Cell (0,0) sits at
     /// (startWidth, startDepth); cells are tileWidth apart across and 300 apart up the board
     /// (toward -Z), and odd rows are shifted half a hex right. Hexes are numbered row by row from
-    /// the bottom, left to right, which is the numbering the MapLoader tables use.
+    /// the bottom, left to right, which is the numbering the MapLoader tables use. The built-in
+    /// files leave three empty columns on the left and two empty rows at the bottom, which puts
+    /// the board inside LocalGamePhase's camera bounds (X from 700, Z up to 0).
     /// </summary>
     public class Map
     {
@@ -176,6 +178,10 @@ namespace DelveDeeper.Graphics
             return null;
         }
 
+        /// <summary>
+        /// Ring cells are all drawn as the plain ring piece LocalGamePhase also lays on unclaimed
+        /// camps.
+        /// </summary>
         public OuterHex InitBorder(int x, int y)
         {
             int id = mapData.playableHexMap[x, y];
@@ -242,7 +248,8 @@ namespace DelveDeeper.Graphics
 
         /// <summary>
         /// A claimed camp: its mine hex is the start hex, open on every side, and both camp hexes
-        /// lead down beside it, so the first tiles can join either.
+        /// lead down beside it. The computer's tile search only tries hexes next to a dug hex it
+        /// can walk into from the mine, so the camp hexes give it its first places.
         /// </summary>
         public void CleanUpUsedCamps(int[] mapIndices)
         {
