@@ -80,7 +80,7 @@ namespace DelveDeeper.Graphics
             if (indexBuffer == null)
             {
                 // 32-bit indices, matching the int array; 18 entries for six triangles.
-                indexBuffer = new IndexBuffer(device, typeof(int),
+                indexBuffer = new IndexBuffer(device, IndexElementSize.ThirtyTwoBits,
                     indices.Length, BufferUsage.WriteOnly);
 
                 indexBuffer.SetData(indices);
