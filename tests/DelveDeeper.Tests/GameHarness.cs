@@ -38,7 +38,6 @@ public class GameHarness : GameComponent
 		finally
 		{
 			Keys.Clear();
-			game.Dispose();
 		}
 		Assert.True(h.frames < MaxFrames, "the script did not finish in time");
 		return game;
@@ -61,13 +60,35 @@ public class GameHarness : GameComponent
 		get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
 	}
 
-	/// <summary>Holds a key down for two frames, then lets it go for two.</summary>
+	/// <summary>
+	/// Holds a key down for two frames, then lets it go for a third of a second, longer than the
+	/// screens' input delays.
+	/// </summary>
 	public static IEnumerable<int> Press(Keys key)
 	{
 		Keys.Add(key);
 		yield return 2;
 		Keys.Remove(key);
+		yield return 20;
+	}
+
+	/// <summary>
+	/// Clicks the left button at a point of the window: the pointer is put there and the button
+	/// pressed through the X server (xdotool), since the game reads the real mouse.
+	/// </summary>
+	public static IEnumerable<int> Click(int x, int y)
+	{
+		Mouse.SetPosition(x, y);
 		yield return 2;
+		Xdotool("mousedown 1");
+		yield return 2;
+		Xdotool("mouseup 1");
+		yield return 20;
+	}
+
+	static void Xdotool(string args)
+	{
+		System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
 	}
 
 	/// <summary>Waits until the condition holds, a frame at a time.</summary>

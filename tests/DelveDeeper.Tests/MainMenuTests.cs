@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using DelveDeeper.GamePhases;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+using static GameHarness;
+
+// Issue 9: the program starts the way a player starts it, and each main-menu job runs from it.
+[Collection("Game")]
+public class MainMenuTests
+{
+	static IEnumerable<int> ToMainMenu(DelveDeeper.DelveDeeper game)
+	{
+		return Until(() => game.DoneLoadingContent && game.gamePhaseManager.curPhase is MainMenuPhase
+			&& Get<bool>(game.gamePhaseManager.curPhase, "doneWithInto"));
+	}
+
+	[Fact]
+	public void TheGameStartsAndReachesTheMainMenuWithItsMusic()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMainMenu(game)) yield return w;
+			MainMenuPhase menu = (MainMenuPhase)game.gamePhaseManager.curPhase;
+			Assert.True(menu.menutheme.IsPlaying);
+			Assert.Equal(1280, game.GraphicsDevice.PresentationParameters.BackBufferWidth);
+			Assert.Equal("Delve Deeper Demo", game.Window.Title);
+		}
+	}
+
+	[Fact]
+	public void NewGameStartsAMatchOnMapSixAndALockedMapCannotBeChosen()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMainMenu(game)) yield return w;
+			MainMenuPhase menu = (MainMenuPhase)game.gamePhaseManager.curPhase;
+			foreach (int w in Press(Keys.Enter)) yield return w;
+			Assert.True(Get<bool>(menu, "isMapSelect"));
+			Assert.Equal(6, Get<int>(menu, "selectedMap"));
+
+			foreach (int w in Press(Keys.Left)) yield return w;
+			foreach (int w in Press(Keys.Enter)) yield return w;
+			Assert.Equal(5, Get<int>(menu, "selectedMap"));
+			Assert.True(Get<bool>(menu, "isMapSelect"));
+
+			foreach (int w in Press(Keys.Right)) yield return w;
+			foreach (int w in Press(Keys.Enter)) yield return w;
+			Assert.True(menu.startingGame);
+
+			// The mouse claims the first team; the keyboard walks to Ready; a click begins.
+			foreach (int w in Click(190, 300)) yield return w;
+			Assert.Equal(0, Get<int[]>(menu, "teamSelections")[0]);
+			for (int i = 0; i < 5; i++)
+				foreach (int w in Press(Keys.Down)) yield return w;
+			foreach (int w in Press(Keys.Enter)) yield return w;
+			Assert.True(menu.readyToStart);
+			foreach (int w in Click(640, 360)) yield return w;
+			foreach (int w in Until(() => game.gamePhaseManager.curPhase is LocalGamePhase)) yield return w;
+			Assert.Equal("Cave of Crittery", menu.playerData.mapName);
+		}
+	}
+}
