@@ -1930,6 +1930,10 @@ namespace DelveDeeper.GamePhases
                     new Rectangle((game.Viewport.Width - selectionBg.Width) / 2, (game.Viewport.Height - selectionBg.Height) / 2,
                                   selectionBg.Width, selectionBg.Height),
                     Color.White);
+                // Accept begins the game and Cancel goes back to map select, where map select has
+                // its own two buttons.
+                spriteBatch.DrawString(game.tinyMenuFont, " Accept ", new Vector2(acceptGameBounds.Left, acceptGameBounds.Top), Color.White);
+                spriteBatch.DrawString(game.tinyMenuFont, " Cancel ", new Vector2(cancelGameBounds.Left, cancelGameBounds.Top), Color.White);
                 spriteBatch.End();
 
                 // The team screen is laid out in five equal columns inside the title-safe area,
@@ -2795,6 +2799,15 @@ namespace DelveDeeper.GamePhases
                 acceptBounds[0].Left - (int)tutorialMeasure.X - 10, 
                 cancelBounds[1].Top,
                 (int)tutorialMeasure.X, (int)tutorialMeasure.Y);
+            // The team screen's Accept and Cancel stand one above the other in the top right
+            // corner: beside the team columns, whose click areas run the full screen height, and
+            // clear of map select's buttons, so the click that cancels is not read there again.
+            acceptGameBounds = new Rectangle(
+                game.Viewport.Width - (int)acceptMeasure.X - 10, 20,
+                (int)acceptMeasure.X, (int)acceptMeasure.Y);
+            cancelGameBounds = new Rectangle(
+                game.Viewport.Width - (int)cancelMeasure.X - 10, acceptGameBounds.Bottom,
+                (int)cancelMeasure.X, (int)cancelMeasure.Y);
         }
 
         /// <summary>
