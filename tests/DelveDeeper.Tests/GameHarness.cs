@@ -19,6 +19,7 @@ public class GameHarness : GameComponent
 	int wait;
 	int frames;
 	const int MaxFrames = 60 * 60 * 3;
+	static readonly List<Game> Finished = new List<Game>();
 
 	GameHarness(DelveDeeper.DelveDeeper game, Func<DelveDeeper.DelveDeeper, IEnumerable<int>> script)
 		: base(game)
@@ -38,6 +39,9 @@ public class GameHarness : GameComponent
 		finally
 		{
 			Keys.Clear();
+			// Disposing a game shuts MonoGame's sound down for good, and its finalizer would free
+			// the window and device from another thread; each game is kept for the run instead.
+			Finished.Add(game);
 		}
 		Assert.True(h.frames < MaxFrames, "the script did not finish in time");
 		return game;

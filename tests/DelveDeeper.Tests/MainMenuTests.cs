@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DelveDeeper.Properties;
 using DelveDeeper.GamePhases;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -59,6 +60,47 @@ public class MainMenuTests
 			foreach (int w in Click(640, 360)) yield return w;
 			foreach (int w in Until(() => game.gamePhaseManager.curPhase is LocalGamePhase)) yield return w;
 			Assert.Equal("Cave of Crittery", menu.playerData.mapName);
+		}
+	}
+
+	[Fact]
+	public void ASoundOptionsChangeIsSavedAndSurvivesANewStart()
+	{
+		Settings.Default.Music = 5;
+		Settings.Default.Save();
+		Play(Change);
+		Settings.Default.Reload();
+		int music = 0;
+		Play(Restart);
+		Assert.Equal(4, music);
+
+		IEnumerable<int> Change(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMainMenu(game)) yield return w;
+			// Sound Options is the fourth item: Master, Music, Effects, Ok, Cancel.
+			foreach (Keys k in new[] { Keys.Right, Keys.Right, Keys.Right, Keys.Enter, Keys.Down, Keys.Left, Keys.Down, Keys.Down, Keys.Enter })
+				foreach (int w in Press(k)) yield return w;
+			Assert.Equal(4, game.options.MusicVolume);
+		}
+		IEnumerable<int> Restart(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMainMenu(game)) yield return w;
+			music = game.options.MusicVolume;
+		}
+	}
+
+	[Fact]
+	public void QuitEndsTheGameLoop()
+	{
+		DelveDeeper.DelveDeeper quit = Play(Script);
+		Assert.True(quit.isFinished);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMainMenu(game)) yield return w;
+			foreach (Keys k in new[] { Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Enter })
+				foreach (int w in Press(k)) yield return w;
+			yield return 60;
+			Assert.Fail("the game loop is still running");
 		}
 	}
 }
