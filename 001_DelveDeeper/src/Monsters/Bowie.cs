@@ -166,9 +166,9 @@ namespace DelveDeeper.Monsters
                     // skips this and ends the turn in place.
                     playableHexes[mapIndex].RemoveMonsterIndexFromHex(index);
                     playableHexes[mapIndex].TestForNewMonsterOwnership();
-                    int firstDwarfCrossing = 0;
+                    int firstDwarfCrossing = -1;
                     // Only nodes 0 to movesRemaining inclusive are scanned, so the path must hold
-                    // at least movesRemaining + 1 nodes. firstDwarfCrossing left at 0 means no
+                    // at least movesRemaining + 1 nodes. firstDwarfCrossing left at -1 means no
                     // dwarf hex was found in that range.
                     for (int i = 0; i <= movesRemaining; i++)
                     {
@@ -182,7 +182,7 @@ namespace DelveDeeper.Monsters
                     // With no dwarf in reach the monster jumps straight to the last reachable node
                     // and its turn ends. Otherwise the path is kept and isActive is left
                     // unchanged, so MoveMonster walks it on later calls.
-                    if (firstDwarfCrossing == 0)
+                    if (firstDwarfCrossing == -1)
                     {
                         int moveTo = currentPath.nodes[movesRemaining];
                         AddMonsterToHex(playableHexes[moveTo], moveTo, index, monsters, dd.randomClass);

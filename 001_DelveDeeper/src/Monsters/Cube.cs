@@ -207,10 +207,10 @@ namespace DelveDeeper.Monsters
                     playableHexes[mapIndex].RemoveMonsterIndexFromHex(index);
                     playableHexes[mapIndex].TestForNewMonsterOwnership();
 
-                    int closestDwarfHex = 0;
+                    int closestDwarfHex = -1;
                     // This scans the first movesRemaining + 1 path nodes, the start plus each step
                     // this turn can reach. It looks for the nearest hex holding a dwarf. A value
-                    // of 0 stands for none found.
+                    // of -1 stands for none found.
                     for (int i = 0; i <= movesRemaining; ++i)
                     {
                         if (playableHexes[currentPath.nodes[i]].Dwarves.Count != 0)
@@ -224,7 +224,7 @@ namespace DelveDeeper.Monsters
                     // node it can reach and the turn ends at once. When a dwarf hex is found,
                     // currentPath and isActive are left set, and the next calls hand the move to
                     // MoveMonster.
-                    if (closestDwarfHex == 0)
+                    if (closestDwarfHex == -1)
                     {
                         // the monster needs to attack the hex the last tile
                         // that the monster can move to on its path

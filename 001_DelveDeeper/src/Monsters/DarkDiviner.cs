@@ -252,7 +252,7 @@ namespace DelveDeeper.Monsters
                     playableHexes[mapIndex].TestForNewMonsterOwnership();
 
                     // test if getting to the dwarf does not take movement away from monster
-                    int dwarfLocation = 0;
+                    int dwarfLocation = -1;
                     // Inspects path nodes 0 through movesRemaining, so the path must hold at least
                     // movesRemaining + 1 nodes or the indexing throws.
                     for (int ii = 0; ii <= movesRemaining; ii++)
@@ -265,11 +265,11 @@ namespace DelveDeeper.Monsters
                         }
                     }
 
-                    // Zero means no dwarf lies within reach on the path. The monster is then
+                    // -1 means no dwarf lies within reach on the path. The monster is then
                     // placed straight onto the hex movesRemaining steps along the path and its
                     // turn ends. Otherwise isActive stays true, and the next call, with hasMoved
                     // set, hands off to MoveMonster.
-                    if (dwarfLocation == 0)
+                    if (dwarfLocation == -1)
                     {
                         // get the current hex destination
                         int moveToLocation = currentPath.nodes[movesRemaining];

@@ -226,7 +226,7 @@ namespace DelveDeeper.Monsters
                     playableHexes[mapIndex].TestForNewMonsterOwnership();
 
                     // Check if dwarf is on a path.
-                    int dwarfOnPath = 0;
+                    int dwarfOnPath = -1;
 
                     // Checks nodes 0 through movesRemaining inclusive, so the path must hold at
                     // least movesRemaining + 1 nodes. Node 0 is assumed to be the start hex.
@@ -240,7 +240,7 @@ namespace DelveDeeper.Monsters
                     }
 
                     // If the coast is clear, move!
-                    if (dwarfOnPath == 0)
+                    if (dwarfOnPath == -1)
                     {
                         int dest = currentPath.nodes[movesRemaining];
 

@@ -275,7 +275,7 @@ namespace DelveDeeper.Monsters
                     playableHexes[this.mapIndex].TestForNewMonsterOwnership();
 
                     // loop through the moves it should be taking
-                    int firstMonsterIndexOnPath = 0;
+                    int firstMonsterIndexOnPath = -1;
                     // Checks node 0 up to node movesRemaining, so the path must hold at least
                     // movesRemaining + 1 nodes.
                     for (int i = 0; i <= movesRemaining; i++)
@@ -292,10 +292,8 @@ namespace DelveDeeper.Monsters
 
                     //if the monster can't reach a dwarf - just put it in the nearest hex...never had a problem with this
                     //happening, but this ensures the monster doesn't get lost.
-                    if(firstMonsterIndexOnPath == 0)
+                    if(firstMonsterIndexOnPath == -1)
                     {
-                        // A result of 0 also occurs when the dwarf's hex index is 0, which makes
-                        // the monster stop here instead.
                         int newMonsterIndex = this.currentPath.nodes[movesRemaining];
 
                         //we can assign the monster - but we don't want to go into combat...that is unnecessary for the monster

@@ -206,7 +206,7 @@ namespace DelveDeeper.Monsters
                     playableHexes[mapIndex].RemoveMonsterIndexFromHex(this.index);
                     playableHexes[mapIndex].TestForNewMonsterOwnership();
 
-                    int indexHexWithDwarf = 0;
+                    int indexHexWithDwarf = -1;
 
                     // Scans the path nodes up to and including index movesRemaining for a hex
                     // holding a dwarf. This assumes the path has at least movesRemaining + 1
@@ -220,11 +220,10 @@ namespace DelveDeeper.Monsters
                         }
                     }
 
-                    // A result of 0 means no dwarf lies within reach, so the goblin jumps straight
-                    // to the last reachable node and ends its turn. Hex index 0 therefore cannot
-                    // be recognised as a dwarf's hex. When a dwarf is found, currentPath is kept
-                    // for MoveMonster.
-                    if (indexHexWithDwarf == 0)
+                    // A result of -1 means no dwarf lies within reach, so the goblin jumps straight
+                    // to the last reachable node and ends its turn. When a dwarf is found,
+                    // currentPath is kept for MoveMonster.
+                    if (indexHexWithDwarf == -1)
                     {
                         int moveToIndex = currentPath.nodes[this.movesRemaining];
 

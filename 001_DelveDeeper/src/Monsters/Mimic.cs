@@ -144,7 +144,7 @@ namespace DelveDeeper.Monsters
                     playableHexes[mapIndex].RemoveMonsterIndexFromHex(index);
                     playableHexes[mapIndex].TestForNewMonsterOwnership();
 
-                    int foundIndex = 0;
+                    int foundIndex = -1;
 
                     // The loop bound includes movesRemaining, so the path needs at least
                     // movesRemaining + 1 nodes.
@@ -155,9 +155,8 @@ namespace DelveDeeper.Monsters
                             break;
                         }
 
-                    // A foundIndex of 0 means no dwarf was reached, so hex index 0 can never count
-                    // as a found dwarf.
-                    if (foundIndex == 0) {
+                    // A foundIndex of -1 means no dwarf was reached.
+                    if (foundIndex == -1) {
 
                         int destIndex = currentPath.nodes[movesRemaining];
                         AddMonsterToHex(playableHexes[destIndex], destIndex, index,

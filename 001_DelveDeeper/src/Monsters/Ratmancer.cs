@@ -188,7 +188,7 @@ namespace DelveDeeper.Monsters
                     currentPath = pf.GetSuccessfulPath();
 
 
-                    int earlyEncounterAmount = 0;
+                    int earlyEncounterAmount = -1;
                     // The monster leaves its starting hex before any destination is chosen, so hex
                     // ownership is recomputed without it.
                     playableHexes[mapIndex].RemoveMonsterIndexFromHex(index); // remove monster from starting position
@@ -206,7 +206,7 @@ namespace DelveDeeper.Monsters
                     // When no reachable hex holds dwarves, the monster jumps straight to its last
                     // reachable node and ends its turn. Otherwise it stays active and walks there
                     // through MoveMonster.
-                    if (earlyEncounterAmount == 0)
+                    if (earlyEncounterAmount == -1)
                     {
                         int moveIndex = currentPath.nodes[movesRemaining];
                         AddMonsterToHex(playableHexes[moveIndex], moveIndex, index, monsters, dd.randomClass); // add monster to turn destination

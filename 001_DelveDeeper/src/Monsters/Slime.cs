@@ -204,7 +204,7 @@ namespace DelveDeeper.Monsters
                     playableHexes[this.mapIndex].TestForNewMonsterOwnership();
 
                     //now loop path and see if I'm going to run into a dwarf or not
-                    int dwarfHexIndex = 0;
+                    int dwarfHexIndex = -1;
 
                     // The bound is inclusive, so the path must hold at least movesRemaining + 1
                     // nodes. The same holds for nodes[movesRemaining] below.
@@ -217,9 +217,8 @@ namespace DelveDeeper.Monsters
                         }
                     }
 
-                    // Hex index 0 doubles as the "no dwarf found" value, so a dwarf standing on
-                    // hex 0 is handled the same as no dwarf in reach.
-                    if (dwarfHexIndex == 0) //means that we didn't find any dwarves
+                    // -1 is the "no dwarf found" value; hex index 0 is a hex like any other.
+                    if (dwarfHexIndex == -1) //means that we didn't find any dwarves
                     {
                         // The last reachable node, e.g. nodes[2] for a red slime with two moves.
                         int endHex = this.currentPath.nodes[this.movesRemaining];
