@@ -157,21 +157,28 @@ public class CombatTests
 		});
 	}
 
+	// Map 6's dragon party: a green dragon between two gray goblins.
+	static Monster[] SpawnDragonParty(Board board)
+	{
+		return new[] { MonsterType.GRAY_GOBLIN, MonsterType.GREEN_DRAGON, MonsterType.GRAY_GOBLIN }.Select(t => board.Spawn(t, Hex)).ToArray();
+	}
+
 	[Fact]
 	public void ADragonPartyAttackingWornOutDwarvesFightsToTheEndAndTheirLootDrops()
 	{
 		InGame(board =>
 		{
-			// A dragon and a goblin in the dragon's lair, where two worn-out red dwarves stand with loot.
-			Monster dragon = board.Spawn(MonsterType.RED_DRAGON, Hex), goblin = board.Spawn(MonsterType.GRAY_GOBLIN, Hex);
+			// The party's lair, where two red dwarves stand with loot, worn down to more than a
+			// goblin's hardest hit, so that the dragon gets to breathe.
+			Monster[] party = SpawnDragonParty(board);
 			Dwarf scout = board.Put(Scout, Hex), miner = board.Put(Miner, Hex);
-			scout.Hp = miner.Hp = 1;
+			scout.Hp = miner.Hp = 16;
 			scout.AddTreasure(TreasureType.GEM);
 			miner.AddTreasure(TreasureType.GOLD);
 			scout.RelicIndex = 3;
-			// MoveMonster's join: the first opens the fight on the dwarves' hex, the second joins it.
-			dragon.TestForCombat(board.Hexes, Hex, dragon.index, board.Combats, board.Players.dwarves, board.Game, board.Players);
-			goblin.TestForCombat(board.Hexes, Hex, goblin.index, board.Combats, board.Players.dwarves, board.Game, board.Players);
+			// MoveMonster's join: the first opens the fight on the dwarves' hex, the others join it.
+			foreach (Monster m in party)
+				m.TestForCombat(board.Hexes, Hex, m.index, board.Combats, board.Players.dwarves, board.Game, board.Players);
 			Assert.Single(board.Combats);
 
 			Fight fight = board.Resolve();
@@ -179,7 +186,7 @@ public class CombatTests
 			Assert.Equal(PlayerColor.MONSTER, board.Hexes[Hex].Owner);
 			Assert.Equal(new[] { TreasureType.GOLD, TreasureType.GEM }, board.Loot(fight).OrderBy(t => t));
 			Assert.Equal(new[] { -1, 3 }, fight.fallenRelics.OrderBy(r => r));
-			Assert.Equal(new[] { dragon.index, goblin.index }, board.Hexes[Hex].Monsters.OrderBy(m => m));
+			Assert.Equal(party.Select(m => m.index), board.Hexes[Hex].Monsters.OrderBy(m => m));
 		});
 	}
 
@@ -230,15 +237,17 @@ public class CombatTests
 		});
 	}
 
-	// Issue 10, combat order: SetNextStriker's ranks - scouts, then goblins, miners, dragons, fighters.
+	// Issue 10, combat order: SetNextStriker's ranks - scouts, then gray goblins, miners, green
+	// dragons, fighters.
 	[Fact]
 	public void DwarvesAndMonstersStrikeInTheirRanksOrder()
 	{
 		InGame(board =>
 		{
-			Monster dragon = board.Spawn(MonsterType.GREEN_DRAGON, Hex), goblin = board.Spawn(MonsterType.GRAY_GOBLIN, Hex);
-			Fight fight = board.DwarvesAttackMonsters(Hex, Fighter, Scout, Miner);
-			object[] units = { board.Players.dwarves[Scout], board.Players.dwarves[Miner], board.Players.dwarves[Fighter], dragon, goblin };
+			Monster[] party = SpawnDragonParty(board);
+			board.DwarvesAttackMonsters(Hex, Fighter, Scout, Miner);
+			Dwarf scout = board.Players.dwarves[Scout], miner = board.Players.dwarves[Miner], fighter = board.Players.dwarves[Fighter];
+			object[] units = { scout, miner, fighter, party[0], party[1], party[2] };
 			List<object> strikers = new List<object>();
 			HashSet<object> swinging = new HashSet<object>();
 
@@ -254,8 +263,8 @@ public class CombatTests
 						swinging.Remove(u);
 			});
 
-			// The first round; nobody is knocked out in it.
-			Assert.Equal(new object[] { units[0], goblin, units[1], dragon, units[2] }, strikers.Take(5));
+			// The first round, in which nobody is knocked out.
+			Assert.Equal(new object[] { scout, party[0], party[2], miner, party[1], fighter }, strikers.Take(6));
 		});
 	}
 
