@@ -23,7 +23,9 @@ public class MainMenuTests
 		{
 			foreach (int w in ToMainMenu(game)) yield return w;
 			MainMenuPhase menu = (MainMenuPhase)game.gamePhaseManager.curPhase;
-			Assert.True(menu.menutheme.IsPlaying);
+			// The placeholder theme is a short silence, so it may already have ended: a played cue is
+			// no longer "prepared".
+			Assert.False(menu.menutheme.IsPrepared, "the menu theme was not played");
 			Assert.Equal(1280, game.GraphicsDevice.PresentationParameters.BackBufferWidth);
 			Assert.Equal("Delve Deeper Demo", game.Window.Title);
 		}
