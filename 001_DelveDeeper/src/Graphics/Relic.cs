@@ -141,15 +141,18 @@ namespace DelveDeeper.Graphics
         /// </summary>
         public void Draw(GraphicsDevice device, Texture2D relicTexture, Texture2D relicAlphaTexture, TileEffectManager tileLightIncidentalEffect, List<Tile> tiles)
         {
-            // Falls back to tiles[0] when no tile has an Index equal to mapIndex, so an unmatched
-            // relic is lit by the first tile. An empty list throws on tiles[index].
-            int index = 0;
+            // When no tile has an Index equal to mapIndex (a relic on an unexplored hex, and
+            // before the camps are settled no tile exists at all), the relic is drawn with no
+            // light and a zero tile centre, as a treasure pile is.
+            TileLightType tlt = TileLightType.NONE;
+            Vector3 tileCenter = Vector3.Zero;
             for (int i = 0; i < tiles.Count; i++)
             {
                 // The first tile with a matching Index wins.
                 if (tiles[i].Index == mapIndex)
                 {
-                    index = i;
+                    tlt = tiles[i].TileLightType;
+                    tileCenter = tiles[i].Center;
                     break;
                 }
             }
@@ -157,10 +160,10 @@ namespace DelveDeeper.Graphics
             // The first pass uses the alpha texture with the pulsing ambient. Parameters are set
             // before the pass loop, so the passes pick them up.
             tileLightIncidentalEffect.SetEffectParams(
-                tiles[index].TileLightType,
+                tlt,
                 relicAlphaTexture,
                 origin,
-                tiles[index].Center,
+                tileCenter,
                 true, 1, ambient);
 
             // Each SetEffectParams call gets its own pass loop, because the texture and
@@ -181,10 +184,10 @@ namespace DelveDeeper.Graphics
             // The second pass draws the same quad with the relic texture over the first. Ambient
             // is zero, and blending is still enabled.
             tileLightIncidentalEffect.SetEffectParams(
-                tiles[index].TileLightType,
+                tlt,
                 relicTexture,
                 origin,
-                tiles[index].Center,
+                tileCenter,
                 true, 1, Vector4.Zero);
 
 
