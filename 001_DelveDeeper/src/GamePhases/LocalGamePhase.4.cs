@@ -429,7 +429,10 @@ namespace DelveDeeper.GamePhases
                                 map.SetLightingFlags(tiles, bazaars, banks, fountains);
 
                                 //switch over!
-                                inputMode = InputMode.TILESELECT;
+                                // A computer in the first seat (one given over with Abandon Control) starts its
+                                // own tile select.
+                                if (playerData.GetCurrentPlayerObject().isHuman) inputMode = InputMode.TILESELECT;
+                                else TransitionToDWARFAI(InputMode.TILESELECT);
                                 SetCurrentActionMessage();
                                 UpdateCurrentDepth();
                                 controllerLayout.Reset();

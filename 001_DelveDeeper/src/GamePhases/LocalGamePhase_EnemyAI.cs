@@ -149,7 +149,10 @@ namespace DelveDeeper.GamePhases
                             //now set the lighting on the tiles
                             map.SetLightingFlags(tiles, bazaars, banks, fountains);
 
-                            inputMode = InputMode.TILESELECT;
+                            // A computer in the first seat (one given over with Abandon Control) starts its
+                            // own tile select.
+                            if (playerData.GetCurrentPlayerObject().isHuman) inputMode = InputMode.TILESELECT;
+                            else TransitionToDWARFAI(InputMode.TILESELECT);
                             SetCurrentActionMessage();
                             UpdateCurrentDepth();
                             controllerLayout.Reset();
