@@ -517,7 +517,8 @@ namespace DelveDeeper.GamePhases
 
                 // If more combats are queued, the next one becomes the resolving combat and the
                 // camera moves to its hex while keeping its height. Once the queue is empty, dead
-                // monsters are removed and the end-of-turn phase starts.
+                // monsters are removed and the end-of-turn phase starts; fights of the monster turn
+                // (no current player) go back to the enemy move, which hands over to the next turn.
                 if (combats.Count > 0)
                 {
                     battleOverlay.updated = false;
@@ -535,7 +536,8 @@ namespace DelveDeeper.GamePhases
                         combats, playerData.dwarves, game);
                     monsterManager.SetToIdle(game.randomClass);
 
-                    TransitionToEOTMaintenence();
+                    if (playerData.CurrentPlayer == -1) inputMode = InputMode.ENEMYMOVE;
+                    else TransitionToEOTMaintenence();
                 }
             }
         }
