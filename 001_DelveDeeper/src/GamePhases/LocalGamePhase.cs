@@ -142,8 +142,8 @@ namespace DelveDeeper.GamePhases
             else if ((String)cbArg == "Abandon Current Player")
             {
                 // Only a human current player is switched, so SetToAI is never called twice on a
-                // player that is already an AI.
-                if (playerData.players[playerData.CurrentPlayer].isHuman)
+                // player that is already an AI. The monster turn has no current player (-1).
+                if (playerData.CurrentPlayer != -1 && playerData.players[playerData.CurrentPlayer].isHuman)
                 {
                     playerData.players[playerData.CurrentPlayer].isHuman = false;
                     playerData.players[playerData.CurrentPlayer].SetToAI();
@@ -153,7 +153,7 @@ namespace DelveDeeper.GamePhases
             {
                 // The mirror of the branch above: SetToHuman runs only for a player that is
                 // currently an AI.
-                if (!playerData.players[playerData.CurrentPlayer].isHuman)
+                if (playerData.CurrentPlayer != -1 && !playerData.players[playerData.CurrentPlayer].isHuman)
                 {
                     playerData.players[playerData.CurrentPlayer].isHuman = true;
                     playerData.players[playerData.CurrentPlayer].SetToHuman();

@@ -75,12 +75,12 @@ namespace DelveDeeper.GamePhases
         }
 
         /// <summary>
-        /// Clearing dwarfAI makes every delegating method below throw NullReferenceException for
-        /// this player.
+        /// The AI is kept: taken during the computer's own turn, it plays that turn out (the phase
+        /// still runs it), and the player has control from the next turn on, as Abandon Control
+        /// takes effect from the next turn.
         /// </summary>
         public void SetToHuman()
         {
-            dwarfAI = null;
             isHuman = true;
         }
 
