@@ -263,8 +263,8 @@ namespace DelveDeeper.GamePhases
                     curTile = null;
                     ghostTile = null;
 
-                    // curTile and ghostTile are cleared before this point, so the rotation checks
-                    // below do nothing after a placement.
+                    // curTile and ghostTile are cleared here, so the rotation checks below skip a
+                    // tile placed in this frame.
                     TransitionToDWARF_TEAMMOVE(false);
                 }
                 
@@ -290,7 +290,7 @@ namespace DelveDeeper.GamePhases
 
                 // Rotation runs on the d-pad or on a left-stick push past half deflection. The
                 // analog delay is then armed so one push gives one quarter-turn.
-                if (inputHandler.IsCommandActive(Command.LEFT) || dpadMovement.X < -0.5)
+                if ((inputHandler.IsCommandActive(Command.LEFT) || dpadMovement.X < -0.5) && curTile != null)
                 {
                     Sound.Interface.TileRotateCW.Play();
                     curTile.RotateTexture(true);
@@ -298,7 +298,7 @@ namespace DelveDeeper.GamePhases
                     delayAnalog[player] = true;
                     previousAnalogGT[player] = gameTime.TotalGameTime.TotalMilliseconds;
                 }
-                if (inputHandler.IsCommandActive(Command.RIGHT) || dpadMovement.X > 0.5)
+                if ((inputHandler.IsCommandActive(Command.RIGHT) || dpadMovement.X > 0.5) && curTile != null)
                 {
                     Sound.Interface.TileRotateCCW.Play();
                     curTile.RotateTexture(false);

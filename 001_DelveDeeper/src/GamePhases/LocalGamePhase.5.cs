@@ -327,9 +327,9 @@ namespace DelveDeeper.GamePhases
                     this.delayCursor = true;
                     this.previousCursorGT = game.curTime;
                 }
-                // Rotation calls curTile and ghostTile without null checks, so both must exist
-                // whenever input mode is TILEDROP.
-                if (inputHandler.IsCommandActive(Command.LEFT))
+                // Rotation turns the tile only while it is still being dropped: placing it,
+                // discarding it or undoing it above has already cleared curTile and ghostTile.
+                if (inputHandler.IsCommandActive(Command.LEFT) && this.curTile != null)
                 {
                     Sound.Interface.TileRotateCW.Play();
                     this.curTile.RotateTexture(true);
@@ -337,7 +337,7 @@ namespace DelveDeeper.GamePhases
                     delayAnalog[playerNum] = true;
                     previousAnalogGT[playerNum] = gameTime.TotalGameTime.TotalMilliseconds;
                 }
-                if (inputHandler.IsCommandActive(Command.RIGHT))
+                if (inputHandler.IsCommandActive(Command.RIGHT) && this.curTile != null)
                 {
                     Sound.Interface.TileRotateCCW.Play();
                     this.curTile.RotateTexture(false);

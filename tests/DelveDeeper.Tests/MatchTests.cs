@@ -1,0 +1,139 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DelveDeeper.GamePhases;
+using DelveDeeper.Graphics;
+using DelveDeeper.Utilities;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+using static GameHarness;
+
+// Issue 10: a match on map 6 played through LocalGamePhase as the program runs it, the mouse
+// player in the first seat and the computers in the other two.
+[Collection("Game")]
+public class MatchTests
+{
+	static object Call(object o, string method, params object[] args)
+	{
+		return o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(o, args);
+	}
+
+	static string InputMode(LocalGamePhase p) { return Get<object>(p, "inputMode").ToString(); }
+
+	// New Game on map 6, the first team claimed with the mouse, Ready, Begin.
+	static IEnumerable<int> ToMatch(DelveDeeper.DelveDeeper game)
+	{
+		foreach (int w in Until(() => game.DoneLoadingContent && game.gamePhaseManager.curPhase is MainMenuPhase
+			&& Get<bool>(game.gamePhaseManager.curPhase, "doneWithInto"))) yield return w;
+		foreach (int w in Press(Keys.Enter)) yield return w;
+		foreach (int w in Press(Keys.Enter)) yield return w;
+		foreach (int w in Click(190, 300)) yield return w;
+		for (int i = 0; i < 5; i++)
+			foreach (int w in Press(Keys.Down)) yield return w;
+		foreach (int w in Press(Keys.Enter)) yield return w;
+		foreach (int w in Click(640, 360)) yield return w;
+		foreach (int w in Until(() => game.gamePhaseManager.curPhase is LocalGamePhase)) yield return w;
+	}
+
+	// A click anywhere moves the front pop-up on; the top-right corner holds nothing else.
+	static IEnumerable<int> ClosePopUps(LocalGamePhase p)
+	{
+		for (int i = 0; i < 40 && Get<IList>(p, "popUpWindows").Count > 0; i++)
+			foreach (int w in Click(1270, 10)) yield return w;
+	}
+
+	// The mouse player claims the camp under the camera, then the computers claim theirs, and the
+	// first seat gets the tile menu.
+	static IEnumerable<int> ThroughCampSelect(LocalGamePhase p)
+	{
+		PlayersData pd = Get<PlayersData>(p, "playerData");
+		while (pd.CurrentPlayer == 0 && InputMode(p) == "CAMPSELECT")
+		{
+			foreach (int w in ClosePopUps(p)) yield return w;
+			object camp = Get<IList>(p, "miningCamps")[0];
+			Rectangle r = (Rectangle)Call(p, "GetProjectedCampBounds", camp);
+			foreach (int w in Click(Math.Max(r.Left, 0) + 10, Math.Max(r.Top, 0) + 10)) yield return w;
+		}
+		foreach (int w in Until(() => pd.CurrentPlayer == 0 && InputMode(p) == "TILESELECT")) yield return w;
+		foreach (int w in ClosePopUps(p)) yield return w;
+	}
+
+	[Fact]
+	public void ATurnPlacesATileAndMovesADwarfOntoIt()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			PlayersData pd = Get<PlayersData>(p, "playerData");
+			Map map = Get<Map>(p, "map");
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+
+			// The keyboard picks Dirt, then the piece the menu offers.
+			TileSelectionMenu menu = Get<TileSelectionMenu>(p, "tileSelectionMenu");
+			foreach (int w in Until(() => !menu.IsAnimatingOn)) yield return w;
+			foreach (int w in Press(Keys.Enter)) yield return w;
+			foreach (int w in Until(() => !menu.IsDepthMode && !menu.IsAnimatingOn)) yield return w;
+			foreach (int w in Press(Keys.Enter)) yield return w;
+			foreach (int w in ClosePopUps(p)) yield return w;
+			Assert.Equal("TILEDROP", InputMode(p));
+
+			// A hex beside the camp that takes the piece, and the turn of it that fits there.
+			Tile tile = Get<Tile>(p, "curTile");
+			int home = pd.dwarves[0].MapIndex;
+			PlayHex homeHex = map.playableHexes[home];
+			int hex = -1, rotation = -1;
+			foreach (int h in new[] { homeHex.L_index, homeHex.R_index, homeHex.LL_index, homeHex.LR_index })
+				for (int r = 0; r < 6 && hex == -1; r++)
+					if (h != -1 && map.TestCurrentHexOpenings(tile.Depth, tile.TilesetType, r, h))
+					{
+						hex = h;
+						rotation = r;
+					}
+			Assert.NotEqual(-1, hex);
+
+			// The camera is brought over the hex; the tile is turned with the keyboard until it fits.
+			p.camera.Position = new Vector3(map.playableHexes[hex].Center.X, p.camera.Position.Y, map.playableHexes[hex].Center.Z);
+			foreach (int w in Until(() => Get<bool>(p, "isCentered") && map.LastCentered == hex)) yield return w;
+			while (tile.Rotation != rotation)
+				foreach (int w in Press(Keys.A)) yield return w;
+
+			// Placing it with the rotate key still down: the tile is laid, and nothing turns.
+			foreach (int w in PressTogether(Keys.Enter, Keys.A)) yield return w;
+			Assert.Contains(Get<List<Tile>>(p, "tiles"), t => t.Index == hex);
+			Assert.Equal(rotation, tile.Rotation);
+			Assert.Equal("DWARF_TEAMMOVE", InputMode(p));
+			foreach (int w in ClosePopUps(p)) yield return w;
+
+			// The first dwarf's portrait, then the new tile: the dwarf walks its path onto it.
+			Statbox statbox = Get<Statbox>(p, "statbox");
+			foreach (int w in Until(() => !statbox.IsAnimating)) yield return w;
+			Rectangle portrait = statbox.GetBounds(0);
+			foreach (int w in Click(portrait.Center.X, portrait.Center.Y)) yield return w;
+			foreach (int w in ClosePopUps(p)) yield return w;
+			Assert.Equal("DWARF_INDIVIDUALMOVE", InputMode(p));
+			int tileIndex = Get<List<Tile>>(p, "tiles").FindIndex(t => t.Index == hex);
+			Rectangle target = (Rectangle)Call(p, "GetProjectedTileBounds", tileIndex);
+			foreach (int w in Click(target.Center.X, target.Center.Y)) yield return w;
+			foreach (int w in Until(() => Get<IList>(p, "mouseMovingDwarves").Count == 0)) yield return w;
+			Assert.Equal(hex, pd.dwarves[0].MapIndex);
+			Assert.Contains(0, map.playableHexes[hex].Dwarves);
+		}
+	}
+
+	// Holds two keys down in the same frames.
+	static IEnumerable<int> PressTogether(Keys a, Keys b)
+	{
+		List<Keys> keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		keys.Add(a);
+		keys.Add(b);
+		yield return 2;
+		keys.Remove(a);
+		keys.Remove(b);
+		yield return 20;
+	}
+}
