@@ -21,7 +21,7 @@ namespace DelveDeeper.Graphics
         VertexPositionTexture[] backgroundVerticesLeft;
         VertexPositionTexture[] backgroundVerticesRight;
         static VertexDeclaration backgroundVertexDeclaration;
-        static readonly SamplerState linearMirror = new SamplerState { Filter = TextureFilter.Linear, AddressU = TextureAddressMode.Mirror, AddressV = TextureAddressMode.Mirror };
+        readonly SamplerState linearMirror = new SamplerState { Filter = TextureFilter.Linear, AddressU = TextureAddressMode.Mirror, AddressV = TextureAddressMode.Mirror };
 
         string mapName;
         string bgName;
