@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using DelveDeeper;
 using DelveDeeper.GamePhases;
 using DelveDeeper.Graphics;
 using DelveDeeper.Utilities;
@@ -122,6 +123,70 @@ public class MatchTests
 			foreach (int w in Until(() => Get<IList>(p, "mouseMovingDwarves").Count == 0)) yield return w;
 			Assert.Equal(hex, pd.dwarves[0].MapIndex);
 			Assert.Contains(0, map.playableHexes[hex].Dwarves);
+		}
+	}
+
+	// The first seat takes a piece and throws it away with End Turn, which leaves its team move.
+	static IEnumerable<int> ToTeamMove(LocalGamePhase p)
+	{
+		TileSelectionMenu menu = Get<TileSelectionMenu>(p, "tileSelectionMenu");
+		foreach (int w in Until(() => !menu.IsAnimatingOn)) yield return w;
+		foreach (int w in Press(Keys.Enter)) yield return w;
+		foreach (int w in Until(() => !menu.IsDepthMode && !menu.IsAnimatingOn)) yield return w;
+		foreach (int w in Press(Keys.Enter)) yield return w;
+		foreach (int w in ClosePopUps(p)) yield return w;
+		foreach (int w in Press(Keys.Q)) yield return w;
+		foreach (int w in ClosePopUps(p)) yield return w;
+		Statbox statbox = Get<Statbox>(p, "statbox");
+		foreach (int w in Until(() => !statbox.IsAnimating)) yield return w;
+		Assert.Equal("DWARF_TEAMMOVE", InputMode(p));
+	}
+
+	[Fact]
+	public void TheEndOfATurnMinesScoresTheCampAndSellsACarriedRelic()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			PlayersData pd = Get<PlayersData>(p, "playerData");
+			Map map = Get<Map>(p, "map");
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			foreach (int w in ToTeamMove(p)) yield return w;
+
+			// The team stands on its mine hex; a vein of gold is found there, and the second dwarf
+			// has brought home a relic.
+			int home = pd.dwarves[0].MapIndex;
+			Treasure gold = new Treasure(TreasureType.GOLD, 3, Depth.DIRT);
+			gold.Origin = map.playableHexes[home].Center;
+			gold.MapIndex = home;
+			gold.Load(game.GraphicsDevice);
+			map.playableHexes[home].AvailableTreasure = gold;
+			List<Relic> relics = Get<List<Relic>>(p, "relics");
+			Relic relic = new Relic(RelicName.TRUSTY_BOOTS, home, map.playableHexes[home].Center);
+			relic.Load(game.GraphicsDevice);
+			relic.IsCarried = true;
+			relics.Add(relic);
+			pd.dwarves[1].RelicIndex = relics.Count - 1;
+
+			// End Turn: the vein's three pieces go to three of the dwarves, who hand them in at the
+			// camp.
+			foreach (int w in Press(Keys.Q)) yield return w;
+			foreach (int w in Until(() => InputMode(p) == "RELICSELL")) yield return w;
+			Assert.Null(map.playableHexes[home].AvailableTreasure);
+			Assert.Equal(3, pd.players[0].Score);
+			Assert.Equal(3, pd.players[0].goldCollected);
+			Assert.All(pd.dwarves.Take(5), d => Assert.Empty(d.Treasures));
+
+			// The relic goes to the king for its value when the player confirms the sale.
+			RelicSell sell = Get<RelicSell>(p, "relicSell");
+			foreach (int w in Until(() => !sell.isAnimatingOn)) yield return w;
+			foreach (int w in Press(Keys.Enter)) yield return w;
+			Assert.Equal(3 + 5, pd.players[0].Score);
+			Assert.Equal(1, pd.players[0].relicsCollected);
+			Assert.Equal(-1, pd.dwarves[1].RelicIndex);
+			foreach (int w in Until(() => pd.CurrentPlayer == 1)) yield return w;
 		}
 	}
 
