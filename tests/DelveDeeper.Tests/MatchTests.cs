@@ -190,6 +190,29 @@ public class MatchTests
 		}
 	}
 
+	[Fact]
+	public void ARelicSellsForItsValueLessTwoAtABazaarAndABogusOneCountsAsBogus()
+	{
+		PlayersData pd = new PlayersData();
+		DwarfType[] team = { DwarfType.SCOUT, DwarfType.MINER, DwarfType.FIGHTER, DwarfType.FIGHTER, DwarfType.MINER };
+		pd.AddPlayer(PlayerColor.RED, true, PlayerIndex.One, new Random(1), team, false);
+		RelicSell sell = new RelicSell(Vector2.Zero, Vector2.Zero, Vector2.Zero);
+
+		// A cranky old man (a bogus fossil, -3) brought home to the camp.
+		sell.AddRelicToSell(new Relic(RelicName.OLD_MAN, 0, Vector3.Zero), 0, false);
+		Assert.Equal(-3, sell.SellRelic(pd, pd.dwarves));
+		Assert.Equal(-3, pd.players[0].Score);
+		Assert.Equal(1, pd.players[0].bogusRelicsCollected);
+		Assert.Equal(0, pd.players[0].relicsCollected);
+
+		// Hammerpants (dusty clothing, 4) sold at a bazaar.
+		sell.AddRelicToSell(new Relic(RelicName.HAMMERPANTS, 0, Vector3.Zero), 0, true);
+		Assert.Equal(2, sell.SellRelic(pd, pd.dwarves));
+		Assert.Equal(-1, pd.players[0].Score);
+		Assert.Equal(1, pd.players[0].relicsCollected);
+		Assert.Equal(1, pd.players[0].bogusRelicsCollected);
+	}
+
 	// Holds two keys down in the same frames.
 	static IEnumerable<int> PressTogether(Keys a, Keys b)
 	{

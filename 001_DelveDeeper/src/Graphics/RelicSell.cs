@@ -455,7 +455,7 @@ namespace DelveDeeper.Graphics
 
         /// <summary>
         /// Sells only the front entry: adds its value to the score of the player whose colour
-        /// matches the owning dwarf, counts it as a relic or, for relic type 3, as a bogus relic,
+        /// matches the owning dwarf, counts it as a relic or, for a bogus one, as a bogus relic,
         /// then drops the front entry from all three lists. Returns the value sold, or 0 when the
         /// queue is empty.
         /// </summary>
@@ -475,9 +475,9 @@ namespace DelveDeeper.Graphics
                 if (playerData.players[i].PlayerColor == sellColor)
                 {
                     playerData.players[i].Score += sellValue;
-                    // Type 3 is counted separately from the other relic types; the value is added
-                    // to the score either way.
-                    if (relics[0].GetRelicType() != 3)
+                    // A bogus relic (value tier 3) is counted apart from the others; the value is
+                    // added to the score either way.
+                    if (relics[0].GetRelicValue() != (int)RelicValue.BOGUS_RELIC)
                     {
                         playerData.players[i].relicsCollected++;
                     }
