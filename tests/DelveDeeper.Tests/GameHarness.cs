@@ -59,6 +59,13 @@ public class GameHarness : GameComponent
 		game.Dispose();
 		FieldInfo state = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
 		state.SetValue(null, Enum.ToObject(state.FieldType, 0));
+		// The game keeps some loaded content in static fields and loads it only while they are
+		// null; they are emptied as a new process would find them.
+		foreach (Type t in typeof(DelveDeeper.DelveDeeper).Assembly.GetTypes())
+			if (!t.ContainsGenericParameters)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
+					if (!f.IsInitOnly && !f.IsLiteral && (typeof(Effect).IsAssignableFrom(f.FieldType) || typeof(Texture).IsAssignableFrom(f.FieldType)))
+						f.SetValue(null, null);
 	}
 
 	public override void Update(GameTime gameTime)
