@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using DelveDeeper;
 using DelveDeeper.GamePhases;
+using DelveDeeper.Monsters;
 using DelveDeeper.Graphics;
 using DelveDeeper.Utilities;
 using Microsoft.Xna.Framework;
@@ -211,6 +212,62 @@ public class MatchTests
 		Assert.Equal(-1, pd.players[0].Score);
 		Assert.Equal(1, pd.players[0].relicsCollected);
 		Assert.Equal(1, pd.players[0].bogusRelicsCollected);
+	}
+
+	[Fact]
+	public void AComputerWhoseTileFitsNowhereSaysSoAndSearchesAgainTheNextTurn()
+	{
+		// Red and blue have claimed their camps; every hex not yet dug is closed.
+		Map map = new Map(-350, 525, 350, 402, "Cave of Crittery");
+		map.Init();
+		List<MiningCamp> camps = new List<MiningCamp> { new MiningCamp(map.GetMiningCampCenter(0)), new MiningCamp(map.GetMiningCampCenter(1)) };
+		map.InitMiningCamps(camps);
+		PlayerColor[] colors = { PlayerColor.RED, PlayerColor.BLUE };
+		for (int i = 0; i < 2; i++)
+		{
+			camps[i].playerColor = colors[i];
+			map.CleanUpUsedCamps(camps[i].MapIndices);
+			foreach (int hex in camps[i].MapIndices)
+				map.playableHexes[hex].Owner = map.playableHexes[hex].mineOwner = colors[i];
+		}
+		foreach (PlayHex hex in map.playableHexes.Where(h => h.Openings == Openings.NONE))
+			hex.Openings = Openings.BLOCKED;
+		PlayersData pd = new PlayersData();
+		pd.AddPlayer(PlayerColor.RED, false, PlayerIndex.One, new Random(1), null, false);
+		foreach (Dwarf d in pd.dwarves)
+			d.MapIndex = camps[0].MapIndices[2];
+		LocalGamePhase lgp = (LocalGamePhase)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(LocalGamePhase));
+		lgp.camera = new CameraComponent(null);
+		DwarfAI ai = pd.players[0].dwarfAI;
+		Random random = new Random(1);
+
+		// The search from its dwarves finds nothing: no tile, and the flag on which the phase
+		// discards the turn (and clears the flag).
+		Assert.Null(ai.UpdateTileDrop(lgp, map.playableHexes, map, camps, pd.dwarves, PlayerColor.RED, 1, random));
+		Assert.True(ai.failedToFindTileDrop);
+		ai.failedToFindTileDrop = false;
+
+		// The next turn searches again and fails again, rather than laying a tile on hex 0.
+		Tile tile = null;
+		for (int i = 0; i < 1000 && tile == null && !ai.failedToFindTileDrop; i++)
+			tile = ai.UpdateTileDrop(lgp, map.playableHexes, map, camps, pd.dwarves, PlayerColor.RED, 2, random);
+		Assert.Null(tile);
+		Assert.True(ai.failedToFindTileDrop);
+		ai.failedToFindTileDrop = false;
+
+		// From turn 6 a roll of 5 makes it dig toward the blue camp instead; that search finds
+		// nothing either, which it signals with a blocked tile on no hex.
+		ai.aiPriorities.aiType = AIType.BASTARD;
+		Random bastard = new Random(Enumerable.Range(0, 100).First(seed => new Random(seed).Next(1, 6) == 5));
+		Assert.Null(ai.UpdateTileDrop(lgp, map.playableHexes, map, camps, pd.dwarves, PlayerColor.RED, 6, bastard));
+		tile = ai.UpdateTileDrop(lgp, map.playableHexes, map, camps, pd.dwarves, PlayerColor.RED, 6, bastard);
+		Assert.Equal(Depth.SPECIAL, tile.Depth);
+		Assert.Equal(-1, tile.Index);
+
+		// The turn after, it searches afresh.
+		ai.aiPriorities.aiType = AIType.NORMAL;
+		Assert.Null(ai.UpdateTileDrop(lgp, map.playableHexes, map, camps, pd.dwarves, PlayerColor.RED, 7, random));
+		Assert.True(ai.failedToFindTileDrop);
 	}
 
 	// Holds two keys down in the same frames.

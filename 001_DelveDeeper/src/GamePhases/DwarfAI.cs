@@ -178,14 +178,20 @@ namespace DelveDeeper.GamePhases
                         }
                         break;
                 }
-                
+
+                // A search that found nothing ends the drop: the phase discards the turn on
+                // failedToFindTileDrop, and the next turn searches anew.
+                if (failedToFindTileDrop)
+                    tileDropData = null;
             }
             else
             {
                 // When no placement was found, a BLOCKED tile with index -1 is returned to signal
-                // failure instead of null, because null means the camera is still moving.
+                // failure instead of null, because null means the camera is still moving. The drop
+                // ends with it, so the next turn searches anew.
                 if (tileDropData.mapIndex == -1)
                 {
+                    tileDropData = null;
                     Tile aiTile = new Tile(playableHexes[0].Center, 1f, -1, Depth.SPECIAL, TilesetType.BLOCKED, 0);
                     return aiTile;
                 }
@@ -271,7 +277,7 @@ namespace DelveDeeper.GamePhases
 
                 if (pf.GetSuccessfulTilePlacement() != null)
                 {
-                    tileDropData.goodHexReturns = pf.GetSuccessfulTilePlacement();
+                    tileDropData.goodHexReturns = pf.GetSuccessfulTilePlacement() ?? tileDropData.goodHexReturns;
                     tileDropData.mapIndex = tileDropData.goodHexReturns.mapIndex;
 
                     // Leaves failedToFindTileDrop as it was and sets destination to nothing.
@@ -326,7 +332,9 @@ namespace DelveDeeper.GamePhases
             Pathfinder pf = new Pathfinder(pathFinderToHex, PathType.TO_NEAREST_DOWNWARD_OPEN_HEX);
             pf.RunPathFinder(playableHexes, map, 0, randomClass, null, null, null, 0);
 
-            tileDropData.goodHexReturns = pf.GetSuccessfulTilePlacement();
+            // A search that runs dry leaves the empty result (mapIndex -1), which is signalled as
+            // no placement.
+            tileDropData.goodHexReturns = pf.GetSuccessfulTilePlacement() ?? tileDropData.goodHexReturns;
             tileDropData.mapIndex = tileDropData.goodHexReturns.mapIndex;
 
             if (tileDropData.goodHexReturns.mapIndex == -1)
