@@ -191,6 +191,58 @@ public class MatchTests
 		}
 	}
 
+	// F1 opens the pause menu; the keyboard walks to an item and picks it; F1 resumes. The pointer
+	// is moved off the menu, which follows the item under it.
+	static IEnumerable<int> PauseMenuItem(LocalGamePhase p, int item)
+	{
+		Mouse.SetPosition(5, 5);
+		foreach (int w in Press(Keys.F1)) yield return w;
+		while (Get<Menu>(p, "PauseMenu").CurrentElement != item)
+			foreach (int w in Press(Keys.Down)) yield return w;
+		foreach (int w in Press(Keys.Enter)) yield return w;
+		foreach (int w in Press(Keys.F1)) yield return w;
+		Assert.Equal("NONE", Get<object>(p, "pauseMode").ToString());
+	}
+
+	[Fact]
+	public void AComputerInTheFirstSeatPlaysItsOwnTurn()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			PlayersData pd = Get<PlayersData>(p, "playerData");
+			List<Tile> tiles = Get<List<Tile>>(p, "tiles");
+
+			// Pause, Abandon Control: the first seat goes to the computer from its next choice on,
+			// so the mouse still claims its camp.
+			foreach (int w in ClosePopUps(p)) yield return w;
+			foreach (int w in PauseMenuItem(p, 1)) yield return w;
+			Assert.False(pd.players[0].isHuman);
+			while (pd.CurrentPlayer == 0 && InputMode(p) == "CAMPSELECT")
+			{
+				foreach (int w in ClosePopUps(p)) yield return w;
+				Rectangle r = (Rectangle)Call(p, "GetProjectedCampBounds", Get<IList>(p, "miningCamps")[0]);
+				foreach (int w in Click(Math.Max(r.Left, 0) + 10, Math.Max(r.Top, 0) + 10)) yield return w;
+			}
+
+			// Once the others have their camps, the first seat's computer lays its tile, moves its
+			// team and hands over to the second seat.
+			foreach (int w in Until(() => pd.CurrentPlayer == 0 && Get<object>(p, "dwarfAIMode").ToString() == "TILESELECT")) yield return w;
+			int laid = tiles.Count;
+			// The second seat found no place for a tile on its last search.
+			pd.players[1].noValidMovesLeft = true;
+			foreach (int w in Until(() => pd.CurrentPlayer == 1)) yield return w;
+			Assert.Equal(laid + 1, tiles.Count);
+
+			// It sits out this tile select and moves its team, and searches again next turn.
+			foreach (int w in Until(() => Get<object>(p, "dwarfAIMode").ToString() == "DWARF_TEAMMOVE")) yield return w;
+			Assert.Equal(laid + 1, tiles.Count);
+			Assert.False(pd.players[1].noValidMovesLeft);
+		}
+	}
+
 	[Fact]
 	public void ARelicSellsForItsValueLessTwoAtABazaarAndABogusOneCountsAsBogus()
 	{

@@ -336,11 +336,13 @@ namespace DelveDeeper.GamePhases
                 camera.Position = cPos;
 
                 // An AI with no valid moves left skips tile selection. It goes straight to the
-                // team move, with the stat box shown and the camera at normal depth.
+                // team move, with the stat box shown and the camera at normal depth, and searches
+                // again the turn after.
                 if (!playerData.players[playerData.CurrentPlayer].noValidMovesLeft)
                     TransitionToDWARFAI(InputMode.TILESELECT);
                 else
                 {
+                    playerData.players[playerData.CurrentPlayer].noValidMovesLeft = false;
                     UpdateDwarfMenu();
                     statbox.DontUpdate = false;
                     statbox.AnimateOn();
