@@ -191,6 +191,66 @@ public class MatchTests
 		}
 	}
 
+	// The map's first dirt party comes out two hexes left of the first seat's camp, along a
+	// road that leads to it, as TransitionToEnemyMove puts a party on a dug hex.
+	static List<Monster> PartyBesideTheCamp(LocalGamePhase p)
+	{
+		Map map = Get<Map>(p, "map");
+		PlayersData pd = Get<PlayersData>(p, "playerData");
+		MonsterManager monsters = Get<MonsterManager>(p, "monsterManager");
+		int left = map.playableHexes[pd.dwarves[0].MapIndex].L_index;
+		int farLeft = map.playableHexes[left].L_index;
+		map.UpdateHexOpenings(TilesetType.STRAIGHT, 0, left);
+		map.UpdateHexOpenings(TilesetType.STRAIGHT, 0, farLeft);
+		MonsterParty party = Get<List<MonsterParty>>(p, "dirtParties")[0];
+		for (int i = 0; i < party.Count; i++)
+			monsters.AddSpecificMonsterToHex(party.GetMonsterByIndex(i), p.game.GraphicsDevice, p.game.Content,
+				map.playableHexes[farLeft], farLeft, p.game.randomClass, p.game.options.MonsterSaturation);
+		return monsters.monsters.Skip(monsters.monsters.Count - party.Count).ToList();
+	}
+
+	[Fact]
+	public void TheMonsterTurnWalksAPartyIntoAFightAndThenTheNextTurnBegins()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			PlayersData pd = Get<PlayersData>(p, "playerData");
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			foreach (int w in ToTeamMove(p)) yield return w;
+			int home = pd.dwarves[0].MapIndex;
+			List<Monster> party = PartyBesideTheCamp(p);
+			int[] scores = pd.players.Select(pl => pl.Score).ToArray();
+			TurnCounter turns = Get<TurnCounter>(p, "turnCounter");
+			IList combats = Get<IList>(p, "combats");
+
+			// The turn's end hands over to the monsters (what the last seat's upkeep leads to).
+			Call(p, "TransitionToEnemyMove", false);
+			Assert.Equal(2, turns.CurrentTurn);
+			bool fought = false, upkeepWithoutPlayer = false;
+			while (pd.CurrentPlayer == -1)
+			{
+				fought |= combats.Count > 0 && party.Any(m => m.mapIndex == home);
+				upkeepWithoutPlayer |= InputMode(p).StartsWith("EOT");
+				if (Get<IList>(p, "popUpWindows").Count > 0)
+					foreach (int w in ClosePopUps(p)) yield return w;
+				else
+					yield return 0;
+			}
+
+			// The party walked up the road into the camp and fought the team there; once that
+			// was settled the next turn began with the first seat, and no one's upkeep ran again.
+			Assert.True(fought);
+			Assert.False(upkeepWithoutPlayer);
+			Assert.Equal(0, combats.Count);
+			Assert.Equal(scores, pd.players.Select(pl => pl.Score).ToArray());
+			foreach (int w in Until(() => InputMode(p) == "TILESELECT")) yield return w;
+			Assert.Equal(0, pd.CurrentPlayer);
+		}
+	}
+
 	// F1 opens the pause menu; the keyboard walks to an item and picks it; F1 resumes. The pointer
 	// is moved off the menu, which follows the item under it.
 	static IEnumerable<int> PauseMenuItem(LocalGamePhase p, int item)
