@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using DelveDeeper;
 using DelveDeeper.GamePhases;
+using DelveDeeper.Monsters;
 using DelveDeeper.Graphics;
 using DelveDeeper.Utilities;
 using Microsoft.Xna.Framework;
@@ -190,6 +191,118 @@ public class MatchTests
 		}
 	}
 
+	// The map's first dirt party comes out two hexes left of the first seat's camp, along a
+	// road that leads to it, as TransitionToEnemyMove puts a party on a dug hex.
+	static List<Monster> PartyBesideTheCamp(LocalGamePhase p)
+	{
+		Map map = Get<Map>(p, "map");
+		PlayersData pd = Get<PlayersData>(p, "playerData");
+		MonsterManager monsters = Get<MonsterManager>(p, "monsterManager");
+		int left = map.playableHexes[pd.dwarves[0].MapIndex].L_index;
+		int farLeft = map.playableHexes[left].L_index;
+		map.UpdateHexOpenings(TilesetType.STRAIGHT, 0, left);
+		map.UpdateHexOpenings(TilesetType.STRAIGHT, 0, farLeft);
+		MonsterParty party = Get<List<MonsterParty>>(p, "dirtParties")[0];
+		for (int i = 0; i < party.Count; i++)
+			monsters.AddSpecificMonsterToHex(party.GetMonsterByIndex(i), p.game.GraphicsDevice, p.game.Content,
+				map.playableHexes[farLeft], farLeft, p.game.randomClass, p.game.options.MonsterSaturation);
+		return monsters.monsters.Skip(monsters.monsters.Count - party.Count).ToList();
+	}
+
+	[Fact]
+	public void TheMonsterTurnWalksAPartyIntoAFightAndThenTheNextTurnBegins()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			PlayersData pd = Get<PlayersData>(p, "playerData");
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			foreach (int w in ToTeamMove(p)) yield return w;
+			int home = pd.dwarves[0].MapIndex;
+			List<Monster> party = PartyBesideTheCamp(p);
+			int[] scores = pd.players.Select(pl => pl.Score).ToArray();
+			TurnCounter turns = Get<TurnCounter>(p, "turnCounter");
+			IList combats = Get<IList>(p, "combats");
+
+			// The turn's end hands over to the monsters (what the last seat's upkeep leads to).
+			Call(p, "TransitionToEnemyMove", false);
+			Assert.Equal(2, turns.CurrentTurn);
+			bool fought = false, upkeepWithoutPlayer = false;
+			while (pd.CurrentPlayer == -1)
+			{
+				fought |= combats.Count > 0 && party.Any(m => m.mapIndex == home);
+				upkeepWithoutPlayer |= InputMode(p).StartsWith("EOT");
+				if (Get<IList>(p, "popUpWindows").Count > 0)
+					foreach (int w in ClosePopUps(p)) yield return w;
+				else
+					yield return 0;
+			}
+
+			// The party walked up the road into the camp and fought the team there; once that
+			// was settled the next turn began with the first seat, and no one's upkeep ran again.
+			Assert.True(fought);
+			Assert.False(upkeepWithoutPlayer);
+			Assert.Equal(0, combats.Count);
+			Assert.Equal(scores, pd.players.Select(pl => pl.Score).ToArray());
+			foreach (int w in Until(() => InputMode(p) == "TILESELECT")) yield return w;
+			Assert.Equal(0, pd.CurrentPlayer);
+		}
+	}
+
+	// F1 opens the pause menu; the keyboard walks to an item and picks it; F1 resumes. The pointer
+	// is moved off the menu, which follows the item under it.
+	static IEnumerable<int> PauseMenuItem(LocalGamePhase p, int item)
+	{
+		Mouse.SetPosition(5, 5);
+		foreach (int w in Press(Keys.F1)) yield return w;
+		while (Get<Menu>(p, "PauseMenu").CurrentElement != item)
+			foreach (int w in Press(Keys.Down)) yield return w;
+		foreach (int w in Press(Keys.Enter)) yield return w;
+		foreach (int w in Press(Keys.F1)) yield return w;
+		Assert.Equal("NONE", Get<object>(p, "pauseMode").ToString());
+	}
+
+	[Fact]
+	public void AComputerInTheFirstSeatPlaysItsOwnTurn()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			PlayersData pd = Get<PlayersData>(p, "playerData");
+			List<Tile> tiles = Get<List<Tile>>(p, "tiles");
+
+			// Pause, Abandon Control: the first seat goes to the computer from its next choice on,
+			// so the mouse still claims its camp.
+			foreach (int w in ClosePopUps(p)) yield return w;
+			foreach (int w in PauseMenuItem(p, 1)) yield return w;
+			Assert.False(pd.players[0].isHuman);
+			while (pd.CurrentPlayer == 0 && InputMode(p) == "CAMPSELECT")
+			{
+				foreach (int w in ClosePopUps(p)) yield return w;
+				Rectangle r = (Rectangle)Call(p, "GetProjectedCampBounds", Get<IList>(p, "miningCamps")[0]);
+				foreach (int w in Click(Math.Max(r.Left, 0) + 10, Math.Max(r.Top, 0) + 10)) yield return w;
+			}
+
+			// Once the others have their camps, the first seat's computer lays its tile, moves its
+			// team and hands over to the second seat.
+			foreach (int w in Until(() => pd.CurrentPlayer == 0 && Get<object>(p, "dwarfAIMode").ToString() == "TILESELECT")) yield return w;
+			int laid = tiles.Count;
+			// The second seat found no place for a tile on its last search.
+			pd.players[1].noValidMovesLeft = true;
+			foreach (int w in Until(() => pd.CurrentPlayer == 1)) yield return w;
+			Assert.Equal(laid + 1, tiles.Count);
+
+			// It sits out this tile select and moves its team, and searches again next turn.
+			foreach (int w in Until(() => Get<object>(p, "dwarfAIMode").ToString() == "DWARF_TEAMMOVE")) yield return w;
+			Assert.Equal(laid + 1, tiles.Count);
+			Assert.False(pd.players[1].noValidMovesLeft);
+		}
+	}
+
 	[Fact]
 	public void ARelicSellsForItsValueLessTwoAtABazaarAndABogusOneCountsAsBogus()
 	{
@@ -211,6 +324,62 @@ public class MatchTests
 		Assert.Equal(-1, pd.players[0].Score);
 		Assert.Equal(1, pd.players[0].relicsCollected);
 		Assert.Equal(1, pd.players[0].bogusRelicsCollected);
+	}
+
+	[Fact]
+	public void AComputerWhoseTileFitsNowhereSaysSoAndSearchesAgainTheNextTurn()
+	{
+		// Red and blue have claimed their camps; every hex not yet dug is closed.
+		Map map = new Map(-350, 525, 350, 402, "Cave of Crittery");
+		map.Init();
+		List<MiningCamp> camps = new List<MiningCamp> { new MiningCamp(map.GetMiningCampCenter(0)), new MiningCamp(map.GetMiningCampCenter(1)) };
+		map.InitMiningCamps(camps);
+		PlayerColor[] colors = { PlayerColor.RED, PlayerColor.BLUE };
+		for (int i = 0; i < 2; i++)
+		{
+			camps[i].playerColor = colors[i];
+			map.CleanUpUsedCamps(camps[i].MapIndices);
+			foreach (int hex in camps[i].MapIndices)
+				map.playableHexes[hex].Owner = map.playableHexes[hex].mineOwner = colors[i];
+		}
+		foreach (PlayHex hex in map.playableHexes.Where(h => h.Openings == Openings.NONE))
+			hex.Openings = Openings.BLOCKED;
+		PlayersData pd = new PlayersData();
+		pd.AddPlayer(PlayerColor.RED, false, PlayerIndex.One, new Random(1), null, false);
+		foreach (Dwarf d in pd.dwarves)
+			d.MapIndex = camps[0].MapIndices[2];
+		LocalGamePhase lgp = (LocalGamePhase)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(LocalGamePhase));
+		lgp.camera = new CameraComponent(null);
+		DwarfAI ai = pd.players[0].dwarfAI;
+		Random random = new Random(1);
+
+		// The search from its dwarves finds nothing: no tile, and the flag on which the phase
+		// discards the turn (and clears the flag).
+		Assert.Null(ai.UpdateTileDrop(lgp, map.playableHexes, map, camps, pd.dwarves, PlayerColor.RED, 1, random));
+		Assert.True(ai.failedToFindTileDrop);
+		ai.failedToFindTileDrop = false;
+
+		// The next turn searches again and fails again, rather than laying a tile on hex 0.
+		Tile tile = null;
+		for (int i = 0; i < 1000 && tile == null && !ai.failedToFindTileDrop; i++)
+			tile = ai.UpdateTileDrop(lgp, map.playableHexes, map, camps, pd.dwarves, PlayerColor.RED, 2, random);
+		Assert.Null(tile);
+		Assert.True(ai.failedToFindTileDrop);
+		ai.failedToFindTileDrop = false;
+
+		// From turn 6 a roll of 5 makes it dig toward the blue camp instead; that search finds
+		// nothing either, which it signals with a blocked tile on no hex.
+		ai.aiPriorities.aiType = AIType.BASTARD;
+		Random bastard = new Random(Enumerable.Range(0, 100).First(seed => new Random(seed).Next(1, 6) == 5));
+		Assert.Null(ai.UpdateTileDrop(lgp, map.playableHexes, map, camps, pd.dwarves, PlayerColor.RED, 6, bastard));
+		tile = ai.UpdateTileDrop(lgp, map.playableHexes, map, camps, pd.dwarves, PlayerColor.RED, 6, bastard);
+		Assert.Equal(Depth.SPECIAL, tile.Depth);
+		Assert.Equal(-1, tile.Index);
+
+		// The turn after, it searches afresh.
+		ai.aiPriorities.aiType = AIType.NORMAL;
+		Assert.Null(ai.UpdateTileDrop(lgp, map.playableHexes, map, camps, pd.dwarves, PlayerColor.RED, 7, random));
+		Assert.True(ai.failedToFindTileDrop);
 	}
 
 	// Holds two keys down in the same frames.
