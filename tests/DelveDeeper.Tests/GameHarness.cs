@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -38,9 +40,25 @@ public class GameHarness : GameComponent
 		finally
 		{
 			Keys.Clear();
+			Close(game);
 		}
 		Assert.True(h.frames < MaxFrames, "the script did not finish in time");
 		return game;
+	}
+
+	/// <summary>
+	/// Disposes a finished game so that the next one can open: a game left undisposed keeps its GL
+	/// context and window, and the third or fourth such game fails to get a context. The context is
+	/// deleted while its window still stands, and as Dispose shuts the sound system down for good,
+	/// it is marked uninitialised again for the next game.
+	/// </summary>
+	static void Close(DelveDeeper.DelveDeeper game)
+	{
+		((IDisposable)game.Services.GetService(typeof(IGraphicsDeviceManager))).Dispose();
+		typeof(GraphicsDevice).GetMethod("DisposeContexts", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+		game.Dispose();
+		FieldInfo state = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
+		state.SetValue(null, Enum.ToObject(state.FieldType, 0));
 	}
 
 	public override void Update(GameTime gameTime)
