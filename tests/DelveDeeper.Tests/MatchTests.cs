@@ -9,6 +9,7 @@ using DelveDeeper.Monsters;
 using DelveDeeper.Graphics;
 using DelveDeeper.Utilities;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static GameHarness;
@@ -18,6 +19,31 @@ using static GameHarness;
 [Collection("Game")]
 public class MatchTests
 {
+	// One program runs one game, and the game's classes keep loaded content in static fields, some
+	// of them loaded only while empty. The tests run many games in one process, each disposed when
+	// it ends, so those fields are emptied before each match test's game and after it.
+	static void Play(Func<DelveDeeper.DelveDeeper, IEnumerable<int>> script)
+	{
+		ForgetStaticContent();
+		try
+		{
+			GameHarness.Play(script);
+		}
+		finally
+		{
+			ForgetStaticContent();
+		}
+	}
+
+	static void ForgetStaticContent()
+	{
+		foreach (Type t in typeof(DelveDeeper.DelveDeeper).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsInitOnly && !f.IsLiteral && (typeof(Texture).IsAssignableFrom(f.FieldType)
+					|| typeof(Effect).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(SpriteFont)))
+					f.SetValue(null, null);
+	}
+
 	static object Call(object o, string method, params object[] args)
 	{
 		return o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(o, args);
@@ -25,11 +51,14 @@ public class MatchTests
 
 	static string InputMode(LocalGamePhase p) { return Get<object>(p, "inputMode").ToString(); }
 
-	// New Game on map 6, the first team claimed with the mouse, Ready, Begin.
-	static IEnumerable<int> ToMatch(DelveDeeper.DelveDeeper game)
+	// Enter skips the intro once the game has loaded; New Game on map 6, the first team claimed
+	// with the mouse, Ready, Begin. The tutorial (a saved option, not saved here) is on or off.
+	static IEnumerable<int> ToMatch(DelveDeeper.DelveDeeper game, bool tutorial = false)
 	{
-		foreach (int w in Until(() => game.DoneLoadingContent && game.gamePhaseManager.curPhase is MainMenuPhase
-			&& Get<bool>(game.gamePhaseManager.curPhase, "doneWithInto"))) yield return w;
+		foreach (int w in Until(() => game.DoneLoadingContent && game.gamePhaseManager.curPhase is MainMenuPhase)) yield return w;
+		foreach (int w in Press(Keys.Enter)) yield return w;
+		foreach (int w in Until(() => Get<bool>(game.gamePhaseManager.curPhase, "doneWithInto"))) yield return w;
+		game.options.TutorialMode = tutorial;
 		foreach (int w in Press(Keys.Enter)) yield return w;
 		foreach (int w in Press(Keys.Enter)) yield return w;
 		foreach (int w in Click(190, 300)) yield return w;
@@ -69,7 +98,7 @@ public class MatchTests
 		Play(Script);
 		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
 		{
-			foreach (int w in ToMatch(game)) yield return w;
+			foreach (int w in ToMatch(game, tutorial: true)) yield return w;
 			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
 			PlayersData pd = Get<PlayersData>(p, "playerData");
 			Map map = Get<Map>(p, "map");
@@ -138,8 +167,9 @@ public class MatchTests
 		foreach (int w in ClosePopUps(p)) yield return w;
 		foreach (int w in Press(Keys.Q)) yield return w;
 		foreach (int w in ClosePopUps(p)) yield return w;
+		// Input comes back half a second after a discard, once the stat box is up.
 		Statbox statbox = Get<Statbox>(p, "statbox");
-		foreach (int w in Until(() => !statbox.IsAnimating)) yield return w;
+		foreach (int w in Until(() => !statbox.IsAnimating && Get<bool>(p, "acceptMoveInput"))) yield return w;
 		Assert.Equal("DWARF_TEAMMOVE", InputMode(p));
 	}
 
@@ -244,10 +274,46 @@ public class MatchTests
 			// was settled the next turn began with the first seat, and no one's upkeep ran again.
 			Assert.True(fought);
 			Assert.False(upkeepWithoutPlayer);
-			Assert.Equal(0, combats.Count);
+			Assert.Empty(combats);
 			Assert.Equal(scores, pd.players.Select(pl => pl.Score).ToArray());
 			foreach (int w in Until(() => InputMode(p) == "TILESELECT")) yield return w;
 			Assert.Equal(0, pd.CurrentPlayer);
+		}
+	}
+
+	[Fact]
+	public void TheLastTurnEndsInTheAwardsAndThenTheMainMenu()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			PlayersData pd = Get<PlayersData>(p, "playerData");
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			foreach (int w in ToTeamMove(p)) yield return w;
+
+			// The final turn, with the first seat ahead; its end hands over to the monsters.
+			TurnCounter turns = Get<TurnCounter>(p, "turnCounter");
+			turns.CurrentTurn = turns.totalTurns;
+			pd.players[0].Score = 4;
+			Call(p, "TransitionToEnemyMove", false);
+
+			// The game is over: the end screen stacks each team's coins and names the winner, and
+			// every team has its award.
+			foreach (int w in Until(() => Get<EndGame>(p, "endGame") != null && Get<EndGame>(p, "endGame").isFinished)) yield return w;
+			EndGame end = Get<EndGame>(p, "endGame");
+			Assert.Equal(new List<int> { 0 }, Get<List<int>>(end, "winningPlayers"));
+			Assert.All(Get<string[]>(end, "awardStrings").Take(3), Assert.NotNull);
+
+			// Enter leaves it for the main menu, past the intro, and the menu theme starts (the
+			// stand-in theme is a tenth of a second long, so it is heard on the frame it starts).
+			KeyboardKeys().Add(Keys.Enter);
+			foreach (int w in Until(() => game.gamePhaseManager.curPhase is MainMenuPhase)) yield return w;
+			KeyboardKeys().Remove(Keys.Enter);
+			MainMenuPhase menu = (MainMenuPhase)game.gamePhaseManager.curPhase;
+			Assert.True(menu.menutheme.IsPlaying);
+			Assert.True(Get<bool>(menu, "doneWithInto"));
 		}
 	}
 
@@ -382,10 +448,16 @@ public class MatchTests
 		Assert.True(ai.failedToFindTileDrop);
 	}
 
+	// The keys MonoGame reports as down.
+	static List<Keys> KeyboardKeys()
+	{
+		return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+	}
+
 	// Holds two keys down in the same frames.
 	static IEnumerable<int> PressTogether(Keys a, Keys b)
 	{
-		List<Keys> keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		List<Keys> keys = KeyboardKeys();
 		keys.Add(a);
 		keys.Add(b);
 		yield return 2;
