@@ -156,6 +156,37 @@ public class MatchTests
 		}
 	}
 
+	[Fact]
+	public void OnTheFirstTurnTheMouseTakesADirtPieceButNotALockedLayer()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			TileSelectionMenu menu = Get<TileSelectionMenu>(p, "tileSelectionMenu");
+			foreach (int w in Until(() => !menu.IsAnimatingOn)) yield return w;
+
+			// Stone and Deep are locked until a tunnel reaches them: clicking them does nothing.
+			for (int box = 1; box <= 2; box++)
+				for (int i = 0; i < 2; i++)
+					foreach (int w in Click(menu.GetDepthBounds(box).Center.X, menu.GetDepthBounds(box).Center.Y)) yield return w;
+			Assert.True(menu.IsDepthMode);
+			Assert.Equal(0, menu.CursorLoc);
+
+			// A click on Dirt takes it; then the middle piece, clicked once to point at it and once
+			// to take it.
+			foreach (int w in Click(menu.GetDepthBounds(0).Center.X, menu.GetDepthBounds(0).Center.Y)) yield return w;
+			foreach (int w in Until(() => !menu.IsDepthMode && !menu.IsAnimatingOn)) yield return w;
+			Assert.Equal(Depth.DIRT, menu.SelectedDepth);
+			for (int i = 0; i < 2 && InputMode(p) == "TILESELECT"; i++)
+				foreach (int w in Click(menu.GetTileBounds(1).Center.X, menu.GetTileBounds(1).Center.Y)) yield return w;
+			Assert.Equal("TILEDROP", InputMode(p));
+			Assert.Equal(Depth.DIRT, Get<Tile>(p, "curTile").Depth);
+		}
+	}
+
 	// The first seat takes a piece and throws it away with End Turn, which leaves its team move.
 	static IEnumerable<int> ToTeamMove(LocalGamePhase p)
 	{

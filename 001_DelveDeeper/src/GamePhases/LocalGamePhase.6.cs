@@ -32,7 +32,7 @@ namespace DelveDeeper.GamePhases
             {
                 // In depth mode, the three depth boxes 0, 1 and 2 match cursor locations 0, 1 and
                 // 2. The first click on a box moves the cursor there and a second click selects
-                // that depth.
+                // that depth. Stone and Deep answer only once unlocked, as NextDepth allows.
                 if (tileSelectionMenu.IsDepthMode)
                 {
                     int curTileSelectLoc = tileSelectionMenu.CursorLoc;
@@ -57,7 +57,7 @@ namespace DelveDeeper.GamePhases
                     {
                         Rectangle dirtDepthBounds = tileSelectionMenu.GetDepthBounds(1);
 
-                        if (dirtDepthBounds.Contains(game.cursor.GetLocation()))
+                        if (dirtDepthBounds.Contains(game.cursor.GetLocation()) && currentDepth <= DEPTH_STONE)
                         {
                             if (curTileSelectLoc == 1)
                             {
@@ -76,7 +76,7 @@ namespace DelveDeeper.GamePhases
                         {
                             Rectangle stoneDepthBounds = tileSelectionMenu.GetDepthBounds(2);
 
-                            if (stoneDepthBounds.Contains(game.cursor.GetLocation()))
+                            if (stoneDepthBounds.Contains(game.cursor.GetLocation()) && currentDepth <= DEPTH_DEEP)
                             {
                                 if (curTileSelectLoc == 2)
                                 {
