@@ -64,7 +64,8 @@ public class GameHarness : GameComponent
 		foreach (Type t in typeof(DelveDeeper.DelveDeeper).Assembly.GetTypes())
 			if (!t.ContainsGenericParameters)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
-					if (!f.IsInitOnly && !f.IsLiteral && (typeof(Effect).IsAssignableFrom(f.FieldType) || typeof(Texture).IsAssignableFrom(f.FieldType)))
+					if (!f.IsInitOnly && !f.IsLiteral && (typeof(Effect).IsAssignableFrom(f.FieldType) || typeof(Texture).IsAssignableFrom(f.FieldType)
+						|| f.FieldType == typeof(SpriteFont)))
 						f.SetValue(null, null);
 	}
 

@@ -9,6 +9,7 @@ using DelveDeeper.Monsters;
 using DelveDeeper.Graphics;
 using DelveDeeper.Utilities;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static GameHarness;
@@ -25,11 +26,14 @@ public class MatchTests
 
 	static string InputMode(LocalGamePhase p) { return Get<object>(p, "inputMode").ToString(); }
 
-	// New Game on map 6, the first team claimed with the mouse, Ready, Begin.
-	static IEnumerable<int> ToMatch(DelveDeeper.DelveDeeper game)
+	// Enter skips the intro once the game has loaded; New Game on map 6, the first team claimed
+	// with the mouse, Ready, Begin. The tutorial (a saved option, not saved here) is on or off.
+	static IEnumerable<int> ToMatch(DelveDeeper.DelveDeeper game, bool tutorial = false)
 	{
-		foreach (int w in Until(() => game.DoneLoadingContent && game.gamePhaseManager.curPhase is MainMenuPhase
-			&& Get<bool>(game.gamePhaseManager.curPhase, "doneWithInto"))) yield return w;
+		foreach (int w in Until(() => game.DoneLoadingContent && game.gamePhaseManager.curPhase is MainMenuPhase)) yield return w;
+		foreach (int w in Press(Keys.Enter)) yield return w;
+		foreach (int w in Until(() => Get<bool>(game.gamePhaseManager.curPhase, "doneWithInto"))) yield return w;
+		game.options.TutorialMode = tutorial;
 		foreach (int w in Press(Keys.Enter)) yield return w;
 		foreach (int w in Press(Keys.Enter)) yield return w;
 		foreach (int w in Click(190, 300)) yield return w;
@@ -69,7 +73,7 @@ public class MatchTests
 		Play(Script);
 		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
 		{
-			foreach (int w in ToMatch(game)) yield return w;
+			foreach (int w in ToMatch(game, tutorial: true)) yield return w;
 			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
 			PlayersData pd = Get<PlayersData>(p, "playerData");
 			Map map = Get<Map>(p, "map");
@@ -127,6 +131,37 @@ public class MatchTests
 		}
 	}
 
+	[Fact]
+	public void OnTheFirstTurnTheMouseTakesADirtPieceButNotALockedLayer()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			TileSelectionMenu menu = Get<TileSelectionMenu>(p, "tileSelectionMenu");
+			foreach (int w in Until(() => !menu.IsAnimatingOn)) yield return w;
+
+			// Stone and Deep are locked until a tunnel reaches them: clicking them does nothing.
+			for (int box = 1; box <= 2; box++)
+				for (int i = 0; i < 2; i++)
+					foreach (int w in Click(menu.GetDepthBounds(box).Center.X, menu.GetDepthBounds(box).Center.Y)) yield return w;
+			Assert.True(menu.IsDepthMode);
+			Assert.Equal(0, menu.CursorLoc);
+
+			// A click on Dirt takes it; then the middle piece, clicked once to point at it and once
+			// to take it.
+			foreach (int w in Click(menu.GetDepthBounds(0).Center.X, menu.GetDepthBounds(0).Center.Y)) yield return w;
+			foreach (int w in Until(() => !menu.IsDepthMode && !menu.IsAnimatingOn)) yield return w;
+			Assert.Equal(Depth.DIRT, menu.SelectedDepth);
+			for (int i = 0; i < 2 && InputMode(p) == "TILESELECT"; i++)
+				foreach (int w in Click(menu.GetTileBounds(1).Center.X, menu.GetTileBounds(1).Center.Y)) yield return w;
+			Assert.Equal("TILEDROP", InputMode(p));
+			Assert.Equal(Depth.DIRT, Get<Tile>(p, "curTile").Depth);
+		}
+	}
+
 	// The first seat takes a piece and throws it away with End Turn, which leaves its team move.
 	static IEnumerable<int> ToTeamMove(LocalGamePhase p)
 	{
@@ -138,8 +173,9 @@ public class MatchTests
 		foreach (int w in ClosePopUps(p)) yield return w;
 		foreach (int w in Press(Keys.Q)) yield return w;
 		foreach (int w in ClosePopUps(p)) yield return w;
+		// Input comes back half a second after a discard, once the stat box is up.
 		Statbox statbox = Get<Statbox>(p, "statbox");
-		foreach (int w in Until(() => !statbox.IsAnimating)) yield return w;
+		foreach (int w in Until(() => !statbox.IsAnimating && Get<bool>(p, "acceptMoveInput"))) yield return w;
 		Assert.Equal("DWARF_TEAMMOVE", InputMode(p));
 	}
 
@@ -244,10 +280,46 @@ public class MatchTests
 			// was settled the next turn began with the first seat, and no one's upkeep ran again.
 			Assert.True(fought);
 			Assert.False(upkeepWithoutPlayer);
-			Assert.Equal(0, combats.Count);
+			Assert.Empty(combats);
 			Assert.Equal(scores, pd.players.Select(pl => pl.Score).ToArray());
 			foreach (int w in Until(() => InputMode(p) == "TILESELECT")) yield return w;
 			Assert.Equal(0, pd.CurrentPlayer);
+		}
+	}
+
+	[Fact]
+	public void TheLastTurnEndsInTheAwardsAndThenTheMainMenu()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			PlayersData pd = Get<PlayersData>(p, "playerData");
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			foreach (int w in ToTeamMove(p)) yield return w;
+
+			// The final turn, with the first seat ahead; its end hands over to the monsters.
+			TurnCounter turns = Get<TurnCounter>(p, "turnCounter");
+			turns.CurrentTurn = turns.totalTurns;
+			pd.players[0].Score = 4;
+			Call(p, "TransitionToEnemyMove", false);
+
+			// The game is over: the end screen stacks each team's coins and names the winner, and
+			// every team has its award.
+			foreach (int w in Until(() => Get<EndGame>(p, "endGame") != null && Get<EndGame>(p, "endGame").isFinished)) yield return w;
+			EndGame end = Get<EndGame>(p, "endGame");
+			Assert.Equal(new List<int> { 0 }, Get<List<int>>(end, "winningPlayers"));
+			Assert.All(Get<string[]>(end, "awardStrings").Take(3), Assert.NotNull);
+
+			// Enter leaves it for the main menu, past the intro, and the menu theme starts (the
+			// stand-in theme is a tenth of a second long, so it is heard on the frame it starts).
+			KeyboardKeys().Add(Keys.Enter);
+			foreach (int w in Until(() => game.gamePhaseManager.curPhase is MainMenuPhase)) yield return w;
+			KeyboardKeys().Remove(Keys.Enter);
+			MainMenuPhase menu = (MainMenuPhase)game.gamePhaseManager.curPhase;
+			Assert.True(menu.menutheme.IsPlaying);
+			Assert.True(Get<bool>(menu, "doneWithInto"));
 		}
 	}
 
@@ -382,10 +454,16 @@ public class MatchTests
 		Assert.True(ai.failedToFindTileDrop);
 	}
 
+	// The keys MonoGame reports as down.
+	static List<Keys> KeyboardKeys()
+	{
+		return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+	}
+
 	// Holds two keys down in the same frames.
 	static IEnumerable<int> PressTogether(Keys a, Keys b)
 	{
-		List<Keys> keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		List<Keys> keys = KeyboardKeys();
 		keys.Add(a);
 		keys.Add(b);
 		yield return 2;
