@@ -7,7 +7,9 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
-// The game tests open the game's window (under Xvfb here), one game at a time.
+// The game tests open the game's window (under Xvfb here), one game at a time; no test runs
+// beside another, as several share the saved settings and the user's data folder.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 [CollectionDefinition("Game", DisableParallelization = true)]
 public class GameCollection { }
 
