@@ -288,6 +288,62 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void TheShippedMapsRoomsSellARelicScoreLootAndHealAtTheTurnsEnd()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			PlayersData pd = Get<PlayersData>(p, "playerData");
+			Map map = Get<Map>(p, "map");
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			foreach (int w in ToTeamMove(p)) yield return w;
+
+			// Map 6 has a bazaar, a bank and a fairy fountain, each on a tunnel already dug.
+			int bazaar = Get<List<Bazaar>>(p, "bazaars").Single().PlayHexIndex;
+			int bank = Get<List<Bank>>(p, "banks").Single().PlayHexIndex;
+			int fountain = Get<List<Fairy>>(p, "fountains").Single().PlayHexIndex;
+			Assert.True(map.playableHexes[bazaar].HasBazaar && map.playableHexes[bank].HasBank && map.playableHexes[fountain].HasFountain);
+			Assert.All(new[] { bazaar, bank, fountain }, room => Assert.Contains(Get<List<Tile>>(p, "tiles"), t => t.Index == room));
+
+			// The first dwarf carries a relic onto the bazaar, the second two gems onto the bank, and
+			// a hurt dwarf of the next seat steps onto the fountain.
+			List<Relic> relics = Get<List<Relic>>(p, "relics");
+			Relic relic = new Relic(RelicName.HAMMERPANTS, bazaar, map.playableHexes[bazaar].Center);
+			relic.Load(game.GraphicsDevice);
+			relic.IsCarried = true;
+			relics.Add(relic);
+			pd.dwarves[0].RelicIndex = relics.Count - 1;
+			pd.dwarves[1].AddTreasure(TreasureType.GEM);
+			pd.dwarves[1].AddTreasure(TreasureType.GEM);
+			pd.dwarves[5].Hp = 1;
+			foreach ((int dwarf, int room) in new[] { (0, bazaar), (1, bank), (5, fountain) })
+			{
+				Call(p, "UnanchorDwarfFromHex", dwarf);
+				Call(p, "MoveDwarf", pd.dwarves[dwarf], room, dwarf / 5 * 5, dwarf % 5, Openings.NONE);
+			}
+
+			// End Turn: the bank takes its fee of two from the gems' four points; the bazaar buys the
+			// relic for its value less two.
+			int score = pd.players[0].Score;
+			foreach (int w in Press(Keys.Q)) yield return w;
+			foreach (int w in Until(() => InputMode(p) == "RELICSELL")) yield return w;
+			Assert.Equal(score + 2, pd.players[0].Score);
+			Assert.Empty(pd.dwarves[1].Treasures);
+			RelicSell sell = Get<RelicSell>(p, "relicSell");
+			foreach (int w in Until(() => !sell.isAnimatingOn)) yield return w;
+			foreach (int w in Press(Keys.Enter)) yield return w;
+			Assert.Equal(score + 2 + 4 - 2, pd.players[0].Score);
+			Assert.Equal(-1, pd.dwarves[0].RelicIndex);
+
+			// The next seat's turn begins with its upkeep, which heals the dwarf at the fountain.
+			foreach (int w in Until(() => pd.CurrentPlayer == 1 && InputMode(p) != "BOT_MAINTENENCE_HEALING")) yield return w;
+			Assert.Equal(pd.dwarves[5].MaxHp, pd.dwarves[5].Hp);
+		}
+	}
+
+	[Fact]
 	public void TheLastTurnEndsInTheAwardsAndThenTheMainMenu()
 	{
 		Play(Script);

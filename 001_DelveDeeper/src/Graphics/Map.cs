@@ -14,7 +14,10 @@ namespace DelveDeeper.Graphics
     /// The game board. Its layout is read from Maps/[map name].map, a JalneNex.MapData file whose
     /// playableHexMap holds one tile type id per grid cell (x across, y up from the bottom):
     /// 0 no hex, 1 an unexplored hex, 2 the left hex of a mining camp with 3 on the hex to its
-    /// right and on the mine hex below them, 201-227 the outer ring. Cell (0,0) sits at
+    /// right and on the mine hex below them, 201-227 the outer ring, and the level editor's rooms:
+    /// 1xx a dug tunnel, its tens the shape and its ones the turn as the editor's tile menus
+    /// number them, and the same shapes as 3xx with a bazaar, 4xx with a bank and 5xx with a
+    /// fairy fountain. Cell (0,0) sits at
     /// (startWidth, startDepth); cells are tileWidth apart across and 300 apart up the board
     /// (toward -Z), and odd rows are shifted half a hex right. Hexes are numbered row by row from
     /// the bottom, left to right, which is the numbering the MapLoader tables use. The built-in
@@ -33,6 +36,10 @@ namespace DelveDeeper.Graphics
                                                                 TileLightType.LOWERLEFT, TileLightType.LEFT, TileLightType.UPPERLEFT };
         // the sides that can hold stairs
         private static readonly int[] DIAGONALS = { 0, 2, 3, 5 };
+        // the tunnel shape of a room id by its tens, in the order of the editor's tile menus
+        private static readonly TilesetType[] ROOM_SHAPES = { TilesetType.CROOK, TilesetType.CROSS, TilesetType.FORK,
+                                                              TilesetType.JOG, TilesetType.JOINT_LEFT, TilesetType.JOINT_RIGHT,
+                                                              TilesetType.MANIFOLD, TilesetType.SPLIT, TilesetType.STRAIGHT };
 
         public List<PlayHex> playableHexes;
         public int DEPTH_DEEP;      // rows below this are deep
@@ -94,7 +101,7 @@ namespace DelveDeeper.Graphics
                 {
                     hexIndices[x, y] = -1;
                     int id = mapData.playableHexMap[x, y];
-                    if (id >= 1 && id <= 3)
+                    if (id >= 1 && id <= 3 || IsRoom(id))
                     {
                         if (firstRow == -1)
                             firstRow = y;
@@ -133,10 +140,21 @@ namespace DelveDeeper.Graphics
                     hex.UL_index = GetIndex(x - 1 + shift, y + 1);
 
                     // camp hexes take no tile until the camps are settled
-                    if (mapData.playableHexMap[x, y] != 1)
+                    if (mapData.playableHexMap[x, y] == 2 || mapData.playableHexMap[x, y] == 3)
                         hex.Openings = Openings.BLOCKED;
                     if (mapData.playableHexMap[x, y] == 2)
                         campIndices.Add(new int[] { hex.index, hex.R_index, hex.LR_index });
+                }
+            }
+
+            // rooms are dug already, with the openings of their tunnel
+            for (int y = 0; y < Length; y++)
+            {
+                for (int x = 0; x < Width; x++)
+                {
+                    int id = mapData.playableHexMap[x, y];
+                    if (IsRoom(id))
+                        UpdateHexOpenings(ROOM_SHAPES[id / 10 % 10], id % 10 - 1, hexIndices[x, y]);
                 }
             }
         }
@@ -171,11 +189,22 @@ namespace DelveDeeper.Graphics
         #region Board pieces
 
         /// <summary>
-        /// The map files hold no pre-built rooms, so no cell is one.
+        /// The tile already laid on a room cell, or null: its shape and turn from the room id, its
+        /// depth from its row, and its bazaar, bank or fountain from the hundreds.
         /// </summary>
         public Tile InitRooms(int x, int y, int tilesetNo)
         {
-            return null;
+            int id = mapData.playableHexMap[x, y];
+            if (!IsRoom(id))
+                return null;
+
+            PlayHex hex = playableHexes[hexIndices[x, y]];
+            Tile tile = new Tile(hex.Center, 1f, hex.index, hex.Depth, ROOM_SHAPES[id / 10 % 10], tilesetNo);
+            tile.Rotation = id % 10 - 1;
+            tile.HasBazaar = id / 100 == 3;
+            tile.HasBank = id / 100 == 4;
+            tile.HasFountain = id / 100 == 5;
+            return tile;
         }
 
         /// <summary>
@@ -514,6 +543,12 @@ namespace DelveDeeper.Graphics
         #endregion
 
         #region Private methods
+
+        // a tunnel (1xx), or one with a bazaar (3xx), a bank (4xx) or a fountain (5xx)
+        private static bool IsRoom(int id)
+        {
+            return id / 100 == 1 || id / 100 == 3 || id / 100 == 4 || id / 100 == 5;
+        }
 
         private Vector3 GetCenter(int x, int y)
         {
