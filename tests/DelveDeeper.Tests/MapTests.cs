@@ -108,38 +108,45 @@ public class MapTests
 		// MapLoader keeps its files under LocalApplicationData, which follows XDG_DATA_HOME on Linux.
 		string dataHome = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DelveDeeperMapTests");
 		System.IO.Directory.CreateDirectory(dataHome);
+		string savedDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
 		Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+		try
+		{
+			// Only randomClass and options are read from the game while loading.
+			DelveDeeper.DelveDeeper dd = (DelveDeeper.DelveDeeper)RuntimeHelpers.GetUninitializedObject(typeof(DelveDeeper.DelveDeeper));
+			dd.randomClass = new Random(1);
+			dd.options = new GameOptions();
 
-		// Only randomClass and options are read from the game while loading.
-		DelveDeeper.DelveDeeper dd = (DelveDeeper.DelveDeeper)RuntimeHelpers.GetUninitializedObject(typeof(DelveDeeper.DelveDeeper));
-		dd.randomClass = new Random(1);
-		dd.options = new GameOptions();
+			string mapName = "Escape From Slime Mountain";
+			Map map = NewMap(mapName);
+			MapLoader loader = new MapLoader(mapName, dd);
+			loader.SeralizeRelics(dd);
+			loader.SeralizeTreasurePiles(dd, map.playableHexes);
+			loader.SeralizeMonsters(dd);
+			loader.SeralizeTreasures(dd);
+			foreach (Depth depth in new[] { Depth.DIRT, Depth.STONE, Depth.DEEP, Depth.SPECIAL })
+				loader.SeralizeMonsterParties(dd, depth);
 
-		string mapName = "Escape From Slime Mountain";
-		Map map = NewMap(mapName);
-		MapLoader loader = new MapLoader(mapName, dd);
-		loader.SeralizeRelics(dd);
-		loader.SeralizeTreasurePiles(dd, map.playableHexes);
-		loader.SeralizeMonsters(dd);
-		loader.SeralizeTreasures(dd);
-		foreach (Depth depth in new[] { Depth.DIRT, Depth.STONE, Depth.DEEP, Depth.SPECIAL })
-			loader.SeralizeMonsterParties(dd, depth);
+			List<TreasurePile> piles = map.LoadMapTreasurePiles(null, dd, loader);
+			List<Relic> relics = map.LoadMapRelics(null, dd, loader);
+			MonsterManager monsterManager = new MonsterManager();
+			map.LoadMapMonsters(null, null, monsterManager, loader, dd);
+			List<Treasure> treasures = map.LoadMapTreasures(null, loader, dd);
 
-		List<TreasurePile> piles = map.LoadMapTreasurePiles(null, dd, loader);
-		List<Relic> relics = map.LoadMapRelics(null, dd, loader);
-		MonsterManager monsterManager = new MonsterManager();
-		map.LoadMapMonsters(null, null, monsterManager, loader, dd);
-		List<Treasure> treasures = map.LoadMapTreasures(null, loader, dd);
-
-		Assert.Equal(24, treasures.Count);
-		Assert.Same(treasures[0], map.playableHexes[treasures[0].MapIndex].AvailableTreasure);
-		Assert.Equal(6, piles.Count);
-		Assert.Equal(0, map.playableHexes[piles[0].MapIndex].TreasureIndex);
-		Assert.Equal(14, relics.Count);
-		Assert.Contains(0, map.playableHexes[relics[0].MapIndex].relicIndices);
-		Assert.Equal(11, monsterManager.monsters.Count);
-		Assert.Contains(0, map.playableHexes[monsterManager.monsters[0].mapIndex].Monsters);
-		foreach (Depth depth in new[] { Depth.DIRT, Depth.STONE, Depth.DEEP, Depth.SPECIAL })
-			Assert.NotEmpty(map.LoadMonsterParty(depth, loader, dd));
+			Assert.Equal(24, treasures.Count);
+			Assert.Same(treasures[0], map.playableHexes[treasures[0].MapIndex].AvailableTreasure);
+			Assert.Equal(6, piles.Count);
+			Assert.Equal(0, map.playableHexes[piles[0].MapIndex].TreasureIndex);
+			Assert.Equal(14, relics.Count);
+			Assert.Contains(0, map.playableHexes[relics[0].MapIndex].relicIndices);
+			Assert.Equal(11, monsterManager.monsters.Count);
+			Assert.Contains(0, map.playableHexes[monsterManager.monsters[0].mapIndex].Monsters);
+			foreach (Depth depth in new[] { Depth.DIRT, Depth.STONE, Depth.DEEP, Depth.SPECIAL })
+				Assert.NotEmpty(map.LoadMonsterParty(depth, loader, dd));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", savedDataHome);
+		}
 	}
 }

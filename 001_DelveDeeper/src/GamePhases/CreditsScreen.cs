@@ -174,8 +174,8 @@ namespace DelveDeeper.GamePhases {
                     fadeToWhiteAlpha += .01f;
                     if (fadeToWhiteAlpha >= 1) {
                         isFinished = true;
-                        // Resetting here leaves the screen ready to be recalculated; the fade-in
-                        // arrays are not reset.
+                        // Resetting here leaves the screen ready to be recalculated, and
+                        // CalculateInitialBounds resets the fade-in arrays.
                         isCalculated = false;
                         fadeToWhiteAlpha = 0;
                         isFadingToWhite = false;

@@ -504,7 +504,7 @@ namespace DelveDeeper.GamePhases
                         case (int)TreasureType.MITHRIL:
                             controllerLayout.SetAButton("Pick Up Mithril");
                             break;
-                        case 4: // a mixed pile (TreasurePile.PileType.MIXED)
+                        case (int)TreasurePile.PileType.MIXED:
                             controllerLayout.SetAButton("Pick Up Treasure");
                             break;
                     }
@@ -525,13 +525,13 @@ namespace DelveDeeper.GamePhases
                         {
                             switch ((int)relics[i].TextureLocX)
                             {
-                                case 1:
+                                case (int)Relic.ChestType.CHEAP:
                                     controllerLayout.SetAButton("Pick Up Dusty Relic");
                                     return;
-                                case 2:
+                                case (int)Relic.ChestType.NORMAL:
                                     controllerLayout.SetAButton("Pick Up Relic");
                                     return;
-                                case 3:
+                                case (int)Relic.ChestType.EXOTIC:
                                     controllerLayout.SetAButton("Pick Up Epic Relic");
                                     return;
                                 default:

@@ -326,12 +326,12 @@ namespace DelveDeeper.GamePhases
                     ((currentDirection & Openings.UPPERLEFT) == Openings.UPPERLEFT) ||
                     ((currentDirection & Openings.LOWERRIGHT) == Openings.LOWERRIGHT))
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                 }
                 else
                 // if RIGHT|UPPERRIGHT||LOWERLEFT
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                 }
                 // One move is spent per step started. When MovesRemaining reaches zero, the next
                 // arrival goes through the end-of-move branch instead of starting another step.
@@ -568,11 +568,11 @@ namespace DelveDeeper.GamePhases
                         popUpWindows.Add(window);
                     }
                 }               
-                // Velocity is zeroed and the combat animation is set before joining or creating a
+                // Velocity is zeroed and the idle animation is set before joining or creating a
                 // combat, so the dwarf stops walking visibly on this hex.
                 isEnteringCombat = true;
                 dwarf.Velocity = 0;
-                dwarf.SetAnimationType(1);
+                dwarf.SetAnimationType((int)Dwarf.AnimationType.IDLE);
                 // loop through the combats to see if there is an existing one on this hex
                 for (int i = 0; i < combats.Count; i++)
                 {
@@ -617,8 +617,8 @@ namespace DelveDeeper.GamePhases
             // pass it, so arrival is detected exactly.
             if (currentDirection == Openings.RIGHT)
             {
-                dwarf.SetFacing(1);
-                dwarf.SetAnimationType(2);
+                dwarf.SetFacing((int)Dwarf.Facing.RIGHT);
+                dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                 origin.X += 5;
                 dwarf.Velocity = 4.0f;
                 dwarf.Origin = origin;
@@ -631,8 +631,8 @@ namespace DelveDeeper.GamePhases
             }
             else if (currentDirection == Openings.LEFT)
             {
-                dwarf.SetFacing(2);
-                dwarf.SetAnimationType(3);
+                dwarf.SetFacing((int)Dwarf.Facing.LEFT);
+                dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                 origin.X -= 5;
                 dwarf.Velocity = -4.0f;
                 dwarf.Origin = origin;
@@ -655,7 +655,7 @@ namespace DelveDeeper.GamePhases
                 // snaps assign that value outright; Z never reaches it by repeated steps.
                 if (hexCenter.Z + 12 == origin.Z)
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 5;
                     dwarf.Velocity = 4.0f;
                     dwarf.Origin = origin;
@@ -677,7 +677,7 @@ namespace DelveDeeper.GamePhases
                 }
                 else if (hexCenter.Z + 12 - 300 == origin.Z)
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 5;
                     dwarf.Velocity = -4.0f;
                     dwarf.Origin = origin;
@@ -693,7 +693,7 @@ namespace DelveDeeper.GamePhases
                     // Each frame on the stairs moves 2 in X and 2 * RISE_COEFF (about 3.43) in Z.
                     // After the first step of 8.57, the remaining 291.43 of the 300 level change
                     // takes about 85 frames and 170 units of X.
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 2;
                     origin.Z -= RISE_COEFF * 2;
                     dwarf.Velocity = 2.0f;
@@ -715,7 +715,7 @@ namespace DelveDeeper.GamePhases
                 Vector3 hexCenter = playableHexes[dwarf.MapIndex].Center;
                 if (hexCenter.Z + 12 == origin.Z)
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 5;
                     dwarf.Velocity = -4.0f;
                     dwarf.Origin = origin;
@@ -730,7 +730,7 @@ namespace DelveDeeper.GamePhases
                 }
                 else if (hexCenter.Z + 12 - 300 == origin.Z)
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 5;
                     dwarf.Velocity = 4.0f;
                     dwarf.Origin = origin;
@@ -743,7 +743,7 @@ namespace DelveDeeper.GamePhases
                 }
                 else
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 2;
                     origin.Z -= RISE_COEFF * 2;
                     dwarf.Velocity = -2.0f;
@@ -764,7 +764,7 @@ namespace DelveDeeper.GamePhases
                 Vector3 hexCenter = playableHexes[dwarf.MapIndex].Center;
                 if (hexCenter.Z + 12 == origin.Z)
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 5;
                     dwarf.Velocity = 4.0f;
                     dwarf.Origin = origin;
@@ -779,7 +779,7 @@ namespace DelveDeeper.GamePhases
                 }
                 else if (hexCenter.Z + 12 + 300 == origin.Z)
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 5;
                     dwarf.Velocity = 4.0f;
                     dwarf.Origin = origin;
@@ -792,7 +792,7 @@ namespace DelveDeeper.GamePhases
                 }
                 else
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 2;
                     dwarf.Velocity = 2.0f;
                     origin.Z += RISE_COEFF * 2;
@@ -811,7 +811,7 @@ namespace DelveDeeper.GamePhases
                 Vector3 hexCenter = playableHexes[dwarf.MapIndex].Center;
                 if (hexCenter.Z + 12 == origin.Z)
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 5;
                     dwarf.Velocity = 4.0f;
                     dwarf.Origin = origin;
@@ -826,7 +826,7 @@ namespace DelveDeeper.GamePhases
                 }
                 else if (hexCenter.Z + 12 + 300 == origin.Z)
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 5;
                     dwarf.Velocity = 4.0f;
                     dwarf.Origin = origin;
@@ -839,7 +839,7 @@ namespace DelveDeeper.GamePhases
                 }
                 else
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 2;
                     dwarf.Velocity = -2.0f;
                     origin.Z += RISE_COEFF * 2;

@@ -55,7 +55,7 @@ namespace DelveDeeper.Graphics
         /// <summary>
         /// The possible animations our dwarves are capable of.
         /// </summary>
-        private enum AnimationType
+        public enum AnimationType
         {
             NONE,
             IDLE,
@@ -72,7 +72,7 @@ namespace DelveDeeper.Graphics
         /// <summary>
         /// The two possible facings our dwarves are capable of.
         /// </summary>
-        private enum Facing
+        public enum Facing
         {
             NONE,
             RIGHT,

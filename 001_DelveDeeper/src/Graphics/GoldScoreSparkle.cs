@@ -396,7 +396,7 @@ namespace DelveDeeper.Graphics
 
         public void Draw(SpriteBatch sb, Texture2D sparkleTexture)
         {
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             for (int i = 0; i < sparkles.Count; ++i)
             {

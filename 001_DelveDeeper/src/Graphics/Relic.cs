@@ -66,7 +66,7 @@ namespace DelveDeeper.Graphics
         /// DONTUSE is 0 and therefore the field's default. It selects no chest face in
         /// SetValuesByRelicName.
         /// </summary>
-        private enum ChestType { DONTUSE, CHEAP, NORMAL, EXOTIC };
+        public enum ChestType { DONTUSE, CHEAP, NORMAL, EXOTIC };
         /// <summary>
         /// GetRelicType exposes this order as 0 to 7, so reordering changes what callers receive.
         /// </summary>

@@ -19,7 +19,7 @@ namespace DelveDeeper.Graphics
         /// The numeric values are used as texture rows in LoadVertices: row n spans V from
         /// (n-1)*0.25 to n*0.25, so GOLD=1 uses 0..0.25 and MIXED=4 uses 0.75..1.
         /// </summary>
-        private enum PileType {NONE = 0, GOLD = 1, GEM = 2, MITHRIL = 3, MIXED = 4};
+        public enum PileType {NONE = 0, GOLD = 1, GEM = 2, MITHRIL = 3, MIXED = 4};
 
         private PileType pileType;
         private int mapIndex;

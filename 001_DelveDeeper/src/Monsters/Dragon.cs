@@ -186,7 +186,7 @@ namespace DelveDeeper.Monsters
             foreach (EffectPass pass in tileEffectIncidentals.Effect.CurrentTechnique.Passes)
             {
                 pass.Apply();
-                device.BlendState = BlendState.AlphaBlend;
+                device.BlendState = BlendState.NonPremultiplied;
                 device.DrawUserPrimitives(PrimitiveType.TriangleList, vertices, 0, 2);
             }
             device.BlendState = BlendState.Opaque;

@@ -590,8 +590,8 @@ namespace DelveDeeper.Utilities
 
 
 
-                // FileMode.Open never creates the file. Nothing in this class writes ".rel" files,
-                // so they must already exist.
+                // FileMode.Open never creates the file: SeralizeRelics (MapLoader.4) writes it
+                // first.
                 FileStream fileStreamFile = File.Open(filePath, FileMode.Open);
                 XmlSerializer serializer = new XmlSerializer(
                     typeof(List<Relic>));
