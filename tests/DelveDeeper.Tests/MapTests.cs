@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using DelveDeeper;
 using DelveDeeper.Graphics;
@@ -84,6 +85,30 @@ public class MapTests
 		Assert.Contains(left, oneMove);
 		Assert.DoesNotContain(farLeft, oneMove);
 		Assert.Contains(farLeft, map.GetValidHexMoveListForIndividualDwarf(mine, 2));
+	}
+
+	[Fact]
+	public void ARoomCellIsATileAlreadyLaidWithTheShapeAndTurnOfItsId()
+	{
+		Map map = NewMap("Cave of Crittery");
+		List<Tile> rooms = new List<Tile>();
+		for (int y = 0; y < map.Length; y++)
+			for (int x = 0; x < map.Width; x++)
+				if (map.InitRooms(x, y, 2) is Tile room)
+					rooms.Add(room);
+
+		// Map 6 has a bazaar, a bank and a fountain (361, 461, 561): manifolds in their first turn, on dirt.
+		Assert.Equal(3, rooms.Count);
+		Tile bazaar = rooms.Single(t => t.HasBazaar);
+		Assert.Single(rooms, t => t.HasBank);
+		Assert.Single(rooms, t => t.HasFountain);
+		Assert.All(rooms, t => Assert.Equal((TilesetType.MANIFOLD, 0, Depth.DIRT), (t.TilesetType, t.Rotation, t.Depth)));
+
+		// The hex is dug with the manifold's roads: a straight laid on its left leads a dwarf in.
+		PlayHex hex = map.playableHexes[bazaar.Index];
+		Assert.Equal(Openings.UPPERLEFT | Openings.LEFT | Openings.RIGHT | Openings.UPPERRIGHT, hex.Openings);
+		map.UpdateHexOpenings(TilesetType.STRAIGHT, 0, hex.L_index);
+		Assert.Contains(bazaar.Index, map.GetValidHexMoveListForIndividualDwarf(hex.L_index, 1));
 	}
 
 	[Fact]
