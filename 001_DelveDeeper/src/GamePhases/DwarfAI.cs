@@ -277,7 +277,7 @@ namespace DelveDeeper.GamePhases
 
                 if (pf.GetSuccessfulTilePlacement() != null)
                 {
-                    tileDropData.goodHexReturns = pf.GetSuccessfulTilePlacement() ?? tileDropData.goodHexReturns;
+                    tileDropData.goodHexReturns = pf.GetSuccessfulTilePlacement();
                     tileDropData.mapIndex = tileDropData.goodHexReturns.mapIndex;
 
                     // Leaves failedToFindTileDrop as it was and sets destination to nothing.
