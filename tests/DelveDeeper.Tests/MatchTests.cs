@@ -179,6 +179,17 @@ public class MatchTests
 		Assert.Equal("DWARF_TEAMMOVE", InputMode(p));
 	}
 
+	// The dwarf carries a relic of the name, one more in the phase's list.
+	static void GiveRelic(LocalGamePhase p, Dwarf dwarf, RelicName name)
+	{
+		List<Relic> relics = Get<List<Relic>>(p, "relics");
+		Relic relic = new Relic(name, dwarf.MapIndex, Get<Map>(p, "map").playableHexes[dwarf.MapIndex].Center);
+		relic.Load(p.game.GraphicsDevice);
+		relic.IsCarried = true;
+		relics.Add(relic);
+		dwarf.RelicIndex = relics.Count - 1;
+	}
+
 	[Fact]
 	public void TheEndOfATurnMinesScoresTheCampAndSellsACarriedRelic()
 	{
@@ -200,12 +211,7 @@ public class MatchTests
 			gold.MapIndex = home;
 			gold.Load(game.GraphicsDevice);
 			map.playableHexes[home].AvailableTreasure = gold;
-			List<Relic> relics = Get<List<Relic>>(p, "relics");
-			Relic relic = new Relic(RelicName.TRUSTY_BOOTS, home, map.playableHexes[home].Center);
-			relic.Load(game.GraphicsDevice);
-			relic.IsCarried = true;
-			relics.Add(relic);
-			pd.dwarves[1].RelicIndex = relics.Count - 1;
+			GiveRelic(p, pd.dwarves[1], RelicName.TRUSTY_BOOTS);
 
 			// End Turn: the vein's three pieces go to three of the dwarves, who hand them in at the
 			// camp.
@@ -309,12 +315,6 @@ public class MatchTests
 
 			// The first dwarf carries a relic onto the bazaar, the second two gems onto the bank, and
 			// a hurt dwarf of the next seat steps onto the fountain.
-			List<Relic> relics = Get<List<Relic>>(p, "relics");
-			Relic relic = new Relic(RelicName.HAMMERPANTS, bazaar, map.playableHexes[bazaar].Center);
-			relic.Load(game.GraphicsDevice);
-			relic.IsCarried = true;
-			relics.Add(relic);
-			pd.dwarves[0].RelicIndex = relics.Count - 1;
 			pd.dwarves[1].AddTreasure(TreasureType.GEM);
 			pd.dwarves[1].AddTreasure(TreasureType.GEM);
 			pd.dwarves[5].Hp = 1;
@@ -323,6 +323,7 @@ public class MatchTests
 				Call(p, "UnanchorDwarfFromHex", dwarf);
 				Call(p, "MoveDwarf", pd.dwarves[dwarf], room, dwarf / 5 * 5, dwarf % 5, Openings.NONE);
 			}
+			GiveRelic(p, pd.dwarves[0], RelicName.HAMMERPANTS);
 
 			// End Turn: the bank takes its fee of two from the gems' four points; the bazaar buys the
 			// relic for its value less two.
