@@ -87,7 +87,7 @@ public class CombatTests
 					f.Update(Matrix.Identity, Matrix.Identity, gameTime, Game.GraphicsDevice, numbers, overlay, popUps, Game.randomClass);
 				else
 					f.Update();
-			Monsters.Update(Game.GraphicsDevice, time.TotalMilliseconds, Hexes, Combats, Players.dwarves, Map, Game, Matrix.Identity, Matrix.Identity, Players);
+			Monsters.Update(Game.GraphicsDevice, time.TotalMilliseconds, Hexes, Combats, Players.dwarves, Map, Game, Matrix.Identity, Matrix.Identity, Players, false);
 		}
 
 		// NextPlayerOrCombat starts the first fight, UpdateRunningCombat settles it once it is finished.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using DelveDeeper;
+using DelveDeeper.Combat;
 using DelveDeeper.GamePhases;
 using DelveDeeper.Monsters;
 using DelveDeeper.Graphics;
@@ -290,6 +291,43 @@ public class MatchTests
 			Assert.Equal(scores, pd.players.Select(pl => pl.Score).ToArray());
 			foreach (int w in Until(() => InputMode(p) == "TILESELECT")) yield return w;
 			Assert.Equal(0, pd.CurrentPlayer);
+		}
+	}
+
+	// Issue 18: a tutorial pop-up pauses a fight with its units.
+	[Fact]
+	public void AFightHeldByATutorialPopUpAfterAMonstersStrikeIsChosenGoesOnOnceItIsClickedAway()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			foreach (int w in ToTeamMove(p)) yield return w;
+			// No strike is a critical hit, so no crit pop-up comes before the tutorial's: the end of
+			// a pop-up in front of it would lift the pause.
+			foreach (Monster m in PartyBesideTheCamp(p))
+				m.critChance = -1;
+			foreach (Dwarf d in Get<PlayersData>(p, "playerData").dwarves)
+				typeof(Dwarf).GetField("critChance", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(d, -1);
+			IList combats = Get<IList>(p, "combats");
+			Call(p, "TransitionToEnemyMove", false);
+
+			// The party attacks the camp; as soon as a monster is picked to strike, and before its
+			// strike begins, a tutorial pop-up comes up and is held for longer than a swing takes.
+			foreach (int w in Until(() => InputMode(p) == "COMBATRESOULITON" && combats.Count > 0
+				&& Get<List<CombatState>>(combats[0], "attackerStates").Contains(CombatState.MOVING))) yield return w;
+			Get<IList>(p, "popUpWindows").Add(Get<Tutorial>(p, "tutorial").GetMessage(Tutorial.PopUpTriggers.PICK_UP_RELIC, game));
+			yield return 600;
+			Assert.True(Get<bool>(p, "pauseInputForPopUps"));
+
+			for (int i = 0; i < 3600 && InputMode(p) == "COMBATRESOULITON"; i++)
+			{
+				foreach (int w in ClosePopUps(p)) yield return w;
+				yield return 0;
+			}
+			Assert.NotEqual("COMBATRESOULITON", InputMode(p));
 		}
 	}
 

@@ -435,13 +435,15 @@ namespace DelveDeeper.GamePhases
                         {
                             for (int i = 0; i < this.playerData.dwarves.Count; i++)
                             {
+                                if (this.pauseInputForPopUps && this.playerData.dwarves[i].IsInCombat) continue;
                                 this.playerData.dwarves[i].Update(gameTime, game.GraphicsDevice, this.map.playableHexes[this.playerData.dwarves[i].MapIndex], 
                                     this.camera.Position, game);
 
                             }
                         }
 
-                        // Combat stops updating while a tutorial pop-up holds input.
+                        // Combat, and the dwarves and monsters in it, stop updating while a tutorial
+                        // pop-up holds input.
                         // UpdateRunningCombat can remove combats, so the index is checked against
                         // Count again before use.
                         for (int i = 0; i < this.combats.Count; i++)
@@ -467,7 +469,7 @@ namespace DelveDeeper.GamePhases
                         if (this.warningAxes.Count > 0)
                             this.warningAxes[0].Update(this.curTime);
                         monsterManager.Update(game.GraphicsDevice, gameTime.TotalGameTime.TotalMilliseconds, this.map.playableHexes,
-                            this.combats, this.playerData.dwarves, this.map, game, view, project, this.playerData);
+                            this.combats, this.playerData.dwarves, this.map, game, view, project, this.playerData, this.pauseInputForPopUps);
                         #endregion
 
 

@@ -85,10 +85,11 @@ namespace DelveDeeper.Monsters
         }
 
         /// <summary>
-        /// Each call advances at most one step of the monster turn. It then animates every monster,
-        /// starts death poofs for monsters that have begun dying, and steps the poof particles.
+        /// Each call advances at most one step of the monster turn. It then animates every monster
+        /// but those in a fight that pauseCombat holds (a tutorial pop-up), starts death poofs for
+        /// monsters that have begun dying, and steps the poof particles.
         /// </summary>
-        public void Update(GraphicsDevice device, double gameTime, List<PlayHex> playableHexes, List<Combat.Combat> combats, List<Dwarf> dwarves, Map map, DelveDeeper dd, Matrix curView, Matrix curProj, PlayersData playerData)
+        public void Update(GraphicsDevice device, double gameTime, List<PlayHex> playableHexes, List<Combat.Combat> combats, List<Dwarf> dwarves, Map map, DelveDeeper dd, Matrix curView, Matrix curProj, PlayersData playerData, bool pauseCombat)
         {
             if (isMonsterTurn)
             {
@@ -124,7 +125,7 @@ namespace DelveDeeper.Monsters
 
             for (int i = 0; i < monsters.Count; i++)
             {
-                if (monsters[i] != null)
+                if (monsters[i] != null && !(pauseCombat && monsters[i].isInCombat))
                 {
                     MonsterType monsterType = monsters[i].monsterType;
 
