@@ -705,6 +705,10 @@ namespace DelveDeeper.Combat
             // Start near all the dwarves again or monsters (depending on the mode)
             for (int i = 0; i < attackerDwarves.Count; i++)
             {
+                if (attackerStates[i] == CombatState.KOED)
+                {
+                    continue;
+                }
                 attackerDwarves[i].IsMovingToBattlePosition = true;
                 // Resetting earlier attackers to MOVING_TO_BATTLE_POSITION lets ArrangeForBattle
                 // shift everyone into the new spacing for the larger group.
@@ -750,6 +754,10 @@ namespace DelveDeeper.Combat
             // Start near all the dwarves again or monsters (depending on the mode)
             for (int i = 0; i < attackerMonsters.Count; i++)
             {
+                if (attackerStates[i] == CombatState.KOED)
+                {
+                    continue;
+                }
                 attackerMonsters[i].isMovingToBattlePosition = true;
                 attackerStates[i] = CombatState.MOVING_TO_BATTLE_POSITION;
             }
