@@ -234,6 +234,51 @@ public class MatchTests
 		}
 	}
 
+	// A pile on a hex, with the treasures given, at the end of the board's pile list.
+	static TreasurePile AddPile(LocalGamePhase p, int hex, params TreasureType[] treasures)
+	{
+		Map map = Get<Map>(p, "map");
+		List<TreasurePile> piles = Get<List<TreasurePile>>(p, "treasurePiles");
+		TreasurePile pile = new TreasurePile(treasures[0], map.playableHexes[hex].Center, hex);
+		pile.Load(p.game.GraphicsDevice);
+		foreach (TreasureType t in treasures)
+			pile.AddTreasure(t);
+		piles.Add(pile);
+		map.playableHexes[hex].TreasureIndex = piles.Count - 1;
+		return pile;
+	}
+
+	// The first dwarf, picked from the team menu, loots a pile that holds just what it has room
+	// for; the emptied pile leaves the board and its hex, and the pile after it keeps its hex.
+	[Fact]
+	public void ADwarfLootsAPileItHasRoomForAndTheEmptiedPileLeavesItsHex()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			PlayersData pd = Get<PlayersData>(p, "playerData");
+			Map map = Get<Map>(p, "map");
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			foreach (int w in ToTeamMove(p)) yield return w;
+
+			Dwarf dwarf = pd.dwarves[0];
+			int here = dwarf.MapIndex, there = map.playableHexes[here].L_index;
+			TreasurePile full = AddPile(p, here, Enumerable.Repeat(TreasureType.GOLD, dwarf.Capacity - dwarf.Treasures.Count).ToArray());
+			TreasurePile next = AddPile(p, there, TreasureType.GEM);
+			List<TreasurePile> piles = Get<List<TreasurePile>>(p, "treasurePiles");
+			Call(p, "dwarfMenu_callback", 0);
+			Call(p, "LootTreasurePile", piles.IndexOf(full), here);
+			yield return 2;
+
+			Assert.Equal(dwarf.Capacity, dwarf.Treasures.Count);
+			Assert.DoesNotContain(full, piles);
+			Assert.Equal(-1, map.playableHexes[here].TreasureIndex);
+			Assert.Same(next, piles[map.playableHexes[there].TreasureIndex]);
+		}
+	}
+
 	// The map's first dirt party comes out two hexes left of the first seat's camp, along a
 	// road that leads to it, as TransitionToEnemyMove puts a party on a dug hex.
 	static List<Monster> PartyBesideTheCamp(LocalGamePhase p)

@@ -476,11 +476,11 @@ namespace DelveDeeper.GamePhases
                 }
             }
 
-            // Dequeues only while Peek is not -1. Because the count shrinks as i rises, one pass
-            // may leave entries behind, and later updates take those.
+            // Dequeues only while Peek is not -1. The queue is drained until it is empty, so
+            // every fallen relic is placed in this pass.
             if (combats[0].fallenRelics.Count > 0)
             {
-                for (int i = 0; i < combats[0].fallenRelics.Count; i++)
+                while (combats[0].fallenRelics.Count > 0)
                 {
                     if (combats[0].fallenRelics.Peek() != -1)
                     {
@@ -562,6 +562,10 @@ namespace DelveDeeper.GamePhases
                 {
                     for (int j = 0; j < map.playableHexes.Count; j++)
                     {
+                        if (map.playableHexes[j].TreasureIndex == i)
+                        {
+                            map.playableHexes[j].TreasureIndex = -1;
+                        }
                         if (map.playableHexes[j].TreasureIndex != -1 &&
                             map.playableHexes[j].TreasureIndex >
                             i)
