@@ -52,7 +52,13 @@ public class MainMenuTests
 			foreach (int w in Press(Keys.Enter)) yield return w;
 			Assert.True(menu.startingGame);
 
-			// The mouse claims the first team; the keyboard walks to Ready; a click begins.
+			// The mouse claims the first team; Escape gives it back and stays on team select; the
+			// team is claimed again; the keyboard walks to Ready; a click begins.
+			foreach (int w in Click(190, 300)) yield return w;
+			Assert.Equal(0, Get<int[]>(menu, "teamSelections")[0]);
+			foreach (int w in Press(Keys.Escape)) yield return w;
+			Assert.Equal(-1, Get<int[]>(menu, "teamSelections")[0]);
+			Assert.True(menu.startingGame);
 			foreach (int w in Click(190, 300)) yield return w;
 			Assert.Equal(0, Get<int[]>(menu, "teamSelections")[0]);
 			for (int i = 0; i < 5; i++)

@@ -1334,7 +1334,7 @@ namespace DelveDeeper.GamePhases
                     {
                         // Backing out to map select is refused while the mouse user is configuring
                         // a team. In that state, Cancel releases the team instead.
-                        if (mouseHandlerPlayerIndex == -1)
+                        if (mouseHandlerPlayerIndex == -1 && !mouseHandled)
                             CancelToMapSelect();
                     }
                     // StartGame checks readiness itself, so pressing start or clicking early does
@@ -1386,7 +1386,7 @@ namespace DelveDeeper.GamePhases
                             {
                                 int currentValue = currentSelections[i];
                                 // Scans columns left of the current one. It skips columns whose
-                                // number matches a picked team, and always allows the middle (2).
+                                // team is already picked, and always allows the middle (2).
                                 // The last allowed column found is the nearest free one to the
                                 // left, so the coin ends up there; when none is free, the coin
                                 // stays.
@@ -1397,11 +1397,10 @@ namespace DelveDeeper.GamePhases
                                         bool teamPickedAlready = false;
                                         for (int k = 0; k < 4; k++)
                                         {
-                                            // The comparison uses the column number against team
-                                            // indices. For columns 3 and 4 this checks teams 3 and
-                                            // 4 rather than the team shown there (column minus
-                                            // one).
-                                            if (teamSelections[k] == j)
+                                            // Columns 3 and 4 show teams 2 and 3, so the column is
+                                            // turned into its team (column minus one) before the
+                                            // comparison.
+                                            if (teamSelections[k] == (j > 2 ? j - 1 : j))
                                             {
                                                 teamPickedAlready = true;
                                                 break;
@@ -1429,7 +1428,7 @@ namespace DelveDeeper.GamePhases
                                         bool teamPickedAlready = false;
                                         for (int k = 0; k < 4; k++)
                                         {
-                                            if (teamSelections[k] == j)
+                                            if (teamSelections[k] == (j > 2 ? j - 1 : j))
                                             {
                                                 teamPickedAlready = true;
                                                 break;
@@ -1447,7 +1446,7 @@ namespace DelveDeeper.GamePhases
                             }
                             // Picking is ignored in the middle column (2), because neither team
                             // branch runs there.
-                            if (game.handlers[i].IsCommandActive(Command.SELECT) && selected < numPlayers)
+                            if (game.handlers[i].IsCommandActive(Command.SELECT) && selected < numPlayers && currentSelections[i] != 2)
                             {
                                 bool teamPickedAlready = false;
                                 for (int j = 0; j < teamSelections.Length; j++)
@@ -2479,7 +2478,7 @@ namespace DelveDeeper.GamePhases
                     isPopulated[i] = true;
                 }
             }
-            for (int i = 0; i < teamSelections.Length; i++)
+            for (int i = 0; i < teamSelections.Length - 1; i++)
             {
                 if (teamSelections[i] == -1 && !isPopulated[i])
                     return i;
