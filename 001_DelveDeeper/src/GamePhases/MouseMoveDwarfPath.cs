@@ -99,6 +99,8 @@ namespace DelveDeeper.GamePhases
                             }
                             TestForCombat(playableHexes, dwarf.MapIndex, combats, dwarves, monsterManager.monsters, dd, popUpWindows, tutorial, playerData);
                             currentPath = null;
+                            this.isFinished = true;
+                            return;
                         }
                     }
                 }
