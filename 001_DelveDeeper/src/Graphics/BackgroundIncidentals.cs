@@ -268,7 +268,7 @@ namespace DelveDeeper.Graphics
             }
 
             // add the last for rights
-            for (int a = 11; a < 19; ++a)
+            for (int a = 11; a < 21; ++a)
             {
                 float tempX = outerHexes[a].Center.X;
                 float tempZ = outerHexes[a].Center.Z;
