@@ -172,7 +172,7 @@ namespace DelveDeeper.Graphics
         /// </summary>
         public Vector4 Color
         {
-            get { return new Vector4(ambient.X, ambient.Y, ambient.Z, 0f); }
+            get { return new Vector4(ambient.X, ambient.Y, ambient.Z, age); }
         }
         #endregion
     }
