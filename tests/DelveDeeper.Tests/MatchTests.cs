@@ -427,8 +427,11 @@ public class MatchTests
 		}
 	}
 
-	[Fact]
-	public void TheLastTurnEndsInTheAwardsAndThenTheMainMenu()
+	// Scores may fall below nothing (a bogus relic sells at a loss); the end screen still ends.
+	[Theory]
+	[InlineData(4, 0, new[] { 0 })]
+	[InlineData(-3, -3, new[] { 0, 1, 2 })]
+	public void TheLastTurnEndsInTheAwardsAndThenTheMainMenu(int firstSeatScore, int otherScores, int[] winners)
 	{
 		Play(Script);
 		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
@@ -439,17 +442,19 @@ public class MatchTests
 			foreach (int w in ThroughCampSelect(p)) yield return w;
 			foreach (int w in ToTeamMove(p)) yield return w;
 
-			// The final turn, with the first seat ahead; its end hands over to the monsters.
+			// The final turn, with the scores given; its end hands over to the monsters.
 			TurnCounter turns = Get<TurnCounter>(p, "turnCounter");
 			turns.CurrentTurn = turns.totalTurns;
-			pd.players[0].Score = 4;
+			foreach (Player player in pd.players)
+				player.Score = otherScores;
+			pd.players[0].Score = firstSeatScore;
 			Call(p, "TransitionToEnemyMove", false);
 
 			// The game is over: the end screen stacks each team's coins and names the winner, and
 			// every team has its award.
 			foreach (int w in Until(() => Get<EndGame>(p, "endGame") != null && Get<EndGame>(p, "endGame").isFinished)) yield return w;
 			EndGame end = Get<EndGame>(p, "endGame");
-			Assert.Equal(new List<int> { 0 }, Get<List<int>>(end, "winningPlayers"));
+			Assert.Equal(winners, Get<List<int>>(end, "winningPlayers"));
 			Assert.All(Get<string[]>(end, "awardStrings").Take(3), Assert.NotNull);
 
 			// Enter leaves it for the main menu, past the intro, and the menu theme starts (the

@@ -355,9 +355,9 @@ namespace DelveDeeper.Graphics
                 {
                     if (gt.TotalGameTime.TotalMilliseconds > previousCoinGT + COIN_ANIM_DELAY)
                     {
-                        // With a top score of 0 no coin count can ever reach it, so the stacking
-                        // phase ends here immediately.
-                        if (highestScore == 0)
+                        // With a top score of 0 or less no coin count can ever reach it, so the
+                        // stacking phase ends here immediately.
+                        if (highestScore <= 0)
                         {
                             isFinished = true;
                         }
