@@ -55,12 +55,15 @@ namespace DelveDeeper.Graphics
             this.isFinished = false;
 
             frame = 1;
-            previousGT = 0;
+            previousGT = -1;
 
         }
 
         public void Update(double gt)
         {
+            if (previousGT < 0)
+                previousGT = gt;
+
             switch (this.fairyDustType)
             {
                 case FairyDustType.UNLIT:
