@@ -73,7 +73,7 @@ TEXTURES = [
     ("Sprites/monsterfaces", 1632, 96),  # 17 monster types x 96x96
     ("Sprites/normalnumbers", 300, 30),  # 10 x 30x30
     ("Sprites/ReadyTexts", 133, 156),    # 3 rows of 133x52
-    ("Sprites/relics", 300, 100),        # 3 x 100x100
+    ("Sprites/relics", 900, 100),        # 9 x 100x100
     ("Sprites/slimes", 600, 150),        # 12x3 of 50x50
     ("Sprites/treasurepiles", 100, 400),  # 4 rows of 100x100
     ("Sprites/treasures", 25, 75),       # 3 rows of 25x25

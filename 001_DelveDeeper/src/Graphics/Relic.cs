@@ -26,10 +26,10 @@ namespace DelveDeeper.Graphics
         private float textureLocX;
         private float textureLocY;
         /// <summary>
-        /// textureLocX is a 1-based column, and column c maps U from (c - 1) / 3 to c / 3. Column 2
-        /// spans 0.333 to 0.667. Column 4 spans 1.0 to 1.333, and column 9 spans 2.667 to 3.0.
+        /// textureLocX is a 1-based column, and column c maps U from (c - 1) / 9 to c / 9. Column 2
+        /// spans 0.111 to 0.222. Column 4 spans 0.333 to 0.444, and column 9 spans 0.889 to 1.0.
         /// </summary>
-        private const float NUM_TEXTURES_X = 3;
+        private const float NUM_TEXTURES_X = 9;
         /// <summary>
         /// There is one row, so with textureLocY at 1, V runs from 0 to 1.
         /// </summary>
