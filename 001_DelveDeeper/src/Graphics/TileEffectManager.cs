@@ -285,7 +285,7 @@ namespace DelveDeeper.Graphics
                 {
                     if (isHilighted)
                     {
-                        effect.CurrentTechnique = DwarfMoveUnlitFG;
+                        effect.CurrentTechnique = DwarfMoveFGLightEdge;
                         xVariation.SetValue(dwarfMoveVariation);
                     }
                     else
