@@ -509,14 +509,12 @@ namespace DelveDeeper.Monsters
 						    textureIndexX = 3;
 					    }
 					    else
-						    textureIndexX = ATTACK_CYCLE[attackCycleIterator];
+						    textureIndexX = ATTACK_CYCLE[attackCycleIterator++];
 
 					    nextFrameDelay = 150;
 
 					    nextFrameDelay = 150;
 					    LoadVertices(device);
-
-					    ++attackCycleIterator;
 
 					    // The iterator has already been advanced, so 1 means the first strike
 					    // frame (4) is showing; the sound plays once per cycle.
