@@ -226,9 +226,9 @@ namespace DelveDeeper.Monsters
             else
             {
                 nextDestination.Y = 0.5F;
-                // This single-monster case offsets Z by ALPHA_DELAY, which is 50, not by the 52
-                // used in the multi-monster layout and in IncrementalMovement.
-                nextDestination.Z = nextDestination.Z + ALPHA_DELAY - (length * 0.5f);
+                // This single-monster case offsets Z by the same 52 used in the multi-monster
+                // layout and in IncrementalMovement.
+                nextDestination.Z = nextDestination.Z + (52F - (length * 0.5f));
                 if (origin.Equals(Vector3.Zero))
                 {
                     origin = nextDestination;
