@@ -191,7 +191,7 @@ namespace DelveDeeper.Monsters
                             if (TestForTooLong(dwarves, pathUpperRight.nodes.Count, moverIndex))
                             {
                                 pathUpperRight.isBad = true;
-                                return false;
+                                break;
                             }
                             break;
                         default:
@@ -200,8 +200,11 @@ namespace DelveDeeper.Monsters
                     // Children are queued in the order UR, R, LR, LL, L, UL. This order differs
                     // from the order Expand tries them in, and it decides which branch of equal
                     // length is expanded first later on.
-                    paths.Add(pathUpperRight);
-                    pathCount += 1;
+                    if (!pathUpperRight.isBad)
+                    {
+                        paths.Add(pathUpperRight);
+                        pathCount += 1;
+                    }
                 }
                 if (!pathRight.isBad)
                 {
@@ -223,14 +226,17 @@ namespace DelveDeeper.Monsters
                             if (TestForTooLong(dwarves, pathRight.nodes.Count, moverIndex))
                             {
                                 pathRight.isBad = true;
-                                return false;
+                                break;
                             }
                             break;
                         default:
                             break;
                     }
-                    paths.Add(pathRight);
-                    pathCount += 1;
+                    if (!pathRight.isBad)
+                    {
+                        paths.Add(pathRight);
+                        pathCount += 1;
+                    }
                 }
                 if (!pathLowerRight.isBad)
                 {
@@ -252,14 +258,17 @@ namespace DelveDeeper.Monsters
                             if (TestForTooLong(dwarves, pathLowerRight.nodes.Count, moverIndex))
                             {
                                 pathLowerRight.isBad = true;
-                                return false;
+                                break;
                             }
                             break;
                         default:
                             break;
                     }
-                    paths.Add(pathLowerRight);
-                    pathCount += 1;
+                    if (!pathLowerRight.isBad)
+                    {
+                        paths.Add(pathLowerRight);
+                        pathCount += 1;
+                    }
                 }
                 if (!pathLowerLeft.isBad)
                 {
@@ -281,14 +290,17 @@ namespace DelveDeeper.Monsters
                             if (TestForTooLong(dwarves, pathLowerLeft.nodes.Count, moverIndex))
                             {
                                 pathLowerLeft.isBad = true;
-                                return false;
+                                break;
                             }
                             break;
                         default:
                             break;
                     }
-                    paths.Add(pathLowerLeft);
-                    pathCount += 1;
+                    if (!pathLowerLeft.isBad)
+                    {
+                        paths.Add(pathLowerLeft);
+                        pathCount += 1;
+                    }
                 }
                 if (!pathLeft.isBad)
                 {
@@ -310,14 +322,17 @@ namespace DelveDeeper.Monsters
                             if (TestForTooLong(dwarves, pathLeft.nodes.Count, moverIndex))
                             {
                                 pathLeft.isBad = true;
-                                return false;
+                                break;
                             }
                             break;
                         default:
                             break;
                     }
-                    paths.Add(pathLeft);
-                    pathCount += 1;
+                    if (!pathLeft.isBad)
+                    {
+                        paths.Add(pathLeft);
+                        pathCount += 1;
+                    }
                 }
                 if (!pathUpperLeft.isBad)
                 {
@@ -339,14 +354,17 @@ namespace DelveDeeper.Monsters
                             if (TestForTooLong(dwarves, pathUpperLeft.nodes.Count, moverIndex))
                             {
                                 pathUpperLeft.isBad = true;
-                                return false;
+                                break;
                             }
                             break;
                         default:
                             break;
                     }
-                    paths.Add(pathUpperLeft);
-                    pathCount += 1;
+                    if (!pathUpperLeft.isBad)
+                    {
+                        paths.Add(pathUpperLeft);
+                        pathCount += 1;
+                    }
                 }
             }
 
@@ -380,8 +398,8 @@ namespace DelveDeeper.Monsters
 
         /// <summary>
         /// nodes.Count includes the start hex. With MovesRemaining 3, paths of up to 3 nodes (2
-        /// steps) stay queued, their 3-step children can still score a hit, and the first 4-node
-        /// non-hit stops the search.
+        /// steps) stay queued, their 3-step children can still score a hit, and 4-node non-hits
+        /// are dropped from the queue.
         /// </summary>
         private bool TestForTooLong(List<Dwarf> dwarves, int curPathLength, int moverIndex)
         {
