@@ -188,10 +188,10 @@ namespace DelveDeeper.Utilities
         /// <returns></returns>
         public Point GetLocation()
         {
-            // Returns the point the shape is drawn from, the stored location minus the hot spot.
-            // With the mouse at 100,50 and hot spot 20,20 this gives 80,30. The casts to int
+            // Returns the pixel the hot spot lands on, which is the stored location itself.
+            // With the mouse at 100,50 this gives 100,50 whatever the hot spot. The casts to int
             // truncate any fraction.
-            return new Point((int)(location.X - hotSpot.X),(int)(location.Y - hotSpot.Y));
+            return new Point((int)location.X, (int)location.Y);
         }
 
         #endregion
