@@ -44,18 +44,17 @@ namespace DelveDeeper.Utilities
                 char uc = '\0';
                 switch (key)
                 {
-                    // The digit row yields its shifted symbol in both tables, so these keys never
-                    // produce a digit. Digits come only from the numeric keypad.
-                    case Keys.D1: { lc = '!'; uc = '!'; break; }
-                    case Keys.D2: { lc = '@'; uc = '@'; break; }
-                    case Keys.D3: { lc = '#'; uc = '#'; break; }
-                    case Keys.D4: { lc = '$'; uc = '$'; break; }
-                    case Keys.D5: { lc = '%'; uc = '%'; break; }
-                    case Keys.D6: { lc = '^'; uc = '^'; break; }
-                    case Keys.D7: { lc = '&'; uc = '&'; break; }
-                    case Keys.D8: { lc = '*'; uc = '*'; break; }
-                    case Keys.D9: { lc = '('; uc = '('; break; }
-                    case Keys.D0: { lc = ')'; uc = ')'; break; }
+                    // The digit row yields its digit unshifted and its shifted symbol with shift.
+                    case Keys.D1: { lc = '1'; uc = '!'; break; }
+                    case Keys.D2: { lc = '2'; uc = '@'; break; }
+                    case Keys.D3: { lc = '3'; uc = '#'; break; }
+                    case Keys.D4: { lc = '4'; uc = '$'; break; }
+                    case Keys.D5: { lc = '5'; uc = '%'; break; }
+                    case Keys.D6: { lc = '6'; uc = '^'; break; }
+                    case Keys.D7: { lc = '7'; uc = '&'; break; }
+                    case Keys.D8: { lc = '8'; uc = '*'; break; }
+                    case Keys.D9: { lc = '9'; uc = '('; break; }
+                    case Keys.D0: { lc = '0'; uc = ')'; break; }
                     case Keys.A: { lc = 'a'; uc = 'A'; break; }
                     case Keys.Add: { lc = '+'; uc = '+'; break; }
                     case Keys.B: { lc = 'b'; uc = 'B'; break; }
@@ -142,12 +141,12 @@ namespace DelveDeeper.Utilities
                 suppressed.Remove(key);
             }
 
-            // Every pressed key overwrites c, so with several keys down the last one in
-            // GetPressedKeys order wins. All of them still get their timestamps refreshed.
+            // Every pressed key with a character overwrites c, so with several keys down the last
+            // one in GetPressedKeys order wins. All of them still get their timestamps refreshed.
             foreach (Keys key in ks.GetPressedKeys())
             {
                 // Always true, because the constructor added every Keys value. Mapped-to-'\0' keys
-                // still pass here and can overwrite an earlier real character with '\0'.
+                // still pass here but do not overwrite an earlier real character.
                 if (cmap.ContainsKey(key))
                 {
                     if (suppressed.ContainsKey(key))
@@ -160,7 +159,7 @@ namespace DelveDeeper.Utilities
                         double ms = dt.TotalMilliseconds;
                         if (ms < supressMS) continue;
                     }
-                    c = cmap[key];
+                    if (cmap[key] != '\0') c = cmap[key];
                     suppressed[key] = System.DateTime.Now;
                 }
             }
