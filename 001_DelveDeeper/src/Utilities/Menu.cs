@@ -104,8 +104,15 @@ namespace DelveDeeper.Utilities
 
         public void RemoveItem(string name)
         {
+            int removedIndex = Names.IndexOf(name);
             MenuItems.Remove(name);
             Names.Remove(name);
+            if (removedIndex >= 0)
+            {
+                itemBounds.RemoveAt(removedIndex);
+                for (int i = 0; i < itemBounds.Count; i++)
+                    itemBounds[i] = Rectangle.Empty;
+            }
             // Keep the selection in range. Removing the last name moves it to the new last one.
             // Emptying the menu gives -1 here, which is then forced to 0.
             if (currentElement >= Names.Count)
