@@ -348,7 +348,7 @@ namespace DelveDeeper.Utilities
             // returns early. So the tutorial finishes on the first call that comes after every
             // topic has been shown. For example, with twelve topics, the call after the twelfth
             // pop-up has been returned is the one that runs this block.
-            if( triggers.Count == 0 )
+            if( triggers.Count == 0 && !isFinished )
             {
                 pop.AddStatement( FaceType.KING_EXCITED, "Phew, that sure was a lot of talking!" );
                 pop.AddStatement( FaceType.KING_HAPPY, "Though now you have an idea of what Delving Deeper is all about!" );
@@ -363,10 +363,11 @@ namespace DelveDeeper.Utilities
                 // Set after the save call, so a caller that sees isFinished knows the options have
                 // already been written.
                 isFinished = true;
+                return pop;
             }
 
             // Null means nothing new is to be shown for this trigger. This happens when the topic
-            // was already shown or no case matched. It also covers the call that runs the closing
+            // was already shown or no case matched. It also covers calls after the closing
             // step.
             return null;
         }
