@@ -66,11 +66,14 @@ namespace DelveDeeper.Monsters
             this.poofType = poofType;
             this.isFinished = false;
             this.frame = 1;
-            this.previousGT = 0;
+            this.previousGT = -1;
         }
 
         public void Update(double gt)
         {
+            if (this.previousGT < 0)
+                this.previousGT = gt;
+
             // Frames advance at most once per POOF_FRAME_RATE units of game time, however often
             // Update is called.
             if (this.previousGT + POOF_FRAME_RATE <= gt)
