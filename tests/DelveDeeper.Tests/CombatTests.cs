@@ -10,7 +10,7 @@ using Xunit;
 using static GameHarness;
 using Fight = DelveDeeper.Combat.Combat;
 
-// Issue 6 (fights and the monster turn) and issue 10's combat rules. Inside a loaded game, fights are
+// Fights, the monster turn and the combat rules. Inside a loaded game, fights are
 // built the way LocalGamePhase and the monsters build them and stepped the way its frame steps them.
 [Collection("Game")]
 public class CombatTests
@@ -237,7 +237,7 @@ public class CombatTests
 		});
 	}
 
-	// Issue 10, combat order: SetNextStriker's ranks - scouts, then gray goblins, miners, green
+	// Combat order: SetNextStriker's ranks - scouts, then gray goblins, miners, green
 	// dragons, fighters.
 	[Fact]
 	public void DwarvesAndMonstersStrikeInTheirRanksOrder()
@@ -268,7 +268,7 @@ public class CombatTests
 		});
 	}
 
-	// Issue 10, damage: a hit is a roll within the striker's bounds, or a crit of 1.5 times its
+	// Damage: a hit is a roll within the striker's bounds, or a crit of 1.5 times its
 	// maximum; fudge is nil between players level on score.
 	[Fact]
 	public void EveryHitIsWithinItsStrikersDamageBoundsOrACrit()

@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 using static GameHarness;
 
-// Issue 8: the placeholder content is complete: the loading thread gets through every asset, and
+// The placeholder content is complete: the loading thread gets through every asset, and
 // every cue the code names is in its bank and plays.
 [Collection("Game")]
 public class ContentTests

@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static GameHarness;
 
-// Issue 9: the program starts the way a player starts it, and each main-menu job runs from it.
+// The program starts the way a player starts it, and each main-menu job runs from it.
 [Collection("Game")]
 public class MainMenuTests
 {

@@ -15,7 +15,7 @@ using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static GameHarness;
 
-// Issue 10: a match on map 6 played through LocalGamePhase as the program runs it, the mouse
+// A match on map 6 played through LocalGamePhase as the program runs it, the mouse
 // player in the first seat and the computers in the other two.
 [Collection("Game")]
 public class MatchTests
@@ -339,7 +339,7 @@ public class MatchTests
 		}
 	}
 
-	// Issue 18: a tutorial pop-up pauses a fight with its units.
+	// A tutorial pop-up pauses a fight with its units.
 	[Fact]
 	public void AFightHeldByATutorialPopUpAfterAMonstersStrikeIsChosenGoesOnOnceItIsClickedAway()
 	{
