@@ -229,9 +229,9 @@ namespace DelveDeeper.Monsters
         public void GenerateRandomPoof(Random randomClass)
         {
             int diameter = (int)(this.radius * 1.5f);
-            int randy = randomClass.Next(-diameter, diameter + 1);
-            int randx = randomClass.Next(-radius, radius + 1);
-            Vector3 poofOrigin = new Vector3(this.origin.X + randy, this.origin.Y, this.origin.Z + randx);
+            int randomX = randomClass.Next(-diameter, diameter + 1);
+            int randomZ = randomClass.Next(-radius, radius + 1);
+            Vector3 poofOrigin = new Vector3(this.origin.X + randomX, this.origin.Y, this.origin.Z + randomZ);
             int size = 0;
 
             switch (poofType)
