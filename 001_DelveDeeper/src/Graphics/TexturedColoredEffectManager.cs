@@ -87,10 +87,8 @@ namespace DelveDeeper.Graphics
         /// <summary>
         /// Ambient lighting value.
         /// </summary>
-        public Vector3 Alpha
+        public Vector3 Ambient
         {
-            // Despite its name, this property reads and writes the ambient color, not an alpha
-            // value.
             get { return xAmbient.GetValueVector3(); }
             set { xAmbient.SetValue(value); }
         }
