@@ -281,7 +281,7 @@ namespace DelveDeeper.Monsters
         /// <summary>
         /// Wraps the draw function of a Monster but with DarkGuard settings.
         /// </summary>
-        public override void Draw(GraphicsDevice device, Texture2D goblinTexture, TileEffectManager tileEffectIncidentals, List<Tile> tiles)
+        public override void Draw(GraphicsDevice device, Texture2D darkGuardTexture, TileEffectManager tileEffectIncidentals, List<Tile> tiles)
         {
             bool specialLightException = false;
 
@@ -291,7 +291,7 @@ namespace DelveDeeper.Monsters
             {
                 if (tiles[i].Index == mapIndex)
                 {
-                    tileEffectIncidentals.SetEffectParams(tiles[i].TileLightType, goblinTexture, origin, tiles[i].Center, isVisable, alpha, Vector4.Zero);
+                    tileEffectIncidentals.SetEffectParams(tiles[i].TileLightType, darkGuardTexture, origin, tiles[i].Center, isVisable, alpha, Vector4.Zero);
                     specialLightException = true;
                     break;
                 }
@@ -299,7 +299,7 @@ namespace DelveDeeper.Monsters
 
             if (!specialLightException)
             {
-                tileEffectIncidentals.SetEffectParams(TileLightType.FULL, goblinTexture, origin, Vector3.Zero, isVisable, alpha, Vector4.Zero);
+                tileEffectIncidentals.SetEffectParams(TileLightType.FULL, darkGuardTexture, origin, Vector3.Zero, isVisable, alpha, Vector4.Zero);
             }
 
             // Render the guard

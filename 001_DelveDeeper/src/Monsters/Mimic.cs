@@ -183,7 +183,7 @@ namespace DelveDeeper.Monsters
             }
         }
 
-        public override void Draw(GraphicsDevice device, Texture2D cubeTexture,
+        public override void Draw(GraphicsDevice device, Texture2D mimicTexture,
             TileEffectManager tileEffectIncidentals, List<Tile> tiles)
         {
             bool found = false;
@@ -193,14 +193,14 @@ namespace DelveDeeper.Monsters
             for (int i = 0; i < tiles.Count; ++i)
                 if (tiles[i].Index == mapIndex)
                 {
-                    tileEffectIncidentals.SetEffectParams(tiles[i].TileLightType, cubeTexture, origin,
+                    tileEffectIncidentals.SetEffectParams(tiles[i].TileLightType, mimicTexture, origin,
                                                       tiles[i].Center, isVisable, alpha, Vector4.Zero);
                     found = true;
                     break;
                 }
 
             if (found == false)
-                tileEffectIncidentals.SetEffectParams(TileLightType.FULL, cubeTexture,
+                tileEffectIncidentals.SetEffectParams(TileLightType.FULL, mimicTexture,
                         origin, Vector3.Zero, isVisable, alpha, Vector4.Zero);
 
             // Alpha blending is enabled inside each pass and turned off after, so the fade alpha
