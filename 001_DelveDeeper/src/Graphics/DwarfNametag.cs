@@ -15,9 +15,9 @@ namespace DelveDeeper.Graphics
     public class DwarfNametag
     {
         /// <summary>
-        /// Holds the measured size of the name text, not a location.
+        /// Holds the measured size of the name text.
         /// </summary>
-        private Vector2 scoreLoc;
+        private Vector2 nameSize;
         private Vector2 boxPosition;
         private Vector3 dwarfPos;
         private Rectangle bounds;
@@ -83,7 +83,7 @@ namespace DelveDeeper.Graphics
             font = dd.cookies14;
             // Measured once here; a name set after Load keeps the old size for centering and box
             // size.
-            scoreLoc = font.MeasureString(name);
+            nameSize = font.MeasureString(name);
         }
 
 
@@ -126,8 +126,8 @@ namespace DelveDeeper.Graphics
             {
                 // Centers the text inside the box; the extra 2 nudges it down by one pixel.
                 spriteBatch.DrawString(font, name,
-                    new Vector2(bounds.Left + ((bounds.Width - scoreLoc.X) * .5f),
-                        bounds.Top + ((bounds.Height - scoreLoc.Y + 2) * .5f)), Color.White);
+                    new Vector2(bounds.Left + ((bounds.Width - nameSize.X) * .5f),
+                        bounds.Top + ((bounds.Height - nameSize.Y + 2) * .5f)), Color.White);
             }
             spriteBatch.End();
         }
@@ -164,10 +164,10 @@ namespace DelveDeeper.Graphics
             // Final size is the text plus 4 pixels on each side and 2 pixels above and below,
             // centered on boxPosition.
             maxBounds = new Rectangle(  // slightly larger than the score text, final bounds after expanding
-                (int)boxPosition.X - (int)(scoreLoc.X * .5f) - 4,
-                (int)boxPosition.Y - (int)(scoreLoc.Y * .5f) - 2,
-                (int)scoreLoc.X + 8,
-                (int)scoreLoc.Y + 4);
+                (int)boxPosition.X - (int)(nameSize.X * .5f) - 4,
+                (int)boxPosition.Y - (int)(nameSize.Y * .5f) - 2,
+                (int)nameSize.X + 8,
+                (int)nameSize.Y + 4);
         }
 
 
