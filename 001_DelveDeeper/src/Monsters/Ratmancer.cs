@@ -188,7 +188,7 @@ namespace DelveDeeper.Monsters
                     currentPath = pf.GetSuccessfulPath();
 
 
-                    int earlyEncounterAmount = -1;
+                    int dwarfHexIndex = -1;
                     // The monster leaves its starting hex before any destination is chosen, so hex
                     // ownership is recomputed without it.
                     playableHexes[mapIndex].RemoveMonsterIndexFromHex(index); // remove monster from starting position
@@ -199,14 +199,14 @@ namespace DelveDeeper.Monsters
                     {
                         if (playableHexes[currentPath.nodes[i]].Dwarves.Count != 0)
                         {
-                            earlyEncounterAmount = currentPath.nodes[i];
+                            dwarfHexIndex = currentPath.nodes[i];
                             break;
                         }
                     }
                     // When no reachable hex holds dwarves, the monster jumps straight to its last
                     // reachable node and ends its turn. Otherwise it stays active and walks there
                     // through MoveMonster.
-                    if (earlyEncounterAmount == -1)
+                    if (dwarfHexIndex == -1)
                     {
                         int moveIndex = currentPath.nodes[movesRemaining];
                         AddMonsterToHex(playableHexes[moveIndex], moveIndex, index, monsters, dd.randomClass); // add monster to turn destination
@@ -238,7 +238,7 @@ namespace DelveDeeper.Monsters
         {
             // Uses the light of the tile at mapIndex. With no matching tile it is drawn at full
             // light with a zero tile centre. The sprite is shifted 80 units toward its facing.
-            bool flag = false;
+            bool found = false;
             for (int i = 0; i < tiles.Count; i++)
             {
                 if (tiles[i].Index == mapIndex)
@@ -253,11 +253,11 @@ namespace DelveDeeper.Monsters
                         tileEffectIncidentals.SetEffectParams(tiles[i].TileLightType, ratmancerTexture,
                                                 new Vector3(origin.X + 80, origin.Y, origin.Z), tiles[i].Center, isVisable, alpha, Vector4.Zero);
                     }
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
-            if (!flag) // if didnt find it
+            if (!found) // if didnt find it
             {
                 if (facing == Facing.LEFT)
                 {
