@@ -275,7 +275,7 @@ namespace DelveDeeper.Monsters
                     playableHexes[this.mapIndex].TestForNewMonsterOwnership();
 
                     // loop through the moves it should be taking
-                    int firstMonsterIndexOnPath = -1;
+                    int dwarfHexIndex = -1;
                     // Checks node 0 up to node movesRemaining, so the path must hold at least
                     // movesRemaining + 1 nodes.
                     for (int i = 0; i <= movesRemaining; i++)
@@ -285,19 +285,19 @@ namespace DelveDeeper.Monsters
                         if (playableHexes[this.currentPath.nodes[i]].Dwarves.Count > 0)
                         {
                             // Records the first path hex that holds a dwarf; the loop stops there.
-                            firstMonsterIndexOnPath = this.currentPath.nodes[i];
+                            dwarfHexIndex = this.currentPath.nodes[i];
                             break;
                         }
                     }
 
                     //if the monster can't reach a dwarf - just put it in the nearest hex...never had a problem with this
                     //happening, but this ensures the monster doesn't get lost.
-                    if(firstMonsterIndexOnPath == -1)
+                    if(dwarfHexIndex == -1)
                     {
-                        int newMonsterIndex = this.currentPath.nodes[movesRemaining];
+                        int endHex = this.currentPath.nodes[movesRemaining];
 
                         //we can assign the monster - but we don't want to go into combat...that is unnecessary for the monster
-                        this.AddMonsterToHex(playableHexes[newMonsterIndex], newMonsterIndex, this.index, monsters, dd.randomClass);
+                        this.AddMonsterToHex(playableHexes[endHex], endHex, this.index, monsters, dd.randomClass);
 
                         // Placed without combat; clearing the path and isActive ends this
                         // monster's turn at once.
