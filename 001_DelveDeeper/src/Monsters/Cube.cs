@@ -228,8 +228,8 @@ namespace DelveDeeper.Monsters
                     {
                         // the monster needs to attack the hex the last tile
                         // that the monster can move to on its path
-                        int hexToAttack = currentPath.nodes[movesRemaining];
-                        AddMonsterToHex(playableHexes[hexToAttack], hexToAttack,
+                        int endHex = currentPath.nodes[movesRemaining];
+                        AddMonsterToHex(playableHexes[endHex], endHex,
                             index, monsters, dd.randomClass);
                         currentPath = null;
                         isActive = false;
