@@ -362,7 +362,7 @@ namespace DelveDeeper.Monsters
             // extra gem, and 4 to 7 adds only the gold, so the drop is 2 to 4 items. A roll of 2
             // gives GEM, GOLD, GOLD, GEM. The roll is drawn for every type, so it always consumes
             // one value from randomClass.
-            int difficultyModifier = randomClass.Next(1, 11);
+            int roll = randomClass.Next(1, 11);
             switch (bowieType)
             {
                 case BowieType.JARETH:
@@ -374,13 +374,13 @@ namespace DelveDeeper.Monsters
                     treasures.Enqueue(TreasureType.GOLD);
 
                     //there's a 70% chance of spawning 1 random piece of gold
-                    if (difficultyModifier <= 7)
+                    if (roll <= 7)
                     {
                         treasures.Enqueue(TreasureType.GOLD);
                     }
 
                     //there's a 30% chance of spawning 1 random piece of gems
-                    if (difficultyModifier <= 3)
+                    if (roll <= 3)
                     {
                         treasures.Enqueue(TreasureType.GEM);
                     }
