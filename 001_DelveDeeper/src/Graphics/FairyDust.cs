@@ -231,10 +231,10 @@ namespace DelveDeeper.Graphics
 
         public void GenerateRandomFairyDust(Random randomClass)
         {
-            // The offset is 0..radius inclusive and is applied to Z, despite the variable's name.
-            int randomXModifier = randomClass.Next(0, (this.radius + 1));
+            // The offset is 0..radius inclusive and is applied to Z.
+            int randomZOffset = randomClass.Next(0, (this.radius + 1));
 
-            Vector3 tempOrigin = new Vector3(this.origin.X, this.origin.Y, this.origin.Z + randomXModifier);
+            Vector3 tempOrigin = new Vector3(this.origin.X, this.origin.Y, this.origin.Z + randomZOffset);
 
             int randomSize = 0;
 
