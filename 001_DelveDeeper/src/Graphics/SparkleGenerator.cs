@@ -103,12 +103,12 @@ namespace DelveDeeper.Graphics
             // Random.Next excludes its upper bound and throws if min exceeds max, so radius must
             // be at least 25. With radius 100, including the jitter below, X lands from 120 below
             // to 118 above origin.X, and Z from 94 below to 94 above origin.Z.
-            int randomY = randomClass.Next(-(radius - 25), (radius - 25));
+            int randomZ = randomClass.Next(-(radius - 25), (radius - 25));
 
             //the random position for the sparkle - don't forget, D3D Y axis is up, and Z is positive coming towards you much like a piano
             Vector3 position = new Vector3(origin.X + randomX + randomClass.Next(-20, 20), 
                                            origin.Y,
-                                           origin.Z - randomY + randomClass.Next(-20, 20)); //included slight inward tweaks so camera angle doesn't keep finding black space
+                                           origin.Z - randomZ + randomClass.Next(-20, 20)); //included slight inward tweaks so camera angle doesn't keep finding black space
             int size = 0;
 
             // Upper bounds are exclusive. MITHRIL_SMALL can start at -2, and a type with no case
