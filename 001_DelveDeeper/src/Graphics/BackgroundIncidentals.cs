@@ -65,54 +65,54 @@ namespace DelveDeeper.Graphics
                 }
                 else
                 {
-                    // load the placeholder value
-                    int placeholder;
+                    // load the previous hex's type
+                    int previousType;
                     if (isLeft)
                     {
                         // The previous hex's TileLocX is compared against the OuterHexType values,
                         // so it must hold the type that hex was built with.
-                        placeholder = outerHexes[outerHexes.Count - 1].TileLocX;
-                        int enumPlaceholder = (int)OuterHexType.OUTER_RIGHT;
+                        previousType = outerHexes[outerHexes.Count - 1].TileLocX;
+                        int nextType = (int)OuterHexType.OUTER_RIGHT;
 
-                        switch (placeholder)
+                        switch (previousType)
                         {
                             case (int)OuterHexType.OUTER_RIGHT:
                                 // Next's upper bound is exclusive, so the range includes OUTER_UP.
                                 // After RIGHT or LEFT, an UP roll becomes DOWN. After UP or DOWN,
                                 // a RIGHT roll becomes LEFT. This limits which piece can follow
                                 // which.
-                                enumPlaceholder = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
-                                if (enumPlaceholder == (int)OuterHexType.OUTER_UP)
+                                nextType = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
+                                if (nextType == (int)OuterHexType.OUTER_UP)
                                 {
-                                    enumPlaceholder = (int)OuterHexType.OUTER_DOWN;
+                                    nextType = (int)OuterHexType.OUTER_DOWN;
                                 }
                                 break;
                             case (int)OuterHexType.OUTER_UP:
-                                enumPlaceholder = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
-                                if (enumPlaceholder == (int)OuterHexType.OUTER_RIGHT)
+                                nextType = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
+                                if (nextType == (int)OuterHexType.OUTER_RIGHT)
                                 {
-                                    enumPlaceholder = (int)OuterHexType.OUTER_LEFT;
+                                    nextType = (int)OuterHexType.OUTER_LEFT;
                                 }
                                 break;
                             case (int)OuterHexType.OUTER_LEFT:
-                                enumPlaceholder = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
-                                if (enumPlaceholder == (int)OuterHexType.OUTER_UP)
+                                nextType = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
+                                if (nextType == (int)OuterHexType.OUTER_UP)
                                 {
-                                    enumPlaceholder = (int)OuterHexType.OUTER_DOWN;
+                                    nextType = (int)OuterHexType.OUTER_DOWN;
                                 }
                                 break;
                             case (int)OuterHexType.OUTER_DOWN:
-                                enumPlaceholder = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
-                                if (enumPlaceholder == (int)OuterHexType.OUTER_RIGHT)
+                                nextType = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
+                                if (nextType == (int)OuterHexType.OUTER_RIGHT)
                                 {
-                                    enumPlaceholder = (int)OuterHexType.OUTER_LEFT;
+                                    nextType = (int)OuterHexType.OUTER_LEFT;
                                 }
                                 break;
                         }
 
                         Vector3 lastCenter = outerHexes[outerHexes.Count - 1].Center;
 
-                        switch (enumPlaceholder)
+                        switch (nextType)
                         {
                             case (int)OuterHexType.OUTER_RIGHT:
                                 // RIGHT and DOWN step one full WIDTH outward at the same Z. UP and
@@ -134,44 +134,44 @@ namespace DelveDeeper.Graphics
                     }
                     else
                     {
-                        placeholder = outerHexes[outerHexes.Count - 1].TileLocX;
-                        int enumPlaceholder = (int)OuterHexType.OUTER_RIGHT;
+                        previousType = outerHexes[outerHexes.Count - 1].TileLocX;
+                        int nextType = (int)OuterHexType.OUTER_RIGHT;
 
-                        switch (placeholder)
+                        switch (previousType)
                         {
                             case (int)OuterHexType.OUTER_RIGHT:
-                                enumPlaceholder = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
-                                if (enumPlaceholder == (int)OuterHexType.OUTER_UP)
+                                nextType = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
+                                if (nextType == (int)OuterHexType.OUTER_UP)
                                 {
-                                    enumPlaceholder = (int)OuterHexType.OUTER_DOWN;
+                                    nextType = (int)OuterHexType.OUTER_DOWN;
                                 }
                                 break;
                             case (int)OuterHexType.OUTER_UP:
-                                enumPlaceholder = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
-                                if (enumPlaceholder == (int)OuterHexType.OUTER_RIGHT)
+                                nextType = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
+                                if (nextType == (int)OuterHexType.OUTER_RIGHT)
                                 {
-                                    enumPlaceholder = (int)OuterHexType.OUTER_LEFT;
+                                    nextType = (int)OuterHexType.OUTER_LEFT;
                                 }
                                 break;
                             case (int)OuterHexType.OUTER_LEFT:
-                                enumPlaceholder = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
-                                if (enumPlaceholder == (int)OuterHexType.OUTER_UP)
+                                nextType = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
+                                if (nextType == (int)OuterHexType.OUTER_UP)
                                 {
-                                    enumPlaceholder = (int)OuterHexType.OUTER_DOWN;
+                                    nextType = (int)OuterHexType.OUTER_DOWN;
                                 }
                                 break;
                             case (int)OuterHexType.OUTER_DOWN:
-                                enumPlaceholder = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
-                                if (enumPlaceholder == (int)OuterHexType.OUTER_RIGHT)
+                                nextType = randomClass.Next((int)OuterHexType.OUTER_RIGHT, (int)OuterHexType.OUTER_UP + 1);
+                                if (nextType == (int)OuterHexType.OUTER_RIGHT)
                                 {
-                                    enumPlaceholder = (int)OuterHexType.OUTER_LEFT;
+                                    nextType = (int)OuterHexType.OUTER_LEFT;
                                 }
                                 break;
                         }
 
                         Vector3 lastCenter = outerHexes[outerHexes.Count - 1].Center;
 
-                        switch (enumPlaceholder)
+                        switch (nextType)
                         {
                             case (int)OuterHexType.OUTER_RIGHT:
                                 currentHex = new OuterHex(new Vector3(lastCenter.X + WIDTH, 1, lastCenter.Z), (int)OuterHexType.OUTER_RIGHT, false, 1);
@@ -203,7 +203,7 @@ namespace DelveDeeper.Graphics
             BlackHex currentHex = null;
             // Z offset from an outer hex to the first dark hex above it, in steps of 300. Each
             // column places up to six hexes.
-            int xOffset = 300;
+            int zOffset = 300;
 
             // Runs only to 10, because each step also reads outerHexes[a + 1].
             for (int a = 0; a < 10; ++a)
@@ -219,7 +219,7 @@ namespace DelveDeeper.Graphics
                     // per column, so that column gets five hexes instead of six.
                     if (tempZ < outerHexes[a + 1].Center.Z && done == false)
                     {
-                        xOffset += 300;
+                        zOffset += 300;
                         done = true;
                     }
                     else
@@ -229,20 +229,20 @@ namespace DelveDeeper.Graphics
                             // Even rows shift 175 (half a WIDTH) toward the map and odd rows do
                             // not, which gives the staggered hex pattern. Here the shift is toward
                             // +X on the right side and -X on the left.
-                            currentHex = new BlackHex(new Vector3(tempX - 175.00f, 1, tempZ + xOffset));
+                            currentHex = new BlackHex(new Vector3(tempX - 175.00f, 1, tempZ + zOffset));
                         }
                         else
                         {
-                            currentHex = new BlackHex(new Vector3(tempX, 1, tempZ + xOffset));
+                            currentHex = new BlackHex(new Vector3(tempX, 1, tempZ + zOffset));
                         }
                         currentHex.Load(device);
                         blackHexes.Add(currentHex);
                         currentHex = null;
-                        xOffset += 300;
+                        zOffset += 300;
                     }
                 }
 
-                xOffset = 300;
+                zOffset = 300;
             }
 
             // add the lefts and right
@@ -252,19 +252,19 @@ namespace DelveDeeper.Graphics
                 {
                     if (c % 2 == 0)
                     {
-                        currentHex = new BlackHex(new Vector3(tempX - 175.00f, 1, leftStart.Z + xOffset));
+                        currentHex = new BlackHex(new Vector3(tempX - 175.00f, 1, leftStart.Z + zOffset));
                     }
                     else
                     {
-                        currentHex = new BlackHex(new Vector3(tempX, 1, leftStart.Z + xOffset));
+                        currentHex = new BlackHex(new Vector3(tempX, 1, leftStart.Z + zOffset));
                     }
                     currentHex.Load(device);
                     blackHexes.Add(currentHex);
                     currentHex = null;
-                    xOffset += 300;
+                    zOffset += 300;
                 }
 
-                xOffset = 300;
+                zOffset = 300;
             }
 
             // add the last for rights
@@ -278,27 +278,27 @@ namespace DelveDeeper.Graphics
                 {
                     if (tempZ < outerHexes[a + 1].Center.Z && done == false)
                     {
-                        xOffset += 300;
+                        zOffset += 300;
                         done = true;
                     }
                     else
                     {
                         if (b % 2 == 0)
                         {
-                            currentHex = new BlackHex(new Vector3(tempX + 175.00f, 1, tempZ + xOffset));
+                            currentHex = new BlackHex(new Vector3(tempX + 175.00f, 1, tempZ + zOffset));
                         }
                         else
                         {
-                            currentHex = new BlackHex(new Vector3(tempX, 1, tempZ + xOffset));
+                            currentHex = new BlackHex(new Vector3(tempX, 1, tempZ + zOffset));
                         }
                         currentHex.Load(device);
                         blackHexes.Add(currentHex);
                         currentHex = null;
-                        xOffset += 300;
+                        zOffset += 300;
                     }
                 }
 
-                xOffset = 300;
+                zOffset = 300;
             }
         }
 
