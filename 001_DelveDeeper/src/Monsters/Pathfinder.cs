@@ -1039,23 +1039,23 @@ namespace DelveDeeper.Monsters
                 return -1;
             }
 
-            bool goodHex = false;
-            int testHex = -1;
-            while (!goodHex)
+            bool isNewRotation = false;
+            int rotation = -1;
+            while (!isNewRotation)
             {
-                goodHex = true;
-                testHex = randomClass.Next(0, 6);
+                isNewRotation = true;
+                rotation = randomClass.Next(0, 6);
 
                 for (int i = 0; i < rotations.Count; i++)
                 {
-                    if (rotations[i] == testHex)
+                    if (rotations[i] == rotation)
                     {
-                        goodHex = false;
+                        isNewRotation = false;
                         break;
                     }
                 }
             }
-            rotations.Add(testHex);
+            rotations.Add(rotation);
             return rotations[rotations.Count-1];
         }
     }
