@@ -36,7 +36,7 @@ namespace DelveDeeper.Monsters
         /// Expands the current paths available to discover whether a certain dwarf is available or other criteria are met
         /// </summary>
         /// <returns>Returns whether the searched for criteria are met or not</returns>
-        public bool RunPathFinder(List<PlayHex> playableHexes, Map map, int testId, Random randomClass, List<Dwarf> dwarves, List<Monster> monsters, List<TreasurePile> treasurePiles, int moverIndex)
+        public bool RunPathFinder(List<PlayHex> playableHexes, Map map, int destinationId, Random randomClass, List<Dwarf> dwarves, List<Monster> monsters, List<TreasurePile> treasurePiles, int moverIndex)
         {
             // don't do the search if you're already there
             if (this.pathType == PathType.TO_AVAILABLE_MINE)
@@ -116,7 +116,7 @@ namespace DelveDeeper.Monsters
                 x--;
 
                 // expand them all
-                if (pathLowerRight.Expand(playableHexes, Openings.LOWERRIGHT, map, testId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
+                if (pathLowerRight.Expand(playableHexes, Openings.LOWERRIGHT, map, destinationId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
                 {
                     // On a hit every other queued path is dropped, so paths[0] is the winner that
                     // GetSuccessfulPath and GetSuccessfulTilePlacement read. The downward
@@ -126,31 +126,31 @@ namespace DelveDeeper.Monsters
                     paths.Add(pathLowerRight);
                     return true;
                 }
-                else if (pathLowerLeft.Expand(playableHexes, Openings.LOWERLEFT, map, testId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
+                else if (pathLowerLeft.Expand(playableHexes, Openings.LOWERLEFT, map, destinationId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
                 {
                     paths.Clear();
                     paths.Add(pathLowerLeft);
                     return true;
                 }
-                else if (pathLeft.Expand(playableHexes, Openings.LEFT, map, testId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
+                else if (pathLeft.Expand(playableHexes, Openings.LEFT, map, destinationId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
                 {
                     paths.Clear();
                     paths.Add(pathLeft);
                     return true;
                 }
-                else if (pathRight.Expand(playableHexes, Openings.RIGHT, map, testId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
+                else if (pathRight.Expand(playableHexes, Openings.RIGHT, map, destinationId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
                 {
                     paths.Clear();
                     paths.Add(pathRight);
                     return true;
                 }
-                else if (pathUpperRight.Expand(playableHexes, Openings.UPPERRIGHT, map, testId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
+                else if (pathUpperRight.Expand(playableHexes, Openings.UPPERRIGHT, map, destinationId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
                 {
                     paths.Clear();
                     paths.Add(pathUpperRight);
                     return true;
                 }
-                else if (pathUpperLeft.Expand(playableHexes, Openings.UPPERLEFT, map, testId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
+                else if (pathUpperLeft.Expand(playableHexes, Openings.UPPERLEFT, map, destinationId, randomClass, dwarves, monsters, treasurePiles, moverIndex))
                 {
                     paths.Clear();
                     paths.Add(pathUpperLeft);
