@@ -495,8 +495,8 @@ namespace DelveDeeper.Combat
             // take a slot in the line.
             int attackerCount = 0, defenceCount = 0;
 
-            // Set the velocity
-            float defendXVelocity = 0, attackXVelocity = 0;
+            // Set the spacing
+            float defendXSpacing = 0, attackXSpacing = 0;
 
             switch(combatType)
             {
@@ -508,11 +508,11 @@ namespace DelveDeeper.Combat
                         // Spacing is 30/(n-1)+15. For 3 attackers that is 30, giving slots 30, 60
                         // and 90 from the centre. With one unit the spacing stays 0, so it stands
                         // at 30.
-                        attackXVelocity = (float)30 / (dwarfAttackCount - 1) + (float)15;
+                        attackXSpacing = (float)30 / (dwarfAttackCount - 1) + (float)15;
                     }
                     if (dwarfDefenceCount > 1)
                     {
-                        defendXVelocity = (float)30 / (dwarfDefenceCount - 1) + (float)15;
+                        defendXSpacing = (float)30 / (dwarfDefenceCount - 1) + (float)15;
                     }
 
                     for (int i = 0; i < defenderStates.Count; i++)
@@ -526,7 +526,7 @@ namespace DelveDeeper.Combat
                             Vector3 endLocation = playHex.Center;
                             // Defenders line up on the +X side of the hex centre and attackers on
                             // the -X side.
-                            endLocation.X += 30 + defendXVelocity * (defenceCount - 1);
+                            endLocation.X += 30 + defendXSpacing * (defenceCount - 1);
                             endLocation.Y += 0.5f;
                             endLocation.Z += 12;
                             // Dwarves always walk at 5 per update.
@@ -543,7 +543,7 @@ namespace DelveDeeper.Combat
                         if (attackerStates[i] == CombatState.MOVING_TO_BATTLE_POSITION)
                         {
                             Vector3 endLocation = playHex.Center;
-                            endLocation.X -= 30 + attackXVelocity * (attackerCount - 1);
+                            endLocation.X -= 30 + attackXSpacing * (attackerCount - 1);
                             endLocation.Y += 0.5f;
                             endLocation.Z += 12;
                             AdvanceCombatantToReadyPosition(attackerDwarves[i], attackerDwarves[i].Origin, endLocation, attackerEntranceDirections[i], 5, true, i);
@@ -557,11 +557,11 @@ namespace DelveDeeper.Combat
                     int dwarfMobAttackCount = attackerDwarves.Count;
                     if (dwarfMobAttackCount > 1)
                     {
-                        attackXVelocity = (float)30 / (dwarfMobAttackCount - 1) + (float)15;
+                        attackXSpacing = (float)30 / (dwarfMobAttackCount - 1) + (float)15;
                     }
                     if (dwarfMobDefenceCount > 1)
                     {
-                        defendXVelocity = (float)30 / (dwarfMobDefenceCount - 1) + (float)15;
+                        defendXSpacing = (float)30 / (dwarfMobDefenceCount - 1) + (float)15;
                     }
 
                     for (int i = 0; i < defenderStates.Count; i++)
@@ -573,7 +573,7 @@ namespace DelveDeeper.Combat
                         if (defenderStates[i] == CombatState.MOVING_TO_BATTLE_POSITION)
                         {
                             Vector3 endLocation = playHex.Center;
-                            endLocation.X += 30 + defendXVelocity * (defenceCount - 1);
+                            endLocation.X += 30 + defendXSpacing * (defenceCount - 1);
                             endLocation.Y += 0.5f;
                             // Monsters are placed further back on Z the shorter they are. For
                             // example, length 40 gives +30, while dwarves sit at +12.
@@ -610,7 +610,7 @@ namespace DelveDeeper.Combat
                         if (attackerStates[i] == CombatState.MOVING_TO_BATTLE_POSITION)
                         {
                             Vector3 endLocation = playHex.Center;
-                            endLocation.X -= 30 + attackXVelocity * (attackerCount - 1);
+                            endLocation.X -= 30 + attackXSpacing * (attackerCount - 1);
                             endLocation.Y += 0.5f;
                             endLocation.Z += 12;
                             AdvanceCombatantToReadyPosition(attackerDwarves[i], attackerDwarves[i].Origin, endLocation, attackerEntranceDirections[i], 5, true, i);
@@ -622,11 +622,11 @@ namespace DelveDeeper.Combat
                     int mobDwarfAttackCount = attackerMonsters.Count;
                     if (mobDwarfAttackCount > 1)
                     {
-                        attackXVelocity = (float)30 / (mobDwarfAttackCount - 1) + (float)15;
+                        attackXSpacing = (float)30 / (mobDwarfAttackCount - 1) + (float)15;
                     }
                     if (mobDwarfDefenceCount > 1)
                     {
-                        defendXVelocity = (float)30 / (mobDwarfDefenceCount - 1) + (float)15;
+                        defendXSpacing = (float)30 / (mobDwarfDefenceCount - 1) + (float)15;
                     }
 
                     for (int i = 0; i < defenderStates.Count; i++)
@@ -638,7 +638,7 @@ namespace DelveDeeper.Combat
                         if (defenderStates[i] == CombatState.MOVING_TO_BATTLE_POSITION)
                         {
                             Vector3 endLocation = playHex.Center;
-                            endLocation.X += 30 + defendXVelocity * (defenceCount - 1);
+                            endLocation.X += 30 + defendXSpacing * (defenceCount - 1);
                             endLocation.Y += 0.5f;
                             endLocation.Z += 12;
                             AdvanceCombatantToReadyPosition(defenceDwarves[i], defenceDwarves[i].Origin, endLocation, defenderEntranceDirections[i], 5, false, i);
@@ -654,7 +654,7 @@ namespace DelveDeeper.Combat
                         if (attackerStates[i] == CombatState.MOVING_TO_BATTLE_POSITION)
                         {
                             Vector3 endLocation = playHex.Center;
-                            endLocation.X -= 30 + attackXVelocity * (attackerCount - 1);
+                            endLocation.X -= 30 + attackXSpacing * (attackerCount - 1);
                             endLocation.Y += 0.5f;
                             endLocation.Z += 50 - (attackerMonsters[i].length * 0.5f);
 
