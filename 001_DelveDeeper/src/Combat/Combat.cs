@@ -3053,7 +3053,7 @@ namespace DelveDeeper.Combat
         /// </summary>
         private void FindHexPositions(bool isAttacker)
         {
-            bool[] scoutPositions = new bool[5]; // 0: center, 1: far left, 2: far right, 3: middle left, 4: middle right
+            bool[] takenPositions = new bool[5]; // 0: center, 1: far left, 2: far right, 3: middle left, 4: middle right
             switch (combatType)
             {
                 case CombatType.DWARF_V_DWARF:
@@ -3066,7 +3066,7 @@ namespace DelveDeeper.Combat
                             {
                                 // HexPostition must be -1 or 0 to 4, since it indexes a
                                 // five-element array.
-                                scoutPositions[attackerDwarves[i].HexPostition] = true;
+                                takenPositions[attackerDwarves[i].HexPostition] = true;
                             }
                         }
                         for (int i = 0; i < attackerDwarves.Count; i++)
@@ -3075,30 +3075,30 @@ namespace DelveDeeper.Combat
                             {
                                 if (attackerDwarves[i].HexPostition == -1)
                                 {
-                                    if (!scoutPositions[0])
+                                    if (!takenPositions[0])
                                     {
                                         attackerDwarves[i].HexPostition = 0;
-                                        scoutPositions[0] = true;
+                                        takenPositions[0] = true;
                                     }
-                                    else if (!scoutPositions[1])
+                                    else if (!takenPositions[1])
                                     {
                                         attackerDwarves[i].HexPostition = 1;
-                                        scoutPositions[1] = true;
+                                        takenPositions[1] = true;
                                     }
-                                    else if (!scoutPositions[2])
+                                    else if (!takenPositions[2])
                                     {
                                         attackerDwarves[i].HexPostition = 2;
-                                        scoutPositions[2] = true;
+                                        takenPositions[2] = true;
                                     }
-                                    else if (!scoutPositions[3])
+                                    else if (!takenPositions[3])
                                     {
                                         attackerDwarves[i].HexPostition = 3;
-                                        scoutPositions[3] = true;
+                                        takenPositions[3] = true;
                                     }
-                                    else if (!scoutPositions[4])
+                                    else if (!takenPositions[4])
                                     {
                                         attackerDwarves[i].HexPostition = 4;
-                                        scoutPositions[4] = true;
+                                        takenPositions[4] = true;
                                     }
                                 }
                             }
@@ -3110,7 +3110,7 @@ namespace DelveDeeper.Combat
                         {
                             if (defenceDwarves[i].HexPostition != -1)
                             {
-                                scoutPositions[defenceDwarves[i].HexPostition] = true;
+                                takenPositions[defenceDwarves[i].HexPostition] = true;
                             }
                         }
                         for (int i = 0; i < defenceDwarves.Count; i++)
@@ -3119,30 +3119,30 @@ namespace DelveDeeper.Combat
                             {
                                 if (defenceDwarves[i].HexPostition == -1)
                                 {
-                                    if (!scoutPositions[0])
+                                    if (!takenPositions[0])
                                     {
                                         defenceDwarves[i].HexPostition = 0;
-                                        scoutPositions[0] = true;
+                                        takenPositions[0] = true;
                                     }
-                                    else if (!scoutPositions[1])
+                                    else if (!takenPositions[1])
                                     {
                                         defenceDwarves[i].HexPostition = 1;
-                                        scoutPositions[1] = true;
+                                        takenPositions[1] = true;
                                     }
-                                    else if (!scoutPositions[2])
+                                    else if (!takenPositions[2])
                                     {
                                         defenceDwarves[i].HexPostition = 2;
-                                        scoutPositions[2] = true;
+                                        takenPositions[2] = true;
                                     }
-                                    else if (!scoutPositions[3])
+                                    else if (!takenPositions[3])
                                     {
                                         defenceDwarves[i].HexPostition = 3;
-                                        scoutPositions[3] = true;
+                                        takenPositions[3] = true;
                                     }
-                                    else if (!scoutPositions[4])
+                                    else if (!takenPositions[4])
                                     {
                                         defenceDwarves[i].HexPostition = 4;
-                                        scoutPositions[4] = true;
+                                        takenPositions[4] = true;
                                     }
                                 }
                             }
@@ -3158,7 +3158,7 @@ namespace DelveDeeper.Combat
                         {
                             if (defenceDwarves[i].HexPostition != -1)
                             {
-                                scoutPositions[defenceDwarves[i].HexPostition] = true;
+                                takenPositions[defenceDwarves[i].HexPostition] = true;
                             }
                         }
                         for (int i = 0; i < defenceDwarves.Count; i++)
@@ -3167,30 +3167,30 @@ namespace DelveDeeper.Combat
                             {
                                 if (defenceDwarves[i].HexPostition == -1)
                                 {
-                                    if (!scoutPositions[0])
+                                    if (!takenPositions[0])
                                     {
                                         defenceDwarves[i].HexPostition = 0;
-                                        scoutPositions[0] = true;
+                                        takenPositions[0] = true;
                                     }
-                                    else if (!scoutPositions[1])
+                                    else if (!takenPositions[1])
                                     {
                                         defenceDwarves[i].HexPostition = 1;
-                                        scoutPositions[1] = true;
+                                        takenPositions[1] = true;
                                     }
-                                    else if (!scoutPositions[2])
+                                    else if (!takenPositions[2])
                                     {
                                         defenceDwarves[i].HexPostition = 2;
-                                        scoutPositions[2] = true;
+                                        takenPositions[2] = true;
                                     }
-                                    else if (!scoutPositions[3])
+                                    else if (!takenPositions[3])
                                     {
                                         defenceDwarves[i].HexPostition = 3;
-                                        scoutPositions[3] = true;
+                                        takenPositions[3] = true;
                                     }
-                                    else if (!scoutPositions[4])
+                                    else if (!takenPositions[4])
                                     {
                                         defenceDwarves[i].HexPostition = 4;
-                                        scoutPositions[4] = true;
+                                        takenPositions[4] = true;
                                     }
                                 }
                             }
@@ -3204,7 +3204,7 @@ namespace DelveDeeper.Combat
                         {
                             if (attackerDwarves[i].HexPostition != -1)
                             {
-                                scoutPositions[attackerDwarves[i].HexPostition] = true;
+                                takenPositions[attackerDwarves[i].HexPostition] = true;
                             }
                         }
                         for (int i = 0; i < attackerDwarves.Count; i++)
@@ -3213,30 +3213,30 @@ namespace DelveDeeper.Combat
                             {
                                 if (attackerDwarves[i].HexPostition == -1)
                                 {
-                                    if (!scoutPositions[0])
+                                    if (!takenPositions[0])
                                     {
                                         attackerDwarves[i].HexPostition = 0;
-                                        scoutPositions[0] = true;
+                                        takenPositions[0] = true;
                                     }
-                                    else if (!scoutPositions[1])
+                                    else if (!takenPositions[1])
                                     {
                                         attackerDwarves[i].HexPostition = 1;
-                                        scoutPositions[1] = true;
+                                        takenPositions[1] = true;
                                     }
-                                    else if (!scoutPositions[2])
+                                    else if (!takenPositions[2])
                                     {
                                         attackerDwarves[i].HexPostition = 2;
-                                        scoutPositions[2] = true;
+                                        takenPositions[2] = true;
                                     }
-                                    else if (!scoutPositions[3])
+                                    else if (!takenPositions[3])
                                     {
                                         attackerDwarves[i].HexPostition = 3;
-                                        scoutPositions[3] = true;
+                                        takenPositions[3] = true;
                                     }
-                                    else if (!scoutPositions[4])
+                                    else if (!takenPositions[4])
                                     {
                                         attackerDwarves[i].HexPostition = 4;
-                                        scoutPositions[4] = true;
+                                        takenPositions[4] = true;
                                     }
                                 }
                             }
