@@ -2380,7 +2380,7 @@ namespace DelveDeeper.Combat
         private bool MakeAttack(bool isAttacker)
         {
             // Starting value 100 means a unit whose Move is 100 or more is never chosen.
-            int attackIndex = 100;
+            int lowestMove = 100;
             bestAttackIndex = -1;
             switch(combatType)
             {
@@ -2389,9 +2389,9 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < defenceDwarves.Count; i++)
                         {
-                            if (defenceDwarves[i].Move < attackIndex && 0 != (int)defenderStates[i] && defenderStates[i] != CombatState.KOED)
+                            if (defenceDwarves[i].Move < lowestMove && 0 != (int)defenderStates[i] && defenderStates[i] != CombatState.KOED)
                             {
-                                attackIndex = defenceDwarves[i].Move;
+                                lowestMove = defenceDwarves[i].Move;
                                 bestAttackIndex = i;
                             }
                         }
@@ -2403,9 +2403,9 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < attackerDwarves.Count; i++)
                         {
-                            if (attackerDwarves[i].Move < attackIndex && 0 != (int)attackerStates[i] && attackerStates[i] != CombatState.KOED)
+                            if (attackerDwarves[i].Move < lowestMove && 0 != (int)attackerStates[i] && attackerStates[i] != CombatState.KOED)
                             {
-                                attackIndex = attackerDwarves[i].Move;
+                                lowestMove = attackerDwarves[i].Move;
                                 bestAttackIndex = i;
                             }
                         }
@@ -2417,9 +2417,9 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < defenceDwarves.Count; i++)
                         {
-                            if (defenceDwarves[i].Move < attackIndex && 0 != (int)defenderStates[i] && defenderStates[i] != CombatState.KOED)
+                            if (defenceDwarves[i].Move < lowestMove && 0 != (int)defenderStates[i] && defenderStates[i] != CombatState.KOED)
                             {
-                                attackIndex = defenceDwarves[i].Move;
+                                lowestMove = defenceDwarves[i].Move;
                                 bestAttackIndex = i;
                             }
                         }
@@ -2429,9 +2429,9 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < attackerMonsters.Count; i++)
                         {
-                            if (attackerMonsters[i].move < attackIndex && 0 != (int)attackerStates[i] && attackerStates[i] != CombatState.KOED)
+                            if (attackerMonsters[i].move < lowestMove && 0 != (int)attackerStates[i] && attackerStates[i] != CombatState.KOED)
                             {
-                                attackIndex = attackerMonsters[i].move;
+                                lowestMove = attackerMonsters[i].move;
                                 bestAttackIndex = i;
                             }
                         }
@@ -2443,9 +2443,9 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < defenceMonsters.Count; i++)
                         {
-                            if (defenceMonsters[i].move < attackIndex && 0 != (int)defenderStates[i] && defenderStates[i] != CombatState.KOED)
+                            if (defenceMonsters[i].move < lowestMove && 0 != (int)defenderStates[i] && defenderStates[i] != CombatState.KOED)
                             {
-                                attackIndex = defenceMonsters[i].move;
+                                lowestMove = defenceMonsters[i].move;
                                 bestAttackIndex = i;
                             }
                         }
@@ -2455,9 +2455,9 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < attackerDwarves.Count; i++)
                         {
-                            if (attackerDwarves[i].Move < attackIndex && 0 != (int)attackerStates[i] && attackerStates[i] != CombatState.KOED)
+                            if (attackerDwarves[i].Move < lowestMove && 0 != (int)attackerStates[i] && attackerStates[i] != CombatState.KOED)
                             {
-                                attackIndex = attackerDwarves[i].Move;
+                                lowestMove = attackerDwarves[i].Move;
                                 bestAttackIndex = i;
                             }
                         }
