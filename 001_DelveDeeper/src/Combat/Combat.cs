@@ -2389,7 +2389,7 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < defenceDwarves.Count; i++)
                         {
-                            if (defenceDwarves[i].Move < lowestMove && 0 != (int)defenderStates[i] && defenderStates[i] != CombatState.KOED)
+                            if (defenceDwarves[i].Move < lowestMove && defenderStates[i] != CombatState.UNUSED && defenderStates[i] != CombatState.KOED)
                             {
                                 lowestMove = defenceDwarves[i].Move;
                                 bestAttackIndex = i;
@@ -2403,7 +2403,7 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < attackerDwarves.Count; i++)
                         {
-                            if (attackerDwarves[i].Move < lowestMove && 0 != (int)attackerStates[i] && attackerStates[i] != CombatState.KOED)
+                            if (attackerDwarves[i].Move < lowestMove && attackerStates[i] != CombatState.UNUSED && attackerStates[i] != CombatState.KOED)
                             {
                                 lowestMove = attackerDwarves[i].Move;
                                 bestAttackIndex = i;
@@ -2417,7 +2417,7 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < defenceDwarves.Count; i++)
                         {
-                            if (defenceDwarves[i].Move < lowestMove && 0 != (int)defenderStates[i] && defenderStates[i] != CombatState.KOED)
+                            if (defenceDwarves[i].Move < lowestMove && defenderStates[i] != CombatState.UNUSED && defenderStates[i] != CombatState.KOED)
                             {
                                 lowestMove = defenceDwarves[i].Move;
                                 bestAttackIndex = i;
@@ -2429,7 +2429,7 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < attackerMonsters.Count; i++)
                         {
-                            if (attackerMonsters[i].move < lowestMove && 0 != (int)attackerStates[i] && attackerStates[i] != CombatState.KOED)
+                            if (attackerMonsters[i].move < lowestMove && attackerStates[i] != CombatState.UNUSED && attackerStates[i] != CombatState.KOED)
                             {
                                 lowestMove = attackerMonsters[i].move;
                                 bestAttackIndex = i;
@@ -2443,7 +2443,7 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < defenceMonsters.Count; i++)
                         {
-                            if (defenceMonsters[i].move < lowestMove && 0 != (int)defenderStates[i] && defenderStates[i] != CombatState.KOED)
+                            if (defenceMonsters[i].move < lowestMove && defenderStates[i] != CombatState.UNUSED && defenderStates[i] != CombatState.KOED)
                             {
                                 lowestMove = defenceMonsters[i].move;
                                 bestAttackIndex = i;
@@ -2455,7 +2455,7 @@ namespace DelveDeeper.Combat
                     {
                         for (int i = 0; i < attackerDwarves.Count; i++)
                         {
-                            if (attackerDwarves[i].Move < lowestMove && 0 != (int)attackerStates[i] && attackerStates[i] != CombatState.KOED)
+                            if (attackerDwarves[i].Move < lowestMove && attackerStates[i] != CombatState.UNUSED && attackerStates[i] != CombatState.KOED)
                             {
                                 lowestMove = attackerDwarves[i].Move;
                                 bestAttackIndex = i;
