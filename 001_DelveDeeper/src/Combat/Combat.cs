@@ -741,8 +741,8 @@ namespace DelveDeeper.Combat
             playHex.Monsters.Remove(addIndex);
             addMonster.isAutomoving = false;
             addMonster.automoveDestination = Vector3.Zero;
-            addMonster.UpdateFacing(1);
-            addMonster.UpdateAnimationType(2);
+            addMonster.UpdateFacing((int)Monster.Facing.RIGHT);
+            addMonster.UpdateAnimationType((int)MonsterAnimationType.Walking);
             addMonster.isInCombat = true;
             // Zero delay makes the new animation start on the next frame.
             addMonster.nextFrameDelay = 0;
@@ -846,8 +846,8 @@ namespace DelveDeeper.Combat
                 {
                     monsters[i].isAutomoving = false;
                     monsters[i].automoveDestination = Vector3.Zero;
-                    monsters[i].UpdateFacing(1);
-                    monsters[i].UpdateAnimationType(2); // Make them get ready to fight
+                    monsters[i].UpdateFacing((int)Monster.Facing.RIGHT);
+                    monsters[i].UpdateAnimationType((int)MonsterAnimationType.Walking); // Make them get ready to fight
                     monsters[i].isInCombat = true;
                     monsters[i].nextFrameDelay = 0;
                     monsters[i].isMovingToBattlePosition = true;
