@@ -131,7 +131,7 @@ namespace DelveDeeper.Monsters
             {
                 return;// monster dead already
             }
-            UpdateAnimationType(1);
+            UpdateAnimationType((int)AnimationType.IDLE);
             Vector3 nextDestination = playHex.Center;
             // The index is added before counting, so monstersInThisHex includes this monster and
             // the layout below covers everyone on the hex.
