@@ -171,7 +171,7 @@ namespace DelveDeeper.Monsters
                         // 110 that is 85 - 25 = 60 along.
                         spots[i] = spots[i - 1] + (0.5F * (monsters[playHex.Monsters[i]].GetSpacingWidthByMonsterType() + monsters[playHex.Monsters[i - 1]].GetSpacingWidthByMonsterType())) - 25;
                     }
-                    float hexCenterX = (float)playHex.Center.X;
+                    float hexCenterX = playHex.Center.X;
                     // Spots are kept within 125 of the hex center. The first to overflow on a side
                     // is pinned to the edge; later ones on that side land at a random X between
                     // the edge and the center.
@@ -625,8 +625,7 @@ namespace DelveDeeper.Monsters
         /// </summary>
         public bool TestForCombat(List<PlayHex> playableHexes, int mapIndex, int monsterIndex, List<Combat.Combat> combats, List<Dwarf> dwarves, DelveDeeper dd, PlayersData playerData)
         {
-            int indexHex = mapIndex;
-            PlayerColor hexOwner = playableHexes[indexHex].Owner;
+            PlayerColor hexOwner = playableHexes[mapIndex].Owner;
 
             if (hexOwner == default(PlayerColor) || hexOwner == PlayerColor.MONSTER)
             {
@@ -645,7 +644,7 @@ namespace DelveDeeper.Monsters
                 }
             }
             int defencesBehind = playerData.GetHowFarBehind(hexOwner);
-            Combat.Combat newCombat = new Combat.Combat(playableHexes[indexHex], hexOwner, defencesBehind);
+            Combat.Combat newCombat = new Combat.Combat(playableHexes[mapIndex], hexOwner, defencesBehind);
             newCombat.Init(dd.Content);
             // This call passes the index field while the join above passes monsterIndex. They
             // match only when index has already been set by AddMonsterToHex.
