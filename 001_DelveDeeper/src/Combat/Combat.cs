@@ -1869,7 +1869,7 @@ namespace DelveDeeper.Combat
                             {
                                 // Crits ignore the fudge and deal MaxDmg × 1.5, truncated. For
                                 // example, MaxDmg 7 gives 10.
-                                damage = (int)((float)attackerDwarves[currentAttackerAnimating].MaxDmg * 1.5f);
+                                damage = (int)(attackerDwarves[currentAttackerAnimating].MaxDmg * 1.5f);
 
                                 PopUpWindow crit = new PopUpWindow(PopUpType.CRITICAL_HIT);
                                 // DONTUSE selects the dwarf-against-dwarf lines in
@@ -1941,7 +1941,7 @@ namespace DelveDeeper.Combat
                             }
                             else
                             {
-                                damage = (int)((float)defenceDwarves[currentDefenderAnimating].MaxDmg * 1.5f);
+                                damage = (int)(defenceDwarves[currentDefenderAnimating].MaxDmg * 1.5f);
 
                                 PopUpWindow crit = new PopUpWindow(PopUpType.CRITICAL_HIT);
                                 crit.AddStatement(FaceType.KING_EXCITED, GetKinglyResponseGood(MonsterType.DONTUSE, defenceDwarves[currentDefenderAnimating].DwarfType, randomClass));
@@ -2062,7 +2062,7 @@ namespace DelveDeeper.Combat
                             }
                             else
                             {
-                                damage = (int)((float)defenceDwarves[currentDefenderAnimating].MaxDmg * 1.5f);
+                                damage = (int)(defenceDwarves[currentDefenderAnimating].MaxDmg * 1.5f);
 
                                 PopUpWindow crit = new PopUpWindow(PopUpType.CRITICAL_HIT);
                                 // The line is chosen by the type of the monster being hit.
@@ -2122,7 +2122,7 @@ namespace DelveDeeper.Combat
                             }
                             else
                             {
-                                damage = (int)((float)attackerDwarves[currentAttackerAnimating].MaxDmg * 1.5f);
+                                damage = (int)(attackerDwarves[currentAttackerAnimating].MaxDmg * 1.5f);
 
                                 PopUpWindow crit = new PopUpWindow(PopUpType.CRITICAL_HIT);
                                 crit.AddStatement(FaceType.KING_EXCITED, GetKinglyResponseGood(defenceMonsters[bestAttackIndex].monsterType, attackerDwarves[currentAttackerAnimating].DwarfType, randomClass));
