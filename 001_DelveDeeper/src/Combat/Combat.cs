@@ -508,11 +508,11 @@ namespace DelveDeeper.Combat
                         // Spacing is 30/(n-1)+15. For 3 attackers that is 30, giving slots 30, 60
                         // and 90 from the centre. With one unit the spacing stays 0, so it stands
                         // at 30.
-                        attackXSpacing = (float)30 / (dwarfAttackCount - 1) + (float)15;
+                        attackXSpacing = 30f / (dwarfAttackCount - 1) + 15;
                     }
                     if (dwarfDefenceCount > 1)
                     {
-                        defendXSpacing = (float)30 / (dwarfDefenceCount - 1) + (float)15;
+                        defendXSpacing = 30f / (dwarfDefenceCount - 1) + 15;
                     }
 
                     for (int i = 0; i < defenderStates.Count; i++)
@@ -557,11 +557,11 @@ namespace DelveDeeper.Combat
                     int dwarfMobAttackCount = attackerDwarves.Count;
                     if (dwarfMobAttackCount > 1)
                     {
-                        attackXSpacing = (float)30 / (dwarfMobAttackCount - 1) + (float)15;
+                        attackXSpacing = 30f / (dwarfMobAttackCount - 1) + 15;
                     }
                     if (dwarfMobDefenceCount > 1)
                     {
-                        defendXSpacing = (float)30 / (dwarfMobDefenceCount - 1) + (float)15;
+                        defendXSpacing = 30f / (dwarfMobDefenceCount - 1) + 15;
                     }
 
                     for (int i = 0; i < defenderStates.Count; i++)
@@ -622,11 +622,11 @@ namespace DelveDeeper.Combat
                     int mobDwarfAttackCount = attackerMonsters.Count;
                     if (mobDwarfAttackCount > 1)
                     {
-                        attackXSpacing = (float)30 / (mobDwarfAttackCount - 1) + (float)15;
+                        attackXSpacing = 30f / (mobDwarfAttackCount - 1) + 15;
                     }
                     if (mobDwarfDefenceCount > 1)
                     {
-                        defendXSpacing = (float)30 / (mobDwarfDefenceCount - 1) + (float)15;
+                        defendXSpacing = 30f / (mobDwarfDefenceCount - 1) + 15;
                     }
 
                     for (int i = 0; i < defenderStates.Count; i++)
