@@ -134,11 +134,11 @@ namespace DelveDeeper.Graphics
         {
 
             //goblin bounce
-            float gobba = (float)gt * 0.005f;
+            float bouncePhase = (float)gt * 0.005f;
             if (!isEvilMove)
             {
                 //normal goblin move (peaceful)                
-                boogieOffset = (int)((float)Math.Sin(gobba) * 3.5f);
+                boogieOffset = (int)((float)Math.Sin(bouncePhase) * 3.5f);
                 // The two goblins bounce in opposite directions (+offset and -offset) on either
                 // side of the evil row, which sits 30 px per row below the top.
                 goblinBoogies[0] = new Rectangle(bounds.Left + 30,
@@ -149,10 +149,10 @@ namespace DelveDeeper.Graphics
             else
             {
                 //evil day goblin boogie!
-                boogieOffset = (int) ((float)Math.Sin(gobba * 2) * 4.5f);
+                boogieOffset = (int) ((float)Math.Sin(bouncePhase * 2) * 4.5f);
                 // On an evil move the goblins also sway sideways, mirrored, and bounce at twice
                 // the frequency with a larger amplitude than the peaceful bounce.
-                boogieOffsetX = (int)((float)Math.Sin(gobba * 3) * 3f);
+                boogieOffsetX = (int)((float)Math.Sin(bouncePhase * 3) * 3f);
                 goblinBoogies[0] = new Rectangle(bounds.Left + 20 + boogieOffsetX,
                     bounds.Top + boogieOffset + 17 + 30 * boogiePos, 26, 26);
                 goblinBoogies[1] = new Rectangle(bounds.Right - 42 - boogieOffsetX,
@@ -266,14 +266,14 @@ namespace DelveDeeper.Graphics
                 // 0, and on a tie the lower index wins, so no one is highlighted while all scores
                 // are 0.
                 int scorenum = 0;
-                GamePhases.PlayerColor winnames = GamePhases.PlayerColor.NONE;
+                GamePhases.PlayerColor leaderColor = GamePhases.PlayerColor.NONE;
 
                 //determine winning score
                 for (int j = 0; j < playerData.NumPlayers; j++)
                 {
                     if (playerData.players[j].Score > scorenum)
                     {
-                        winnames = playerData.players[j].PlayerColor;
+                        leaderColor = playerData.players[j].PlayerColor;
                         scorenum = playerData.players[j].Score;
                     }
                 }
@@ -311,7 +311,7 @@ namespace DelveDeeper.Graphics
                     }
 
                     //for coloring the text of the winner
-                    if (playerData.players[curPlayer].PlayerColor == winnames)
+                    if (playerData.players[curPlayer].PlayerColor == leaderColor)
                     {
                         text = winningColor;
                     }
@@ -392,7 +392,7 @@ namespace DelveDeeper.Graphics
                     spriteBatch.Draw(scoreboardTexture, new Rectangle(names[i].X, names[i].Y, 310, 20), new Rectangle(0, 450, 280, 20), scoreColor);
 
                     //the dwarves with laser vision
-                    string benny = "TEAM EVVIL";
+                    string evilTeamName = "TEAM EVVIL";
 
                     //change the width of the bounds
                     names[i].Width = 310;
@@ -403,32 +403,32 @@ namespace DelveDeeper.Graphics
                         switch (fontSize)
                         {
                             case FontSize.SMALL:
-                                Vector2 textDim = smallFont.MeasureString(benny);
-                                spriteBatch.DrawString(smallFont, benny,
+                                Vector2 textDim = smallFont.MeasureString(evilTeamName);
+                                spriteBatch.DrawString(smallFont, evilTeamName,
                                     new Vector2(names[i].Left + (names[i].Width - textDim.X) * 0.5f,
                                         names[i].Top + 2 + (names[i].Height - textDim.Y) * 0.5f), text);
                                 break;
                             case FontSize.SMALLMID:
-                                textDim = smallmidFont.MeasureString(benny);
-                                spriteBatch.DrawString(smallmidFont, benny,
+                                textDim = smallmidFont.MeasureString(evilTeamName);
+                                spriteBatch.DrawString(smallmidFont, evilTeamName,
                                     new Vector2(names[i].Left + (names[i].Width - textDim.X) * 0.5f,
                                         names[i].Top + 2 + (names[i].Height - textDim.Y) * 0.5f), text);
                                 break;
                             case FontSize.MEDIUM:
-                                textDim = mediumFont.MeasureString(benny);
-                                spriteBatch.DrawString(mediumFont, benny,
+                                textDim = mediumFont.MeasureString(evilTeamName);
+                                spriteBatch.DrawString(mediumFont, evilTeamName,
                                     new Vector2(names[i].Left + (names[i].Width - textDim.X) * 0.5f,
                                         names[i].Top + 2 + (names[i].Height - textDim.Y) * 0.5f), text);
                                 break;
                             case FontSize.MIDLARGE:
-                                textDim = midlargeFont.MeasureString(benny);
-                                spriteBatch.DrawString(midlargeFont, benny,
+                                textDim = midlargeFont.MeasureString(evilTeamName);
+                                spriteBatch.DrawString(midlargeFont, evilTeamName,
                                     new Vector2(names[i].Left + (names[i].Width - textDim.X) * 0.5f,
                                         names[i].Top + 2 + (names[i].Height - textDim.Y) * 0.5f), text);
                                 break;
                             case FontSize.LARGE:
-                                textDim = largeFont.MeasureString(benny);
-                                spriteBatch.DrawString(largeFont, benny,
+                                textDim = largeFont.MeasureString(evilTeamName);
+                                spriteBatch.DrawString(largeFont, evilTeamName,
                                     new Vector2(names[i].Left + (names[i].Width - textDim.X) * 0.5f,
                                         names[i].Top + 2 + (names[i].Height - textDim.Y) * 0.5f), text);
                                 break;
@@ -438,8 +438,8 @@ namespace DelveDeeper.Graphics
                     }
                     else//default player drawing code
                     {
-                        Vector2 textDim = smallFont.MeasureString(benny);
-                        spriteBatch.DrawString(smallFont, benny,
+                        Vector2 textDim = smallFont.MeasureString(evilTeamName);
+                        spriteBatch.DrawString(smallFont, evilTeamName,
                                     new Vector2(names[i].Left + (names[i].Width - textDim.X) * 0.5f,
                                         names[i].Top + 2 + (names[i].Height - textDim.Y) * 0.5f), text);
                     }
