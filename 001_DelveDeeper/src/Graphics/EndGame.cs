@@ -774,7 +774,7 @@ namespace DelveDeeper.Graphics
         private void FigureAwards(PlayersData playerData, Random randomClass)
         {
             int awardWinnerIndex = -1;
-            int count = -1;
+            int fallbackIndex = -1;
 
             // The order of these checks is the order awards enter each list, and ReduceAwardsToOne
             // always keeps the first entry. This sequence therefore sets award priority.
@@ -1053,7 +1053,7 @@ namespace DelveDeeper.Graphics
             fallbacks.Add(AwardPhrases.MOSTLY_HARMLESS);
             fallbacks.Add(AwardPhrases.PAUPER_PRINCE);
             fallbacks.Add(AwardPhrases.TROD_UPON);
-            count = -1;
+            fallbackIndex = -1;
 
             // The cases fall through downward, so slots 3, 2 and then 0 and 1 are filled in that
             // order for four players.
@@ -1065,16 +1065,16 @@ namespace DelveDeeper.Graphics
                     {
                         // Next's upper bound is exclusive, so the pick is an index from 1 to Count
                         // - 1.
-                        count = randomClass.Next(1, fallbacks.Count);
-                        awards0.Add(fallbacks[count]);
-                        fallbacks.RemoveAt(count);
+                        fallbackIndex = randomClass.Next(1, fallbacks.Count);
+                        awards0.Add(fallbacks[fallbackIndex]);
+                        fallbacks.RemoveAt(fallbackIndex);
                     }
 
                     if (awards1.Count == 0)
                     {
-                        count = randomClass.Next(1, fallbacks.Count);
-                        awards1.Add(fallbacks[count]);
-                        fallbacks.RemoveAt(count);
+                        fallbackIndex = randomClass.Next(1, fallbacks.Count);
+                        awards1.Add(fallbacks[fallbackIndex]);
+                        fallbacks.RemoveAt(fallbackIndex);
                     }
                     this.ReduceAwardsToOne(awards0, randomClass);
                     this.ReduceAwardsToOne(awards1, randomClass);
@@ -1086,9 +1086,9 @@ namespace DelveDeeper.Graphics
 
                     if (awards2.Count == 0)
                     {
-                        count = randomClass.Next(1, fallbacks.Count);
-                        awards2.Add(fallbacks[count]);
-                        fallbacks.RemoveAt(count);
+                        fallbackIndex = randomClass.Next(1, fallbacks.Count);
+                        awards2.Add(fallbacks[fallbackIndex]);
+                        fallbacks.RemoveAt(fallbackIndex);
                     }
 
 
@@ -1101,9 +1101,9 @@ namespace DelveDeeper.Graphics
 
                     if (awards3.Count == 0)
                     {
-                        count = randomClass.Next(1, fallbacks.Count);
-                        awards3.Add(fallbacks[count]);
-                        fallbacks.RemoveAt(count);
+                        fallbackIndex = randomClass.Next(1, fallbacks.Count);
+                        awards3.Add(fallbacks[fallbackIndex]);
+                        fallbacks.RemoveAt(fallbackIndex);
                     }
 
 
