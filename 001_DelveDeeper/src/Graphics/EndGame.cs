@@ -709,10 +709,6 @@ namespace DelveDeeper.Graphics
                 // starting at Y 125.
                 sb.DrawString(curFont, scoreString, new Vector2(bigBanner.Left + (bigBanner.Width - scoreSize.X) * 0.5f, 125 + ((120 - scoreSize.Y) * 0.5f)), Color.SaddleBrown);
 
-                curFont = game.tinyMenuFont;
-                string returnString = "Return to Main Menu";
-                Vector2 returnSize = curFont.MeasureString(returnString);
-
             }
 
             sb.End();
