@@ -49,7 +49,7 @@ namespace DelveDeeper.Graphics
         static Rectangle dwarfPicBounds;
         static Rectangle dwarfNameBounds;
         static Rectangle hasDiscoveredBounds;
-        static Rectangle aBounds;
+        static Rectangle relicBlurbBounds;
         static Rectangle relicTypeBounds;
         static Rectangle valueBounds;
         static Rectangle relicNameBounds;
@@ -409,7 +409,7 @@ namespace DelveDeeper.Graphics
             // same for height, plus 2 pixels down.
             sb.DrawString(smallCookies, dwarfName, new Vector2(dwarfNameBounds.Left + ((dwarfNameBounds.Width - dwarfMeasure.X) * 0.5f), dwarfNameBounds.Top + 2 + ((dwarfNameBounds.Height - dwarfMeasure.Y) * 0.5f)), Color.White);
             sb.DrawString(smallds, hasDiscovered, new Vector2(hasDiscoveredBounds.Left + ((hasDiscoveredBounds.Width - hasDiscoveredMeasure.X) * 0.5f), hasDiscoveredBounds.Top + 2 + ((hasDiscoveredBounds.Height - hasDiscoveredMeasure.Y) * 0.5f)), Color.Black);
-            sb.DrawString(smallds, relicBlurb, new Vector2(aBounds.Left + ((aBounds.Width - relicBlurbMeasure.X) * 0.5f), aBounds.Top + 2 + ((aBounds.Height - relicBlurbMeasure.Y) * 0.5f)), Color.Black);
+            sb.DrawString(smallds, relicBlurb, new Vector2(relicBlurbBounds.Left + ((relicBlurbBounds.Width - relicBlurbMeasure.X) * 0.5f), relicBlurbBounds.Top + 2 + ((relicBlurbBounds.Height - relicBlurbMeasure.Y) * 0.5f)), Color.Black);
             sb.DrawString(smallds, relicValue, new Vector2(relicTypeBounds.Left + ((relicTypeBounds.Width - relicValueMeasure.X) * 0.5f), relicTypeBounds.Top + 2 + ((relicTypeBounds.Height - relicValueMeasure.Y) * 0.5f)), Color.Black);
             sb.DrawString(smallds, relicValueString, new Vector2(valueBounds.Left + ((valueBounds.Width - relicValueStringMeasure.X) * 0.5f), valueBounds.Top + 2 + ((valueBounds.Height - relicValueStringMeasure.Y) * 0.5f)), Color.Black);
             sb.Draw(relicSellTexture, relicNameBounds, new Rectangle(0, 570, 200, 30), drawColor);
@@ -582,8 +582,8 @@ namespace DelveDeeper.Graphics
             dwarfNameBounds = new Rectangle(bounds.Left + 30, dwarfPicBounds.Bottom, 120, 20);
             kingBounds = new Rectangle(bounds.Right - 140, bounds.Top + 40, 100, 100);
             hasDiscoveredBounds = new Rectangle(dwarfPicBounds.Right + 30, bounds.Top + 60, 330, 30);
-            aBounds = new Rectangle(hasDiscoveredBounds.Left, hasDiscoveredBounds.Top + 20, 330, 30);
-            relicTypeBounds = new Rectangle(hasDiscoveredBounds.Left, aBounds.Top + 20, 330, 30);
+            relicBlurbBounds = new Rectangle(hasDiscoveredBounds.Left, hasDiscoveredBounds.Top + 20, 330, 30);
+            relicTypeBounds = new Rectangle(hasDiscoveredBounds.Left, relicBlurbBounds.Top + 20, 330, 30);
             valueBounds = new Rectangle(bounds.Left + 60, bounds.Bottom - 65, 80, 20);
             relicNameBounds = new Rectangle(bounds.Left + 40, dwarfNameBounds.Bottom + 8, 560, 34);
             relicDescriptionBounds = new Rectangle(bounds.Left + 60, relicNameBounds.Bottom + 8, 520, 190);
