@@ -207,7 +207,7 @@ namespace DelveDeeper.Combat
             }
 
             String text1 = "", text2 = "", text3 = "";
-            Int32 rett;
+            Int32 statValue;
             Int32 attIndex = -1, defIndex = -1;
             Vector2 measure1, measure2;
             Rectangle sourceRect = new Rectangle();
@@ -281,8 +281,8 @@ namespace DelveDeeper.Combat
                             sourceRect = new Rectangle(96 * combat.attackerDwarves[attIndex].PortLocX - 96, 96 * combat.attackerDwarves[attIndex].PortLocY - 96, 96, 96);
                             sb.Draw(dwarfPortraits, new Rectangle(attackerBounds[tempI].Left + 30, attackerBounds[tempI].Top + 25, 90, 90), sourceRect, spriteColor, 0f, Vector2.Zero, SpriteEffects.FlipHorizontally, 0);
 
-                            rett = combat.attackerDwarves[attIndex].Hp;
-                            text2 = rett.ToString();
+                            statValue = combat.attackerDwarves[attIndex].Hp;
+                            text2 = statValue.ToString();
                             measure1 = font.MeasureString(text2);
                             // Each stat is centred in a 30x30 cell beside its icon; rows start at
                             // Top + 25, 55 and 85.
@@ -290,13 +290,13 @@ namespace DelveDeeper.Combat
 
                             // Average damage is the midpoint, truncated toward zero: MinDmg 3,
                             // MaxDmg 8 gives 5.5, shown as 5.
-                            rett = (Int32)((combat.attackerDwarves[attIndex].MaxDmg - combat.attackerDwarves[attIndex].MinDmg) * 0.5f + combat.attackerDwarves[attIndex].MinDmg);
-                            text2 = rett.ToString();
+                            statValue = (Int32)((combat.attackerDwarves[attIndex].MaxDmg - combat.attackerDwarves[attIndex].MinDmg) * 0.5f + combat.attackerDwarves[attIndex].MinDmg);
+                            text2 = statValue.ToString();
                             measure2 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(attackerBounds[tempI].Left + 156 + (30.0f - measure2.X) * 0.5f, attackerBounds[tempI].Top + 55 + (30.0f - measure2.Y) * 0.5f), Color.Maroon);
 
-                            rett = combat.attackerDwarves[attIndex].CritChance;
-                            text2 = rett.ToString();
+                            statValue = combat.attackerDwarves[attIndex].CritChance;
+                            text2 = statValue.ToString();
                             measure2 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(attackerBounds[tempI].Left + 156 + (30.0f - measure2.X) * 0.5f, attackerBounds[tempI].Top + 85 + (30.0f - measure2.Y) * 0.5f), Color.Red);
 
@@ -318,18 +318,18 @@ namespace DelveDeeper.Combat
                             sourceRect = GetPortraitLocationByMonsterType(combat.attackerMonsters[attIndex].monsterType);
                             sb.Draw(monsterPortraits, new Rectangle(attackerBounds[tempI].Left + 30, attackerBounds[tempI].Top + 25, 90, 90), sourceRect, spriteColor, 0f, Vector2.Zero, SpriteEffects.FlipHorizontally, 0);
 
-                            rett = combat.attackerMonsters[attIndex].hp;
-                            text2 = rett.ToString();
+                            statValue = combat.attackerMonsters[attIndex].hp;
+                            text2 = statValue.ToString();
                             measure1 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(attackerBounds[tempI].Left + 156 + (30.0f - measure1.X) * 0.5f, attackerBounds[tempI].Top + 25 + (30.0f - measure1.Y) * 0.5f), Color.OrangeRed);
 
-                            rett = (Int32)((combat.attackerMonsters[attIndex].maxDmg - combat.attackerMonsters[attIndex].minDmg) * 0.5f + combat.attackerMonsters[attIndex].minDmg);
-                            text2 = rett.ToString();
+                            statValue = (Int32)((combat.attackerMonsters[attIndex].maxDmg - combat.attackerMonsters[attIndex].minDmg) * 0.5f + combat.attackerMonsters[attIndex].minDmg);
+                            text2 = statValue.ToString();
                             measure2 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(attackerBounds[tempI].Left + 156 + (30.0f - measure2.X) * 0.5f, attackerBounds[tempI].Top + 55 + (30.0f - measure2.Y) * 0.5f), Color.Maroon);
 
-                            rett = combat.attackerMonsters[attIndex].critChance;
-                            text2 = rett.ToString();
+                            statValue = combat.attackerMonsters[attIndex].critChance;
+                            text2 = statValue.ToString();
                             measure2 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(attackerBounds[tempI].Left + 156 + (30.0f - measure2.X) * 0.5f, attackerBounds[tempI].Top + 85 + (30.0f - measure2.Y) * 0.5f), Color.Red);
 
@@ -386,18 +386,18 @@ namespace DelveDeeper.Combat
                             // card's right edge, i.e. 80 pixels from the left of a 200-wide card.
                             sb.Draw(dwarfPortraits, new Rectangle(defenderBounds[tempI].Right - BOX_HEIGHT, defenderBounds[tempI].Top + 25, 90, 90), sourceRect, spriteColor);
 
-                            rett = combat.defenceDwarves[defIndex].Hp;
-                            text2 = rett.ToString();
+                            statValue = combat.defenceDwarves[defIndex].Hp;
+                            text2 = statValue.ToString();
                             measure1 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(defenderBounds[tempI].Left + 10 + (30.0f - measure1.X) * 0.5f, defenderBounds[tempI].Top + 25 + (30.0f - measure1.Y) * 0.5f), Color.OrangeRed);
 
-                            rett = (Int32)((combat.defenceDwarves[defIndex].MaxDmg - combat.defenceDwarves[defIndex].MinDmg) * 0.5f + combat.defenceDwarves[defIndex].MinDmg);
-                            text2 = rett.ToString();
+                            statValue = (Int32)((combat.defenceDwarves[defIndex].MaxDmg - combat.defenceDwarves[defIndex].MinDmg) * 0.5f + combat.defenceDwarves[defIndex].MinDmg);
+                            text2 = statValue.ToString();
                             measure2 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(defenderBounds[tempI].Left + 10 + (30.0f - measure2.X) * 0.5f, defenderBounds[tempI].Top + 55 + (30.0f - measure2.Y) * 0.5f), Color.Maroon);
 
-                            rett = combat.defenceDwarves[defIndex].CritChance;
-                            text2 = rett.ToString();
+                            statValue = combat.defenceDwarves[defIndex].CritChance;
+                            text2 = statValue.ToString();
                             measure2 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(defenderBounds[tempI].Left + 10 + (30.0f - measure2.X) * 0.5f, defenderBounds[tempI].Top + 85 + (30.0f - measure2.Y) * 0.5f), Color.Red);
 
@@ -419,18 +419,18 @@ namespace DelveDeeper.Combat
                             sourceRect = GetPortraitLocationByMonsterType(combat.defenceMonsters[defIndex].monsterType);
                             sb.Draw(monsterPortraits, new Rectangle(defenderBounds[tempI].Right - BOX_HEIGHT, defenderBounds[tempI].Top + 25, 90, 90), sourceRect, spriteColor);
 
-                            rett = combat.defenceMonsters[defIndex].hp;
-                            text2 = rett.ToString();
+                            statValue = combat.defenceMonsters[defIndex].hp;
+                            text2 = statValue.ToString();
                             measure1 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(defenderBounds[tempI].Left + 10 + (30.0f - measure1.X) * 0.5f, defenderBounds[tempI].Top + 25 + (30.0f - measure1.Y) * 0.5f), Color.OrangeRed);
 
-                            rett = (Int32)((combat.defenceMonsters[defIndex].maxDmg - combat.defenceMonsters[defIndex].minDmg) * 0.5f + combat.defenceMonsters[defIndex].minDmg);
-                            text2 = rett.ToString();
+                            statValue = (Int32)((combat.defenceMonsters[defIndex].maxDmg - combat.defenceMonsters[defIndex].minDmg) * 0.5f + combat.defenceMonsters[defIndex].minDmg);
+                            text2 = statValue.ToString();
                             measure2 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(defenderBounds[tempI].Left + 10 + (30.0f - measure2.X) * 0.5f, defenderBounds[tempI].Top + 55 + (30.0f - measure2.Y) * 0.5f), Color.Maroon);
 
-                            rett = combat.defenceMonsters[defIndex].critChance;
-                            text2 = rett.ToString();
+                            statValue = combat.defenceMonsters[defIndex].critChance;
+                            text2 = statValue.ToString();
                             measure2 = font.MeasureString(text2);
                             sb.DrawString(font, text2, new Vector2(defenderBounds[tempI].Left + 10 + (30.0f - measure2.X) * 0.5f, defenderBounds[tempI].Top + 85 + (30.0f - measure2.Y) * 0.5f), Color.Red);
 
