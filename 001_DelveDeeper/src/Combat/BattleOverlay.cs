@@ -206,7 +206,7 @@ namespace DelveDeeper.Combat
                 return;
             }
 
-            String text1 = "", text2 = "", text3 = "";
+            String text1 = "", text2 = "";
             Int32 statValue;
             Int32 attIndex = -1, defIndex = -1;
             Vector2 measure1, measure2;
