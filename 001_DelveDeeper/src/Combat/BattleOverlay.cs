@@ -499,7 +499,7 @@ namespace DelveDeeper.Combat
             else
             {
                 // Five or more cards use the height of a full column of five: 5*120 + 4*10 = 640.
-                totalHeight = (05 * 120) + (04 * 10);
+                totalHeight = (5 * BOX_HEIGHT) + (04 * 10);
             }
             if (attackerBounds.Length <= 5)
             {
@@ -572,7 +572,7 @@ namespace DelveDeeper.Combat
             }
             else
             {
-                totalHeight = (05 * 120) + (04 * 10);
+                totalHeight = (5 * BOX_HEIGHT) + (04 * 10);
             }
             if (defenderBounds.Length <= 5)
             {
