@@ -571,20 +571,20 @@ namespace DelveDeeper.Graphics
                 // Boxes are packed left to right from origin.X + 10. The selected box is 195 wide
                 // and the others 160. For example, with the cursor on box 2, the x offsets are 10,
                 // 170, 330, 525 and 685.
-                int typeOffsetX = 10;
+                int boxOffsetX = 10;
                 for (int i = 0; i < 5; i++)
                 {
                     if (i == cursorLoc)
                     {
-                        bounds[i] = new Rectangle((int)(origin.X) + typeOffsetX, (int)(curCenter.Y), 195, 260);
-                        typeOffsetX += 195;
+                        bounds[i] = new Rectangle((int)(origin.X) + boxOffsetX, (int)(curCenter.Y), 195, 260);
+                        boxOffsetX += 195;
                     }
                     else
                     {
                         // Unselected boxes are pushed down 145 px so their 115-px height ends on
                         // the same bottom line as the 260-px selected box.
-                        bounds[i] = new Rectangle((int)(origin.X) + typeOffsetX, (int)(curCenter.Y) + 145, 160, 115);
-                        typeOffsetX += 160;
+                        bounds[i] = new Rectangle((int)(origin.X) + boxOffsetX, (int)(curCenter.Y) + 145, 160, 115);
+                        boxOffsetX += 160;
                     }
 
                     names[i] = new Rectangle(bounds[i].X + 20, bounds[i].Y + 20, 120, 20);
