@@ -53,9 +53,9 @@ namespace DelveDeeper.Graphics
 
         public void Draw(SpriteBatch sb, SpriteFont spriteFont, Texture2D normalNumbers)
         {
-            string testString = " of ";
+            string ofText = " of ";
 
-            Vector2 textSize = spriteFont.MeasureString(testString);
+            Vector2 textSize = spriteFont.MeasureString(ofText);
 
             // The whole "current of total" string is centred within bounds. For example, 5 of 20
             // gives 30 + 60 plus the width of " of ".
@@ -63,7 +63,7 @@ namespace DelveDeeper.Graphics
                        
             sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
-            sb.DrawString(spriteFont, testString, new Vector2(bounds.Left + (bounds.Width - fullTextLen) * 0.5f + curTurnOffset, bounds.Top + 2 + (bounds.Height - textSize.Y) / 2), Color.White);
+            sb.DrawString(spriteFont, ofText, new Vector2(bounds.Left + (bounds.Width - fullTextLen) * 0.5f + curTurnOffset, bounds.Top + 2 + (bounds.Height - textSize.Y) / 2), Color.White);
 
             //Draws texture numbers for turn counter
             int xOffset = (int)((bounds.Width - fullTextLen) * 0.5f);
@@ -95,7 +95,7 @@ namespace DelveDeeper.Graphics
 
             //MIDDLE
 
-            xOffset += curTurnOffset + (int)spriteFont.MeasureString(testString).X;
+            xOffset += curTurnOffset + (int)spriteFont.MeasureString(ofText).X;
 
             if (totalTurns < 10)
             {
