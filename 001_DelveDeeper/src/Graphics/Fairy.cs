@@ -195,10 +195,10 @@ namespace DelveDeeper.Graphics
                 }
 
                 // Wobble up-and-down/side-to-side.  GameTime in milliseconds.
-                float scale = (float)gameTime * 0.005f;
+                float bobPhase = (float)gameTime * 0.005f;
                 // The sine wave is truncated to a whole number, so the bob moves in steps of
                 // -5..5. At 0.005 per millisecond, one full bob takes about 1257 ms.
-                float verticalOffset = (int)(((float)Math.Sin(scale) * 5));
+                float verticalOffset = (int)(((float)Math.Sin(bobPhase) * 5));
 
                 if (facing == Facing.LEFT)
                 {
@@ -242,10 +242,10 @@ namespace DelveDeeper.Graphics
                 }
 
                 // Wobble up-and-down/side-to-side.  GameTime in milliseconds.
-                float scale = (float)gameTime * 0.005f;
+                float bobPhase = (float)gameTime * 0.005f;
                 // Faster and wider bob than idle: the whole-number range is -8..8 and the period
                 // is about 1047 ms.
-                float verticalOffset = (int)(((float)Math.Sin(scale*1.2f) * 8));
+                float verticalOffset = (int)(((float)Math.Sin(bobPhase*1.2f) * 8));
 
                 if (facing == Facing.LEFT)
                 {
