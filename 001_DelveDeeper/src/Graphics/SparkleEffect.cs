@@ -70,20 +70,20 @@ namespace DelveDeeper.Graphics
         {
             // Bigger deposits get a larger value subtracted from the rate; amounts outside 2 to 5
             // subtract nothing.
-            int roundedAmmount = 0;
+            int rateReduction = 0;
             switch (treasure.Ammount)
             {
                 case 5:
-                    roundedAmmount = 10;
+                    rateReduction = 10;
                     break;
                 case 4:
-                    roundedAmmount = 6;
+                    rateReduction = 6;
                     break;
                 case 3:
-                    roundedAmmount = 3;
+                    rateReduction = 3;
                     break;
                 case 2:
-                    roundedAmmount = 1;
+                    rateReduction = 1;
                     break;
             }
 
@@ -91,35 +91,35 @@ namespace DelveDeeper.Graphics
             {
                 // Radius grows 25 per unit of amount; an amount of 5 gives radius 175 and a rate
                 // of 15 - 10 = 5.
-                SparkleGenerator temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (15 - roundedAmmount), SparkleType.GOLD, treasure.MapIndex);
+                SparkleGenerator temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (15 - rateReduction), SparkleType.GOLD, treasure.MapIndex);
                 temp.Load(device);
                 treasureSparkles.Add(temp);
 
-                temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (12 - roundedAmmount), SparkleType.GOLD_SMALL, treasure.MapIndex);
+                temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (12 - rateReduction), SparkleType.GOLD_SMALL, treasure.MapIndex);
                 temp.Load(device);
                 treasureSparkles.Add(temp);
             }
             else if (tt == TreasureType.GEM)
             {
-                SparkleGenerator temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (11 - roundedAmmount), SparkleType.GEM_RED, treasure.MapIndex);
+                SparkleGenerator temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (11 - rateReduction), SparkleType.GEM_RED, treasure.MapIndex);
                 temp.Load(device);
                 treasureSparkles.Add(temp);
 
-                temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (13 - roundedAmmount), SparkleType.GEM_GREEN, treasure.MapIndex);
+                temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (13 - rateReduction), SparkleType.GEM_GREEN, treasure.MapIndex);
                 temp.Load(device);
                 treasureSparkles.Add(temp);
 
-                temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (15 - roundedAmmount), SparkleType.GEM_BLUE, treasure.MapIndex);
+                temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (15 - rateReduction), SparkleType.GEM_BLUE, treasure.MapIndex);
                 temp.Load(device);
                 treasureSparkles.Add(temp);
             }
             else if (tt == TreasureType.MITHRIL)
             {
-                SparkleGenerator temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (15 - roundedAmmount), SparkleType.MITHRIL, treasure.MapIndex);
+                SparkleGenerator temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (15 - rateReduction), SparkleType.MITHRIL, treasure.MapIndex);
                 temp.Load(device);
                 treasureSparkles.Add(temp);
 
-                temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (11 - roundedAmmount), SparkleType.MITHRIL_SMALL, treasure.MapIndex);
+                temp = new SparkleGenerator(new Vector3(treasure.Origin.X, 0.5f, treasure.Origin.Z), (50 + (25 * treasure.Ammount)), (11 - rateReduction), SparkleType.MITHRIL_SMALL, treasure.MapIndex);
                 temp.Load(device);
                 treasureSparkles.Add(temp);
             }
