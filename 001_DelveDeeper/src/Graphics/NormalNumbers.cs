@@ -20,7 +20,7 @@ namespace DelveDeeper.Graphics
         /// Milliseconds between fade ticks. Each tick either counts one full-alpha cycle or lowers
         /// alpha, and rebuilds the vertices.
         /// </summary>
-        private const float NEXT_FLAME_DELAY = 100;
+        private const float FADE_STEP_DELAY = 100;
         /// <summary>
         /// Side lengths of each digit quad, in world units. The quad spans -15..15 on X and Z
         /// around its origin before any effect scaling.
@@ -282,7 +282,7 @@ namespace DelveDeeper.Graphics
         }
 
         /// <summary>
-        /// Advances motion once per call and the fade once per NEXT_FLAME_DELAY. The caller should
+        /// Advances motion once per call and the fade once per FADE_STEP_DELAY. The caller should
         /// drop the object once isFinished is true.
         /// </summary>
         public void Update(GraphicsDevice device, GameTime gt)
@@ -332,7 +332,7 @@ namespace DelveDeeper.Graphics
                         // The fade is time-based, unlike the motion above. After six full-alpha
                         // ticks, alpha falls 0.05 per tick, giving about 20 ticks, or roughly 2 s
                         // of fading.
-                        if (gt.TotalGameTime.TotalMilliseconds > previousGT + NEXT_FLAME_DELAY)
+                        if (gt.TotalGameTime.TotalMilliseconds > previousGT + FADE_STEP_DELAY)
                         {
                             if (fullAlphaCycles > 5)
                             {
@@ -388,7 +388,7 @@ namespace DelveDeeper.Graphics
                                 }
                         }
 
-                        if (gt.TotalGameTime.TotalMilliseconds > previousGT + NEXT_FLAME_DELAY)
+                        if (gt.TotalGameTime.TotalMilliseconds > previousGT + FADE_STEP_DELAY)
                         {
                             if (fullAlphaCycles > 5)
                             {
@@ -455,7 +455,7 @@ namespace DelveDeeper.Graphics
                                 }
                         }
 
-                        if (gt.TotalGameTime.TotalMilliseconds > previousGT + NEXT_FLAME_DELAY)
+                        if (gt.TotalGameTime.TotalMilliseconds > previousGT + FADE_STEP_DELAY)
                         {
                             if (fullAlphaCycles > 5)
                             {
