@@ -60,7 +60,7 @@ namespace DelveDeeper.Graphics
         /// Direction of the ambient pulse. It starts false, so the first calls dim from the initial
         /// Z of 1.
         /// </summary>
-        private static bool posR;
+        private static bool isAmbientRising;
 
         /// <summary>
         /// DONTUSE is 0 and therefore the field's default. It selects no chest face in
@@ -1849,12 +1849,12 @@ namespace DelveDeeper.Graphics
         /// Steps the shared ambient colour by 0.01 per channel per call, bouncing Z between 0.5 and
         /// 1. X and Y move in step and stay 0.25 below Z. They swing between 0.25 and 0.75, so the
         /// light keeps a blue tint. A half cycle is about 50 calls and a full pulse about 100.
-        /// ambient and posR are static, so every relic shares one pulse. Calling this once per
+        /// ambient and isAmbientRising are static, so every relic shares one pulse. Calling this once per
         /// relic per frame advances it by that many steps each frame.
         /// </summary>
         public void UpdateAmbient()
         {
-            if (posR)
+            if (isAmbientRising)
             {
                 ambient.Z += .01f;
                 ambient.X += .01f;
@@ -1863,7 +1863,7 @@ namespace DelveDeeper.Graphics
                 // 1 by a rounding error before it turns.
                 if (ambient.Z >= 1f)
                 {
-                    posR = false;
+                    isAmbientRising = false;
                 }
             }
             else
@@ -1875,7 +1875,7 @@ namespace DelveDeeper.Graphics
                 // and Y are about 0.25.
                 if (ambient.Z <= .5f)
                 {
-                    posR = true;
+                    isAmbientRising = true;
                 }
             }
         }

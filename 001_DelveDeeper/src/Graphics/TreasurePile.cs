@@ -44,7 +44,7 @@ namespace DelveDeeper.Graphics
         private bool changed;
         private bool isEmpty;
 
-        private static bool posR;
+        private static bool isAmbientRising;
 
         public List<TreasureType> Treasures
         {
@@ -429,13 +429,13 @@ namespace DelveDeeper.Graphics
         /// </summary>
         public void UpdateAmbient()
         {
-            if (posR)
+            if (isAmbientRising)
             {
                 ambient.X += .01f;
                 ambient.Y += .01f;
                 if (ambient.X >= 1)
                 {
-                    posR = false;
+                    isAmbientRising = false;
                 }
             }
             else
@@ -444,7 +444,7 @@ namespace DelveDeeper.Graphics
                 ambient.Y -= .01f;
                 if (ambient.X <= .5f)
                 {
-                    posR = true;
+                    isAmbientRising = true;
                 }
             }
         }
