@@ -494,11 +494,11 @@ namespace DelveDeeper.Monsters
         /// </summary>
         public void AddSpecificMonsterToHex(MonsterType monsterType, GraphicsDevice device, ContentManager content, PlayHex playHex, int playHexId, Random randomClass, int monsterSaturation)
         {
-            int randomInt = randomClass.Next(1, 4);
+            int idleOffset = randomClass.Next(1, 4);
 
             if (monsterType == MonsterType.GREEN_SLIME)
             {
-                Slime slime = new Slime(playHexId, 1, randomInt, randomClass, monsterSaturation);
+                Slime slime = new Slime(playHexId, 1, idleOffset, randomClass, monsterSaturation);
                 slime.monsterType = MonsterType.GREEN_SLIME;
                 // Within a family, each higher variant moves a little faster; green, blue and red
                 // slimes move at 2.5, 3 and 3.5. Velocity is 0 for Jareth, the mimic and the
@@ -511,7 +511,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.BLUE_SLIME)
             {
-                Slime slime = new Slime(playHexId, 2, randomInt, randomClass, monsterSaturation);
+                Slime slime = new Slime(playHexId, 2, idleOffset, randomClass, monsterSaturation);
                 slime.monsterType = MonsterType.BLUE_SLIME;
                 slime.velocity = 3;
                 slime.length = 50;
@@ -521,7 +521,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.RED_SLIME)
             {
-                Slime slime = new Slime(playHexId, 3, randomInt, randomClass, monsterSaturation);
+                Slime slime = new Slime(playHexId, 3, idleOffset, randomClass, monsterSaturation);
                 slime.monsterType = MonsterType.RED_SLIME;
                 slime.velocity = 3.5f;
                 slime.length = 50;
@@ -531,7 +531,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.GRAY_GOBLIN)
             {
-                Goblin goblin = new Goblin( playHexId, 1, randomInt, randomClass, monsterSaturation);
+                Goblin goblin = new Goblin( playHexId, 1, idleOffset, randomClass, monsterSaturation);
                 goblin.monsterType = MonsterType.GRAY_GOBLIN;
                 goblin.velocity = 5;
                 goblin.length = 60;
@@ -541,7 +541,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.GREEN_GOBLIN)
             {
-                Goblin goblin = new Goblin( playHexId, 2, randomInt, randomClass, monsterSaturation);
+                Goblin goblin = new Goblin( playHexId, 2, idleOffset, randomClass, monsterSaturation);
                 goblin.monsterType = MonsterType.GREEN_GOBLIN;
                 goblin.velocity = 5.5f;
                 goblin.length = 60;
@@ -551,7 +551,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.DEEP_GOBLIN)
             {
-                Goblin goblin = new Goblin( playHexId, 3, randomInt, randomClass, monsterSaturation);
+                Goblin goblin = new Goblin( playHexId, 3, idleOffset, randomClass, monsterSaturation);
                 goblin.monsterType = MonsterType.DEEP_GOBLIN;
                 goblin.velocity = 6;
                 goblin.length = 60;
@@ -561,7 +561,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.ROYAL_JELLY)
             {
-                Cube cube = new Cube( playHexId, 1, randomInt, randomClass, monsterSaturation);
+                Cube cube = new Cube( playHexId, 1, idleOffset, randomClass, monsterSaturation);
                 cube.monsterType = MonsterType.ROYAL_JELLY;
                 cube.velocity = 2.5f;
                 cube.length = 100;
@@ -571,7 +571,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.GELATINOUS_CUBE)
             {
-                Cube cube = new Cube( playHexId, 2, randomInt, randomClass, monsterSaturation);
+                Cube cube = new Cube( playHexId, 2, idleOffset, randomClass, monsterSaturation);
                 cube.monsterType = MonsterType.GELATINOUS_CUBE;
                 cube.velocity = 2f;
                 cube.length = 100;
@@ -581,7 +581,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.JARETH)
             {
-                Bowie bowie = new Bowie( playHexId, 1, randomInt, randomClass, monsterSaturation);
+                Bowie bowie = new Bowie( playHexId, 1, idleOffset, randomClass, monsterSaturation);
                 bowie.monsterType = MonsterType.JARETH;
                 bowie.velocity = 0;
                 bowie.length = 80;
@@ -591,7 +591,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.DARK_GUARD)
             {
-                DarkGuard darkGuard = new DarkGuard( playHexId, 1, randomInt, randomClass, monsterSaturation);
+                DarkGuard darkGuard = new DarkGuard( playHexId, 1, idleOffset, randomClass, monsterSaturation);
                 darkGuard.monsterType = MonsterType.DARK_GUARD;
                 darkGuard.velocity = 4;
                 darkGuard.length = 80;
@@ -601,7 +601,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.DARK_DIVINER)
             {
-                DarkDiviner darkDiviner = new DarkDiviner( playHexId, 1, randomInt, randomClass, monsterSaturation);
+                DarkDiviner darkDiviner = new DarkDiviner( playHexId, 1, idleOffset, randomClass, monsterSaturation);
                 darkDiviner.monsterType = MonsterType.DARK_DIVINER;
                 darkDiviner.velocity = 3.5f;
                 darkDiviner.length = 80;
@@ -611,7 +611,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.GRAY_RATMANCER)
             {
-                Ratmancer ratmancer = new Ratmancer( playHexId, 1, randomInt, randomClass, monsterSaturation);
+                Ratmancer ratmancer = new Ratmancer( playHexId, 1, idleOffset, randomClass, monsterSaturation);
                 ratmancer.monsterType = MonsterType.GRAY_RATMANCER;
                 ratmancer.velocity = 4;
                 ratmancer.length = 75;
@@ -621,7 +621,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.GREEN_RATMANCER)
             {
-                Ratmancer ratmancer = new Ratmancer( playHexId, 2, randomInt, randomClass, monsterSaturation);
+                Ratmancer ratmancer = new Ratmancer( playHexId, 2, idleOffset, randomClass, monsterSaturation);
                 ratmancer.monsterType = MonsterType.GREEN_RATMANCER;
                 ratmancer.velocity = 4.5f;
                 ratmancer.length = 75;
@@ -631,7 +631,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.MIMIC)
             {
-                Mimic mimic = new Mimic( playHexId, 1, randomInt, randomClass, monsterSaturation);
+                Mimic mimic = new Mimic( playHexId, 1, idleOffset, randomClass, monsterSaturation);
                 mimic.monsterType = MonsterType.MIMIC;
                 mimic.velocity = 0;
                 mimic.length = 100;
@@ -641,7 +641,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.GREEN_DRAGON)
             {
-                Dragon dragon = new Dragon(playHexId, 1, randomInt, randomClass, monsterSaturation);
+                Dragon dragon = new Dragon(playHexId, 1, idleOffset, randomClass, monsterSaturation);
                 dragon.monsterType = MonsterType.GREEN_DRAGON;
                 dragon.velocity = 0;
                 dragon.length = 150;
@@ -652,7 +652,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.RED_DRAGON)
             {
-                Dragon dragon = new Dragon(playHexId, 2, randomInt, randomClass, monsterSaturation);
+                Dragon dragon = new Dragon(playHexId, 2, idleOffset, randomClass, monsterSaturation);
                 dragon.monsterType = MonsterType.RED_DRAGON;
                 dragon.velocity = 0;
                 dragon.length = 150;
@@ -662,7 +662,7 @@ namespace DelveDeeper.Monsters
             }
             else if (monsterType == MonsterType.BLACK_DRAGON)
             {
-                Dragon dragon = new Dragon(playHexId, 3, randomInt, randomClass, monsterSaturation);
+                Dragon dragon = new Dragon(playHexId, 3, idleOffset, randomClass, monsterSaturation);
                 dragon.monsterType = MonsterType.BLACK_DRAGON;
                 dragon.velocity = 0;
                 dragon.length = 150;
