@@ -532,43 +532,43 @@ namespace DelveDeeper.Monsters
                 vertices[0].Position.X = -width * 0.5f;
                 vertices[0].Position.Y = 0.0f;
                 vertices[0].Position.Z = -length * 0.5f;
-                vertices[0].TextureCoordinate.X = ((float)textureIndexX) / NUM_TEXTURES_X;
-                vertices[0].TextureCoordinate.Y = ((float)textureIndexY - 1.0f) / NUM_TEXTURES_Y;
+                vertices[0].TextureCoordinate.X = textureIndexX / NUM_TEXTURES_X;
+                vertices[0].TextureCoordinate.Y = (textureIndexY - 1.0f) / NUM_TEXTURES_Y;
 
                 // Top Right
                 vertices[1].Position.X = width * 0.5f;
                 vertices[1].Position.Y = 0.0f;
                 vertices[1].Position.Z = length * 0.5f;
-                vertices[1].TextureCoordinate.X = ((float)textureIndexX - 1.0f) / NUM_TEXTURES_X;
-                vertices[1].TextureCoordinate.Y = ((float)textureIndexY) / NUM_TEXTURES_Y;
+                vertices[1].TextureCoordinate.X = (textureIndexX - 1.0f) / NUM_TEXTURES_X;
+                vertices[1].TextureCoordinate.Y = textureIndexY / NUM_TEXTURES_Y;
 
                 // Top Left
                 vertices[2].Position.X = -width * 0.5f;
                 vertices[2].Position.Y = 0.0f;
                 vertices[2].Position.Z = length * 0.5f;
-                vertices[2].TextureCoordinate.X = ((float)textureIndexX) / NUM_TEXTURES_X;
-                vertices[2].TextureCoordinate.Y = ((float)textureIndexY) / NUM_TEXTURES_Y;
+                vertices[2].TextureCoordinate.X = textureIndexX / NUM_TEXTURES_X;
+                vertices[2].TextureCoordinate.Y = textureIndexY / NUM_TEXTURES_Y;
 
                 // Top Right
                 vertices[3].Position.X = width * 0.5f;
                 vertices[3].Position.Y = 0.0f;
                 vertices[3].Position.Z = length * 0.5f;
-                vertices[3].TextureCoordinate.X = ((float)textureIndexX - 1.0f) / NUM_TEXTURES_X;
-                vertices[3].TextureCoordinate.Y = ((float)textureIndexY) / NUM_TEXTURES_Y;
+                vertices[3].TextureCoordinate.X = (textureIndexX - 1.0f) / NUM_TEXTURES_X;
+                vertices[3].TextureCoordinate.Y = textureIndexY / NUM_TEXTURES_Y;
 
                 // Bottom Left
                 vertices[4].Position.X = -width * 0.5f;
                 vertices[4].Position.Y = 0.0f;
                 vertices[4].Position.Z = -length * 0.5f;
-                vertices[4].TextureCoordinate.X = ((float)textureIndexX) / NUM_TEXTURES_X;
-                vertices[4].TextureCoordinate.Y = ((float)textureIndexY - 1.0f) / NUM_TEXTURES_Y;
+                vertices[4].TextureCoordinate.X = textureIndexX / NUM_TEXTURES_X;
+                vertices[4].TextureCoordinate.Y = (textureIndexY - 1.0f) / NUM_TEXTURES_Y;
 
                 // Bottom Right
                 vertices[5].Position.X = width * 0.5f;
                 vertices[5].Position.Y = 0.0f;
                 vertices[5].Position.Z = -length * 0.5f;
-                vertices[5].TextureCoordinate.X = ((float)textureIndexX - 1.0f) / NUM_TEXTURES_X;
-                vertices[5].TextureCoordinate.Y = ((float)textureIndexY - 1.0f) / NUM_TEXTURES_Y;
+                vertices[5].TextureCoordinate.X = (textureIndexX - 1.0f) / NUM_TEXTURES_X;
+                vertices[5].TextureCoordinate.Y = (textureIndexY - 1.0f) / NUM_TEXTURES_Y;
             }
             else
             {
@@ -576,43 +576,43 @@ namespace DelveDeeper.Monsters
                 vertices[0].Position.X = -width * 0.5f;
                 vertices[0].Position.Y = 0.0f;
                 vertices[0].Position.Z = -length * 0.5f;
-                vertices[0].TextureCoordinate.X = ((float)textureIndexX - 1.0f) / NUM_TEXTURES_X;
-                vertices[0].TextureCoordinate.Y = ((float)textureIndexY - 1.0f) / NUM_TEXTURES_Y;
+                vertices[0].TextureCoordinate.X = (textureIndexX - 1.0f) / NUM_TEXTURES_X;
+                vertices[0].TextureCoordinate.Y = (textureIndexY - 1.0f) / NUM_TEXTURES_Y;
 
                 // Top Right
                 vertices[1].Position.X = width * 0.5f;
                 vertices[1].Position.Y = 0.0f;
                 vertices[1].Position.Z = length * 0.5f;
-                vertices[1].TextureCoordinate.X = ((float)textureIndexX) / NUM_TEXTURES_X;
-                vertices[1].TextureCoordinate.Y = ((float)textureIndexY) / NUM_TEXTURES_Y;
+                vertices[1].TextureCoordinate.X = textureIndexX / NUM_TEXTURES_X;
+                vertices[1].TextureCoordinate.Y = textureIndexY / NUM_TEXTURES_Y;
 
                 // Top Left
                 vertices[2].Position.X = -width * 0.5f;
                 vertices[2].Position.Y = 0.0f;
                 vertices[2].Position.Z = length * 0.5f;
-                vertices[2].TextureCoordinate.X = ((float)textureIndexX - 1.0f) / NUM_TEXTURES_X;
-                vertices[2].TextureCoordinate.Y = ((float)textureIndexY) / NUM_TEXTURES_Y;
+                vertices[2].TextureCoordinate.X = (textureIndexX - 1.0f) / NUM_TEXTURES_X;
+                vertices[2].TextureCoordinate.Y = textureIndexY / NUM_TEXTURES_Y;
 
                 // Top Right
                 vertices[3].Position.X = width * 0.5f;
                 vertices[3].Position.Y = 0.0f;
                 vertices[3].Position.Z = length * 0.5f;
-                vertices[3].TextureCoordinate.X = ((float)textureIndexX) / NUM_TEXTURES_X;
-                vertices[3].TextureCoordinate.Y = ((float)textureIndexY) / NUM_TEXTURES_Y;
+                vertices[3].TextureCoordinate.X = textureIndexX / NUM_TEXTURES_X;
+                vertices[3].TextureCoordinate.Y = textureIndexY / NUM_TEXTURES_Y;
 
                 // Bottom Left
                 vertices[4].Position.X = -width * 0.5f;
                 vertices[4].Position.Y = 0.0f;
                 vertices[4].Position.Z = -length * 0.5f;
-                vertices[4].TextureCoordinate.X = ((float)textureIndexX - 1.0f) / NUM_TEXTURES_X;
-                vertices[4].TextureCoordinate.Y = ((float)textureIndexY - 1.0f) / NUM_TEXTURES_Y;
+                vertices[4].TextureCoordinate.X = (textureIndexX - 1.0f) / NUM_TEXTURES_X;
+                vertices[4].TextureCoordinate.Y = (textureIndexY - 1.0f) / NUM_TEXTURES_Y;
 
                 // Bottom Right
                 vertices[5].Position.X = width * 0.5f;
                 vertices[5].Position.Y = 0.0f;
                 vertices[5].Position.Z = -length * 0.5f;
-                vertices[5].TextureCoordinate.X = ((float)textureIndexX) / NUM_TEXTURES_X;
-                vertices[5].TextureCoordinate.Y = ((float)textureIndexY - 1.0f) / NUM_TEXTURES_Y;
+                vertices[5].TextureCoordinate.X = textureIndexX / NUM_TEXTURES_X;
+                vertices[5].TextureCoordinate.Y = (textureIndexY - 1.0f) / NUM_TEXTURES_Y;
             }
 
             // reset the changed variable to false
