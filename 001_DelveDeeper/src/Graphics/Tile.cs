@@ -604,48 +604,48 @@ namespace DelveDeeper.Graphics
             // Stairs come from a 2-column by 3-row sheet; offsets are one-based, so (2,3) gives u
             // 0.5..1 and v 2/3..1. A zero offset (no stairs) yields negative coordinates, but that
             // layer is only drawn when stairs exist.
-            leftStairVertices[0].TextureCoordinate.X = ((float)left.X - 1) / 2;
-            leftStairVertices[0].TextureCoordinate.Y = ((float)left.Y - 1) / 3;
+            leftStairVertices[0].TextureCoordinate.X = (left.X - 1) / 2;
+            leftStairVertices[0].TextureCoordinate.Y = (left.Y - 1) / 3;
 
             //VERTEX 1
             leftStairVertices[1].Position.X = WIDTH / 2;
             leftStairVertices[1].Position.Y = .2f;
             leftStairVertices[1].Position.Z = LENGTH / 2;
             leftStairVertices[1].Normal = Vector3.UnitY;
-            leftStairVertices[1].TextureCoordinate.X = (float)left.X / 2;
-            leftStairVertices[1].TextureCoordinate.Y = (float)left.Y / 3;
+            leftStairVertices[1].TextureCoordinate.X = left.X / 2;
+            leftStairVertices[1].TextureCoordinate.Y = left.Y / 3;
 
             //VERTEX 2
             leftStairVertices[2].Position.X = -WIDTH / 2;
             leftStairVertices[2].Position.Y = .2f;
             leftStairVertices[2].Position.Z = LENGTH / 2;
             leftStairVertices[2].Normal = Vector3.UnitY;
-            leftStairVertices[2].TextureCoordinate.X = ((float)left.X - 1) / 2;
-            leftStairVertices[2].TextureCoordinate.Y = (float)left.Y / 3;
+            leftStairVertices[2].TextureCoordinate.X = (left.X - 1) / 2;
+            leftStairVertices[2].TextureCoordinate.Y = left.Y / 3;
 
             //VERTEX 3
             leftStairVertices[3].Position.X = WIDTH / 2;
             leftStairVertices[3].Position.Y = .2f;
             leftStairVertices[3].Position.Z = LENGTH / 2;
             leftStairVertices[3].Normal = Vector3.UnitY;
-            leftStairVertices[3].TextureCoordinate.X = (float)left.X / 2;
-            leftStairVertices[3].TextureCoordinate.Y = (float)left.Y / 3;
+            leftStairVertices[3].TextureCoordinate.X = left.X / 2;
+            leftStairVertices[3].TextureCoordinate.Y = left.Y / 3;
 
             //VERTEX 4
             leftStairVertices[4].Position.X = -WIDTH / 2;
             leftStairVertices[4].Position.Y = .2f;
             leftStairVertices[4].Position.Z = -LENGTH / 2;
             leftStairVertices[4].Normal = Vector3.UnitY;
-            leftStairVertices[4].TextureCoordinate.X = ((float)left.X - 1) / 2;
-            leftStairVertices[4].TextureCoordinate.Y = ((float)left.Y - 1) / 3;
+            leftStairVertices[4].TextureCoordinate.X = (left.X - 1) / 2;
+            leftStairVertices[4].TextureCoordinate.Y = (left.Y - 1) / 3;
 
             //VERTEX 5
             leftStairVertices[5].Position.X = WIDTH / 2;
             leftStairVertices[5].Position.Y = .2f;
             leftStairVertices[5].Position.Z = -LENGTH / 2;
             leftStairVertices[5].Normal = Vector3.UnitY;
-            leftStairVertices[5].TextureCoordinate.X = (float)left.X / 2;
-            leftStairVertices[5].TextureCoordinate.Y = ((float)left.Y - 1) / 3;
+            leftStairVertices[5].TextureCoordinate.X = left.X / 2;
+            leftStairVertices[5].TextureCoordinate.Y = (left.Y - 1) / 3;
 
 
             //add the right stairs
@@ -654,48 +654,48 @@ namespace DelveDeeper.Graphics
             rightStairVertices[0].Position.Y = .3f;
             rightStairVertices[0].Position.Z = -LENGTH / 2;
             rightStairVertices[0].Normal = Vector3.UnitY;
-            rightStairVertices[0].TextureCoordinate.X = ((float)right.X - 1) / 2;
-            rightStairVertices[0].TextureCoordinate.Y = ((float)right.Y - 1) / 3;
+            rightStairVertices[0].TextureCoordinate.X = (right.X - 1) / 2;
+            rightStairVertices[0].TextureCoordinate.Y = (right.Y - 1) / 3;
 
             //VERTEX 1
             rightStairVertices[1].Position.X = WIDTH / 2;
             rightStairVertices[1].Position.Y = .3f;
             rightStairVertices[1].Position.Z = LENGTH / 2;
             rightStairVertices[1].Normal = Vector3.UnitY;
-            rightStairVertices[1].TextureCoordinate.X = (float)right.X / 2;
-            rightStairVertices[1].TextureCoordinate.Y = (float)right.Y / 3;
+            rightStairVertices[1].TextureCoordinate.X = right.X / 2;
+            rightStairVertices[1].TextureCoordinate.Y = right.Y / 3;
 
             //VERTEX 2
             rightStairVertices[2].Position.X = -WIDTH / 2;
             rightStairVertices[2].Position.Y = .3f;
             rightStairVertices[2].Position.Z = LENGTH / 2;
             rightStairVertices[2].Normal = Vector3.UnitY;
-            rightStairVertices[2].TextureCoordinate.X = ((float)right.X - 1) / 2;
-            rightStairVertices[2].TextureCoordinate.Y = (float)right.Y / 3;
+            rightStairVertices[2].TextureCoordinate.X = (right.X - 1) / 2;
+            rightStairVertices[2].TextureCoordinate.Y = right.Y / 3;
 
             //VERTEX 3
             rightStairVertices[3].Position.X = WIDTH / 2;
             rightStairVertices[3].Position.Y = .3f;
             rightStairVertices[3].Position.Z = LENGTH / 2;
             rightStairVertices[3].Normal = Vector3.UnitY;
-            rightStairVertices[3].TextureCoordinate.X = (float)right.X / 2;
-            rightStairVertices[3].TextureCoordinate.Y = (float)right.Y / 3;
+            rightStairVertices[3].TextureCoordinate.X = right.X / 2;
+            rightStairVertices[3].TextureCoordinate.Y = right.Y / 3;
 
             //VERTEX 4
             rightStairVertices[4].Position.X = -WIDTH / 2;
             rightStairVertices[4].Position.Y = .3f;
             rightStairVertices[4].Position.Z = -LENGTH / 2;
             rightStairVertices[4].Normal = Vector3.UnitY;
-            rightStairVertices[4].TextureCoordinate.X = ((float)right.X - 1) / 2;
-            rightStairVertices[4].TextureCoordinate.Y = ((float)right.Y - 1) / 3;
+            rightStairVertices[4].TextureCoordinate.X = (right.X - 1) / 2;
+            rightStairVertices[4].TextureCoordinate.Y = (right.Y - 1) / 3;
 
             //VERTEX 5
             rightStairVertices[5].Position.X = WIDTH / 2;
             rightStairVertices[5].Position.Y = .3f;
             rightStairVertices[5].Position.Z = -LENGTH / 2;
             rightStairVertices[5].Normal = Vector3.UnitY;
-            rightStairVertices[5].TextureCoordinate.X = (float)right.X / 2;
-            rightStairVertices[5].TextureCoordinate.Y = ((float)right.Y - 1) / 3;
+            rightStairVertices[5].TextureCoordinate.X = right.X / 2;
+            rightStairVertices[5].TextureCoordinate.Y = (right.Y - 1) / 3;
 
             
             //add the bridges...
