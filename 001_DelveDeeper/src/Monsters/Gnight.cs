@@ -766,7 +766,7 @@ namespace DelveDeeper.Monsters
                             Sound.Combat.Attack.Gnight.Play();
 
                             textureIndexX = 11;
-                            this.nextFrameDelay = (float)ANIMATION_DELAY_IDLE * gameSpeedFactor;
+                            this.nextFrameDelay = ANIMATION_DELAY_IDLE * gameSpeedFactor;
                             break;
 
                         //move back to attacking position...start moving backward to original position.
