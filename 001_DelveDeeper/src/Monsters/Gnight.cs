@@ -208,7 +208,7 @@ namespace DelveDeeper.Monsters
                     {
                         // Idle cycles frames 1 to 4 every 200 ms; an idle offset pushing the index
                         // to 4 or more wraps to 1.
-                        if (gameTime >= this.previousGT + 200)
+                        if (gameTime >= this.previousGT + ANIMATION_DELAY_IDLE)
                         {
                             //bring back to the first index of idle
                             if (textureIndexX >= 4)
@@ -225,7 +225,7 @@ namespace DelveDeeper.Monsters
                     {
                         // Walk cycles frames 5 to 8 every 100 ms; these waits are not scaled by
                         // game speed.
-                        if (gameTime >= this.previousGT + 100)
+                        if (gameTime >= this.previousGT + ANIMATION_DELAY_MOVING)
                         {
                             //bring back to the first index of movement
                             if (textureIndexX == 8)
