@@ -345,7 +345,7 @@ namespace DelveDeeper.Graphics
                     // The point size shrinks as the camera rises: size * 0.1 * (3500 - camPosY) /
                     // camPosY + 1. For size 50 and camPosY 500: 5 * 3000 / 500 + 1 = 31. camPosY
                     // must not be 0, and at 3500 or above the size falls to 1 or less.
-                    pointSprites[i] = new DragonFirePointSprite(new Vector3(newOrigin.X, newOrigin.Y, newOrigin.Z + fireballs[i].ZOffset), (float)((fireballs[i].Size) * 0.1f * (3500 - camPosY) / camPosY + 1));
+                    pointSprites[i] = new DragonFirePointSprite(new Vector3(newOrigin.X, newOrigin.Y, newOrigin.Z + fireballs[i].ZOffset), (fireballs[i].Size) * 0.1f * (3500 - camPosY) / camPosY + 1);
                 }
 
                 // One colour is used for the whole batch, taken from the first particle. This

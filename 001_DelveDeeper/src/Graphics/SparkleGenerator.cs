@@ -158,7 +158,7 @@ namespace DelveDeeper.Graphics
                     // Point size is Size*.1*(3500-camPosY)/camPosY+1. Size 10 at camPosY 500 gives
                     // 7; at 3500 it gives 1. camPosY must be above zero, and above 3500 the scaled
                     // part turns negative.
-                    points[i] = new TreasurePointSprite(sparkles[i].Origin, (float)((sparkles[i].Size * .1f) * (3500 - camPosY) / camPosY + 1f));
+                    points[i] = new TreasurePointSprite(sparkles[i].Origin, (sparkles[i].Size * .1f) * (3500 - camPosY) / camPosY + 1f);
                 }
 
                 //set the parameters for the particle effect

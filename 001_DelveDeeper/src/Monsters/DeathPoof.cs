@@ -297,7 +297,7 @@ namespace DelveDeeper.Monsters
                             // 2500 / 1000 + 1 = 31. camPosY must not be 0. At 3500 or above, the
                             // size drops to 1 or less.
                             pointList[count] = new DeathPoofPointSprite(poofs[i].Origin, 
-                                (float)(poofs[i].Size * 0.1f * (3500 - camPosY) / camPosY + 1.0f));
+                                poofs[i].Size * 0.1f * (3500 - camPosY) / camPosY + 1.0f);
                             count++;
                         }
                     }
