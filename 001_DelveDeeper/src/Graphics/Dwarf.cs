@@ -496,9 +496,7 @@ namespace DelveDeeper.Graphics
         public void MoveOffOfStairs()
         {
             this.isOnStairs = false;
-            Vector3 temp = this.origin;
-            temp.Y = 0.5f;
-            this.origin = temp;
+            this.origin.Y = 0.5f;
         }
 
         /// <summary>
