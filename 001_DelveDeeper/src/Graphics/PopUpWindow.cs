@@ -419,8 +419,7 @@ namespace DelveDeeper.Graphics
         private void FigureStrings()
         {
             string line = "";
-            char[] chars = new char[this.statement.Length];
-            chars = this.statement.ToCharArray();
+            char[] chars = this.statement.ToCharArray();
 
             Vector2 tempSize = Vector2.Zero;
 
@@ -445,7 +444,7 @@ namespace DelveDeeper.Graphics
                     int lastSpacePos = line.LastIndexOf(" ");
                     x -= line.Length - lastSpacePos - 1;    // set the x to be after the last space position
                     line = line.Substring(0, lastSpacePos); // builds a cloned string with the breaked text
-                    this.lines.Add((string)line.Clone());   // adds the cloned string to the lines List
+                    this.lines.Add(line);                   // adds the string to the lines List
                     line = "";                              // reset the line to be blank for the line to continue building
                 }
 
