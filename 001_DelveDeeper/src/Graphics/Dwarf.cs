@@ -1873,7 +1873,7 @@ namespace DelveDeeper.Graphics
                     if (newXPos < destXPos)
                     {
                         newXPos += 5.0f;
-                        this.SetFacing(1);
+                        this.SetFacing((int)Facing.RIGHT);
                         if (newXPos >= destXPos)
                         {
                             newXPos = destXPos;
@@ -1883,7 +1883,7 @@ namespace DelveDeeper.Graphics
                     else
                     {
                         newXPos -= 5.0f;
-                        this.SetFacing(2);
+                        this.SetFacing((int)Facing.LEFT);
                         if (newXPos <= destXPos)
                         {
                             newXPos = destXPos;
@@ -1897,7 +1897,7 @@ namespace DelveDeeper.Graphics
                     {
                         // The stair phase returns right away, so the X walk starts on the next
                         // tick, once Z has reached the destination.
-                        this.SetFacing(2);
+                        this.SetFacing((int)Facing.LEFT);
                         newXPos -= 5.0f;
                         newZPos += 5.0f * RISE_COEFF;
                         if (newZPos > destZPos)
@@ -1915,7 +1915,7 @@ namespace DelveDeeper.Graphics
                         if (newXPos < destXPos)
                         {
                             newXPos += 5.0f;
-                            this.SetFacing(1);
+                            this.SetFacing((int)Facing.RIGHT);
                             if (newXPos >= destXPos)
                             {
                                 newXPos = destXPos;
@@ -1925,7 +1925,7 @@ namespace DelveDeeper.Graphics
                         else
                         {
                             newXPos -= 5.0f;
-                            this.SetFacing(2);
+                            this.SetFacing((int)Facing.LEFT);
                             if (newXPos <= destXPos)
                             {
                                 newXPos = destXPos;
@@ -1938,7 +1938,7 @@ namespace DelveDeeper.Graphics
                 case Openings.UPPERLEFT:
                     if (newZPos < destZPos)
                     {
-                        this.SetFacing(1);
+                        this.SetFacing((int)Facing.RIGHT);
                         newXPos += 5.0f;
                         newZPos += 5.0f * RISE_COEFF;
                         if (newZPos > destZPos)
@@ -1956,7 +1956,7 @@ namespace DelveDeeper.Graphics
                         if (newXPos < destXPos)
                         {
                             newXPos += 5.0f;
-                            this.SetFacing(1);
+                            this.SetFacing((int)Facing.RIGHT);
                             if (newXPos >= destXPos)
                             {
                                 newXPos = destXPos;
@@ -1966,7 +1966,7 @@ namespace DelveDeeper.Graphics
                         else
                         {
                             newXPos -= 5.0f;
-                            this.SetFacing(2);
+                            this.SetFacing((int)Facing.LEFT);
                             if (newXPos <= destXPos)
                             {
                                 newXPos = destXPos;
@@ -1979,7 +1979,7 @@ namespace DelveDeeper.Graphics
                 case Openings.LOWERRIGHT:
                     if (newZPos > destZPos)
                     {
-                        this.SetFacing(2);
+                        this.SetFacing((int)Facing.LEFT);
                         newXPos -= 5.0f;
                         newZPos -= 5.0f * RISE_COEFF;
                         if (newZPos < destZPos)
@@ -1997,7 +1997,7 @@ namespace DelveDeeper.Graphics
                         if (newXPos < destXPos)
                         {
                             newXPos += 5.0f;
-                            this.SetFacing(1);
+                            this.SetFacing((int)Facing.RIGHT);
                             if (newXPos >= destXPos)
                             {
                                 newXPos = destXPos;
@@ -2007,7 +2007,7 @@ namespace DelveDeeper.Graphics
                         else
                         {
                             newXPos -= 5.0f;
-                            this.SetFacing(2);
+                            this.SetFacing((int)Facing.LEFT);
                             if (newXPos <= destXPos)
                             {
                                 newXPos = destXPos;
@@ -2020,7 +2020,7 @@ namespace DelveDeeper.Graphics
                 case Openings.LOWERLEFT:
                     if (newZPos > destZPos)
                     {
-                        this.SetFacing(1);
+                        this.SetFacing((int)Facing.RIGHT);
                         newXPos += 5.0f;
                         newZPos -= 5.0f * RISE_COEFF;
                         if (newZPos < destZPos)
@@ -2038,7 +2038,7 @@ namespace DelveDeeper.Graphics
                         if (newXPos < destXPos)
                         {
                             newXPos += 5.0f;
-                            this.SetFacing(1);
+                            this.SetFacing((int)Facing.RIGHT);
                             if (newXPos >= destXPos)
                             {
                                 newXPos = destXPos;
@@ -2048,7 +2048,7 @@ namespace DelveDeeper.Graphics
                         else
                         {
                             newXPos -= 5.0f;
-                            this.SetFacing(2);
+                            this.SetFacing((int)Facing.LEFT);
                             if (newXPos <= destXPos)
                             {
                                 newXPos = destXPos;
