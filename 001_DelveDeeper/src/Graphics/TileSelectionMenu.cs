@@ -219,7 +219,7 @@ namespace DelveDeeper.Graphics
             {
                 // Animation steps are throttled by game time, not by frame count. Several frames
                 // can pass between two steps.
-                if (isAnimatingOn && gt - previousGT >= 10)
+                if (isAnimatingOn && gt - previousGT >= frameDelay)
                 {
                     curCenter.X -= animationAmmount;
 
@@ -241,7 +241,7 @@ namespace DelveDeeper.Graphics
                     depths[2] = new Rectangle(bounds.Left + 15, depths[1].Bottom - 20, 90, 103);
                     previousGT = gt;
                 }
-                else if (isAnimatingOff && gt - previousGT >= 10)
+                else if (isAnimatingOff && gt - previousGT >= frameDelay)
                 {
                     curCenter.X += animationAmmount;
 
@@ -271,7 +271,7 @@ namespace DelveDeeper.Graphics
             }
             else
             {
-                if (isAnimatingOn && gt - previousGT >= 10)
+                if (isAnimatingOn && gt - previousGT >= frameDelay)
                 {
                     curCenter.X -= animationAmmount;
 
@@ -292,7 +292,7 @@ namespace DelveDeeper.Graphics
                     arrows[1] = new Rectangle(bounds.Left + 88, bounds.Bottom - 65, 60, 60);
                     previousGT = gt;
                 }
-                else if (isAnimatingOff && gt - previousGT >= 10)
+                else if (isAnimatingOff && gt - previousGT >= frameDelay)
                 {
                     curCenter.X += animationAmmount;
 
