@@ -69,7 +69,7 @@ namespace DelveDeeper.Graphics
                 case FairyDustType.UNLIT:
                     // Frames advance every 100 ms. Reaching frame 5 marks the particle finished,
                     // and the generator removes it on the same update.
-                    if (previousGT + 100 <= gt)
+                    if (previousGT + UNLIT_FRAME_RATE <= gt)
                     {
                         previousGT = gt;
 
@@ -99,7 +99,7 @@ namespace DelveDeeper.Graphics
                     }
                     break;
                 case FairyDustType.LIT:
-                    if (previousGT + 100 <= gt)
+                    if (previousGT + LIT_FRAME_RATE <= gt)
                     {
                         previousGT = gt;
 
