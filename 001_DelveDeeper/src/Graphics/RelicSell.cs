@@ -302,7 +302,7 @@ namespace DelveDeeper.Graphics
                 // on the animated half of the toggle. The rest of the time, and for unknown tiers,
                 // the default frame at (0, 480) is used.
                 switch (relics[0].GetRelicValue()) {
-                    case 0:
+                    case (int)RelicValue.DUSTY_RELIC:
                         relicValue = "of little value!";
 
                         if (animatedKing) {
@@ -310,7 +310,7 @@ namespace DelveDeeper.Graphics
                         }
 
                         break;
-                    case 1:
+                    case (int)RelicValue.NORMAL_RELIC:
                         relicValue = "of some value!";
 
                         if (animatedKing) {
@@ -318,7 +318,7 @@ namespace DelveDeeper.Graphics
                         }
 
                         break;
-                    case 2:
+                    case (int)RelicValue.EPIC_RELIC:
                         relicValue = "of epic value!";
 
                         if (animatedKing) {
@@ -326,7 +326,7 @@ namespace DelveDeeper.Graphics
                         }
 
                         break;
-                    case 3:
+                    case (int)RelicValue.BOGUS_RELIC:
                         relicValue = "of dubious value!";
 
                         if (animatedKing) {
@@ -350,16 +350,16 @@ namespace DelveDeeper.Graphics
                 }
 
                 switch (relics[0].GetRelicValue()) {
-                    case 0:
+                    case (int)RelicValue.DUSTY_RELIC:
                         relicValue = "of little value!";
                         break;
-                    case 1:
+                    case (int)RelicValue.NORMAL_RELIC:
                         relicValue = "of some value!";
                         break;
-                    case 2:
+                    case (int)RelicValue.EPIC_RELIC:
                         relicValue = "of epic value!";
                         break;
-                    case 3:
+                    case (int)RelicValue.BOGUS_RELIC:
                         relicValue = "of dubious value!";
                         break;
                     default:
