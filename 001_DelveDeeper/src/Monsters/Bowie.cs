@@ -310,7 +310,7 @@ namespace DelveDeeper.Monsters
             switch (monsterSaturation)
             {
                 //very easy
-                case 0:
+                case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                     hp = 300;
                     maxHp = 300;
                     minDmg = 13;
@@ -319,7 +319,7 @@ namespace DelveDeeper.Monsters
                     break;
 
                     //easy
-                case 1:
+                case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                     hp = 350;
                     maxHp = 350;
                     minDmg = 18;
@@ -328,7 +328,7 @@ namespace DelveDeeper.Monsters
                     break;
 
                     //medium
-                case 2:
+                case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                     hp = 400;
                     maxHp = 400;
                     minDmg = 23;
@@ -337,7 +337,7 @@ namespace DelveDeeper.Monsters
                     break;
 
                     //hard
-                case 3:
+                case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                     hp = 450;
                     maxHp = 450;
                     minDmg = 28;
@@ -346,7 +346,7 @@ namespace DelveDeeper.Monsters
                     break;
 
                     //very hard
-                case 4:
+                case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                     hp = 500;
                     maxHp = 500;
                     minDmg = 33;

@@ -365,35 +365,35 @@ namespace DelveDeeper.Monsters
                     // 999 at level 4, plus 5 to both damage bounds and 1 to critChance.
                     switch (monsterSaturation)
                     {
-                        case 0:
+                        case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                             hp = 600;
                             maxHp = 600;
                             minDmg = 10;
                             maxDmg = 33;
                             critChance = 6;
                             break;
-                        case 1:
+                        case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                             hp = 700;
                             maxHp = 700;
                             minDmg = 15;
                             maxDmg = 38;
                             critChance = 7;
                             break;
-                        case 2:
+                        case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                             hp = 800;
                             maxHp = 800;
                             minDmg = 20;
                             maxDmg = 43;
                             critChance = 8;
                             break;
-                        case 3:
+                        case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                             hp = 900;
                             maxHp = 900;
                             minDmg = 25;
                             maxDmg = 48;
                             critChance = 9;
                             break;
-                        case 4:
+                        case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                             hp = 999;
                             maxHp = 999;
                             minDmg = 30;
@@ -418,35 +418,35 @@ namespace DelveDeeper.Monsters
                     // every level.
                     switch (monsterSaturation)
                     {
-                        case 0:
+                        case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                             hp = 300;
                             maxHp = 300;
                             minDmg = 5;
                             maxDmg = 26;
                             critChance = 3;
                             break;
-                        case 1:
+                        case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                             hp = 350;
                             maxHp = 350;
                             minDmg = 5;
                             maxDmg = 26;
                             critChance = 4;
                             break;
-                        case 2:
+                        case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                             hp = 400;
                             maxHp = 400;
                             minDmg = 5;
                             maxDmg = 26;
                             critChance = 5;
                             break;
-                        case 3:
+                        case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                             hp = 450;
                             maxHp = 450;
                             minDmg = 5;
                             maxDmg = 26;
                             critChance = 6;
                             break;
-                        case 4:
+                        case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                             hp = 500;
                             maxHp = 500;
                             minDmg = 5;

@@ -401,7 +401,7 @@ namespace DelveDeeper.Monsters
             {
                 // Saturation ranges over 0 to 4. Each step adds 30 hp; for example, saturation 2
                 // gives 180 hp and 30 to 40 damage. Any other value leaves hp and damage unset.
-                case 0:
+                case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                     //Index of Saturation: 0
                     hp = 120;
                     maxHp = hp;
@@ -409,7 +409,7 @@ namespace DelveDeeper.Monsters
                     maxDmg = 28;
                     critChance = 10;
                     break;
-                case 1:
+                case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                     //Index of Saturation: 1
                     hp = 150;
                     maxHp = hp;
@@ -417,7 +417,7 @@ namespace DelveDeeper.Monsters
                     maxDmg = 34;
                     critChance = 13;
                     break;
-                case 2:
+                case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                     //Index of Saturation: 2
                     hp = 180;
                     maxHp = hp;
@@ -425,7 +425,7 @@ namespace DelveDeeper.Monsters
                     maxDmg = 40;
                     critChance = 15;
                     break;
-                case 3:
+                case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                     //Index of Saturation: 3
                     hp = 210;
                     maxHp = hp;
@@ -433,7 +433,7 @@ namespace DelveDeeper.Monsters
                     maxDmg = 46;
                     critChance = 17;
                     break;
-                case 4:
+                case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                     //Index of Saturation: 4
                     hp = 240;
                     maxHp = hp;

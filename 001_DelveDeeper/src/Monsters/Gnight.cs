@@ -470,11 +470,11 @@ namespace DelveDeeper.Monsters
                     // unset.
                     switch (monsterSaturation)
                     {
-                        case 0: this.hp = 30; this.maxHp = 30; this.minDmg = 6; this.maxDmg = 16; this.critChance = 3; break;
-                        case 1: this.hp = 40; this.maxHp = 40; this.minDmg = 8; this.maxDmg = 18; this.critChance = 4; break;
-                        case 2: this.hp = 50; this.maxHp = 50; this.minDmg = 10; this.maxDmg = 20; this.critChance = 5; break;
-                        case 3: this.hp = 60; this.maxHp = 60; this.minDmg = 12; this.maxDmg = 22; this.critChance = 6; break;
-                        case 4: this.hp = 70; this.maxHp = 70; this.minDmg = 15; this.maxDmg = 25; this.critChance = 8; break;
+                        case (int)global::DelveDeeper.MonsterSaturationType.LIGHT: this.hp = 30; this.maxHp = 30; this.minDmg = 6; this.maxDmg = 16; this.critChance = 3; break;
+                        case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM: this.hp = 40; this.maxHp = 40; this.minDmg = 8; this.maxDmg = 18; this.critChance = 4; break;
+                        case (int)global::DelveDeeper.MonsterSaturationType.HEAVY: this.hp = 50; this.maxHp = 50; this.minDmg = 10; this.maxDmg = 20; this.critChance = 5; break;
+                        case (int)global::DelveDeeper.MonsterSaturationType.INSANE: this.hp = 60; this.maxHp = 60; this.minDmg = 12; this.maxDmg = 22; this.critChance = 6; break;
+                        case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE: this.hp = 70; this.maxHp = 70; this.minDmg = 15; this.maxDmg = 25; this.critChance = 8; break;
                     }                    
 
                     break;
@@ -494,11 +494,11 @@ namespace DelveDeeper.Monsters
 
                     switch (monsterSaturation)
                     {
-                        case 0: this.hp = 50; this.maxHp = 50; this.minDmg = 10; this.maxDmg = 30; this.critChance = 10; break;
-                        case 1: this.hp = 55; this.maxHp = 55; this.minDmg = 15; this.maxDmg = 35; this.critChance = 12; break;
-                        case 2: this.hp = 65; this.maxHp = 65; this.minDmg = 20; this.maxDmg = 45; this.critChance = 14; break;
-                        case 3: this.hp = 75; this.maxHp = 75; this.minDmg = 25; this.maxDmg = 50; this.critChance = 17; break;
-                        case 4: this.hp = 85; this.maxHp = 85; this.minDmg = 30; this.maxDmg = 60; this.critChance = 20; break;
+                        case (int)global::DelveDeeper.MonsterSaturationType.LIGHT: this.hp = 50; this.maxHp = 50; this.minDmg = 10; this.maxDmg = 30; this.critChance = 10; break;
+                        case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM: this.hp = 55; this.maxHp = 55; this.minDmg = 15; this.maxDmg = 35; this.critChance = 12; break;
+                        case (int)global::DelveDeeper.MonsterSaturationType.HEAVY: this.hp = 65; this.maxHp = 65; this.minDmg = 20; this.maxDmg = 45; this.critChance = 14; break;
+                        case (int)global::DelveDeeper.MonsterSaturationType.INSANE: this.hp = 75; this.maxHp = 75; this.minDmg = 25; this.maxDmg = 50; this.critChance = 17; break;
+                        case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE: this.hp = 85; this.maxHp = 85; this.minDmg = 30; this.maxDmg = 60; this.critChance = 20; break;
                     }                    
 
                     break;

@@ -357,7 +357,7 @@ namespace DelveDeeper.Monsters
 
                         switch (monsterSaturation)
                         {
-                            case 0:
+                            case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                                 this.hp = 10;
                                 this.maxHp = 10;
                                 this.minDmg = 3;
@@ -365,7 +365,7 @@ namespace DelveDeeper.Monsters
                                 this.critChance = 15;
                                 break;
 
-                            case 1:
+                            case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                                 this.hp = 12;
                                 this.maxHp = 12;
                                 this.minDmg = 4;
@@ -373,7 +373,7 @@ namespace DelveDeeper.Monsters
                                 this.critChance = 18;
                                 break;
 
-                            case 2:
+                            case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                                 this.hp = 15;
                                 this.maxHp = 15;
                                 this.minDmg = 5;
@@ -381,7 +381,7 @@ namespace DelveDeeper.Monsters
                                 this.critChance = 20;
                                 break;
 
-                            case 3:
+                            case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                                 this.hp = 18;
                                 this.maxHp = 18;
                                 this.minDmg = 6;
@@ -389,7 +389,7 @@ namespace DelveDeeper.Monsters
                                 this.critChance = 23;
                                 break;
 
-                            case 4:
+                            case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                                 this.hp = 20;
                                 this.maxHp = 20;
                                 this.minDmg = 7;
@@ -415,7 +415,7 @@ namespace DelveDeeper.Monsters
 
                         switch (monsterSaturation)
                         {
-                            case 0:
+                            case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                                 this.hp = 10;
                                 this.maxHp = 10;
                                 this.minDmg = 8;
@@ -423,7 +423,7 @@ namespace DelveDeeper.Monsters
                                 this.critChance = 20;
                                 break;
 
-                            case 1:
+                            case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                                 this.hp = 12;
                                 this.maxHp = 12;
                                 this.minDmg = 9;
@@ -431,7 +431,7 @@ namespace DelveDeeper.Monsters
                                 this.critChance = 23;
                                 break;
 
-                            case 2:
+                            case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                                 this.hp = 15;
                                 this.maxHp = 15;
                                 this.minDmg = 10;
@@ -439,7 +439,7 @@ namespace DelveDeeper.Monsters
                                 this.critChance = 25;
                                 break;
 
-                            case 3:
+                            case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                                 this.hp = 18;
                                 this.maxHp = 18;
                                 this.minDmg = 11;
@@ -447,7 +447,7 @@ namespace DelveDeeper.Monsters
                                 this.critChance = 28;
                                 break;
 
-                            case 4:
+                            case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                                 this.hp = 20;
                                 this.maxHp = 20;
                                 this.minDmg = 12;
@@ -474,35 +474,35 @@ namespace DelveDeeper.Monsters
 
                         switch (monsterSaturation)
                         {
-                            case 0:
+                            case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                                 this.hp = 40;
                                 this.maxHp = 40;
                                 this.minDmg = 15;
                                 this.maxDmg = 30;
                                 this.critChance = 25;
                                 break;
-                            case 1:
+                            case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                                 this.hp = 45;
                                 this.maxHp = 45;
                                 this.minDmg = 18;
                                 this.maxDmg = 35;
                                 this.critChance = 28;
                                 break;
-                            case 2:
+                            case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                                 this.hp = 50;
                                 this.maxHp = 50;
                                 this.minDmg = 20;
                                 this.maxDmg = 40;
                                 this.critChance = 30;
                                 break;
-                            case 3:
+                            case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                                 this.hp = 55;
                                 this.maxHp = 55;
                                 this.minDmg = 23;
                                 this.maxDmg = 45;
                                 this.critChance = 33;
                                 break;
-                            case 4:
+                            case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                                 this.hp = 60;
                                 this.maxHp = 60;
                                 this.minDmg = 25;

@@ -276,35 +276,35 @@ namespace DelveDeeper.Monsters
 
                     switch (monsterSaturation)
                     {
-                        case 0:
+                        case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                             hp = 90;
                             maxHp = 90;
                             minDmg = 35;
                             maxDmg = 85;
                             critChance = 10;
                             break;
-                        case 1:
+                        case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                             hp = 110;
                             maxHp = 110;
                             minDmg = 45;
                             maxDmg = 95;
                             critChance = 15;
                             break;
-                        case 2:
+                        case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                             hp = 130;
                             maxHp = 130;
                             minDmg = 55;
                             maxDmg = 105;
                             critChance = 20;
                             break;
-                        case 3:
+                        case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                             hp = 150;
                             maxHp = 150;
                             minDmg = 65;
                             maxDmg = 115;
                             critChance = 25;
                             break;
-                        case 4:
+                        case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                             hp = 210;
                             maxHp = 210;
                             minDmg = 80;

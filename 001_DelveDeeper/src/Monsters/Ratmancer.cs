@@ -357,35 +357,35 @@ namespace DelveDeeper.Monsters
                     isVisable = true;
                     switch (monsterSaturation)
                     {
-                        case 0: //0 - 19 Saturation
+                        case (int)global::DelveDeeper.MonsterSaturationType.LIGHT: //0 - 19 Saturation
                             hp = 80;
                             maxHp = 80;
                             minDmg = 1;
                             maxDmg = 23;
                             critChance = 8;
                             break;
-                        case 1://20 - 39 Saturation
+                        case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM://20 - 39 Saturation
                             hp = 90;
                             maxHp = 90;
                             minDmg = 1;
                             maxDmg = 28;
                             critChance = 10;
                             break;
-                        case 2://40 - 59 Saturation
+                        case (int)global::DelveDeeper.MonsterSaturationType.HEAVY://40 - 59 Saturation
                             hp = 100;
                             maxHp = 100;
                             minDmg = 1;
                             maxDmg = 33;
                             critChance = 12;
                             break;
-                        case 3://60 - 79 Saturation
+                        case (int)global::DelveDeeper.MonsterSaturationType.INSANE://60 - 79 Saturation
                             hp = 120;
                             maxHp = 120;
                             minDmg = 1;
                             maxDmg = 35;
                             critChance = 14;
                             break;
-                        case 4://80 - 100 Saturation
+                        case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE://80 - 100 Saturation
                             hp = 150;
                             maxHp = 150;
                             minDmg = 1;
@@ -407,35 +407,35 @@ namespace DelveDeeper.Monsters
                     isVisable = true;
                     switch (monsterSaturation)
                     {
-                        case 0: //0 - 19 Saturation
+                        case (int)global::DelveDeeper.MonsterSaturationType.LIGHT: //0 - 19 Saturation
                             hp = 100;
                             maxHp = 100;
                             minDmg = 1;
                             maxDmg = 30;
                             critChance = 12;
                             break;
-                        case 1://20 - 39 Saturation
+                        case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM://20 - 39 Saturation
                             hp = 110;
                             maxHp = 110;
                             minDmg = 1;
                             maxDmg = 35;
                             critChance = 14;
                             break;
-                        case 2://40 - 59 Saturation
+                        case (int)global::DelveDeeper.MonsterSaturationType.HEAVY://40 - 59 Saturation
                             hp = 120;
                             maxHp = 120;
                             minDmg = 1;
                             maxDmg = 40;
                             critChance = 16;
                             break;
-                        case 3://60 - 79 Saturation
+                        case (int)global::DelveDeeper.MonsterSaturationType.INSANE://60 - 79 Saturation
                             hp = 140;
                             maxHp = 140;
                             minDmg = 1;
                             maxDmg = 45;
                             critChance = 18;
                             break;
-                        case 4://80 - 100 Saturation
+                        case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE://80 - 100 Saturation
                             hp = 175;
                             maxHp = 175;
                             minDmg = 1;

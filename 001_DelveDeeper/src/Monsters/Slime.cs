@@ -366,35 +366,35 @@ namespace DelveDeeper.Monsters
                     {
                         default: //Note that default should hopefully never be run since we should catch it before this in CombatHelper
                             break;
-                        case 0:
+                        case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                             this.hp = 10;
                             this.maxHp = 10;
                             this.minDmg = 1;
                             this.maxDmg = 8;
                             this.critChance = 1;
                             break;
-                        case 1:
+                        case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                             this.hp = 12;
                             this.maxHp = 12;
                             this.minDmg = 1;
                             this.maxDmg = 9;
                             this.critChance = 2;
                             break;
-                        case 2:
+                        case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                             this.hp = 15;
                             this.maxHp = 15;
                             this.minDmg = 1;
                             this.maxDmg = 10;
                             this.critChance = 3;
                             break;
-                        case 3:
+                        case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                             this.hp = 18;
                             this.maxHp = 18;
                             this.minDmg = 1;
                             this.maxDmg = 11;
                             this.critChance = 4;
                             break;
-                        case 4:
+                        case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                             this.hp = 20;
                             this.maxHp = 20;
                             this.minDmg = 1;
@@ -419,35 +419,35 @@ namespace DelveDeeper.Monsters
                     {
                         default: //Note that default should hopefully never be run since we should catch it before this in CombatHelper
                             break;
-                        case 0:
+                        case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                             this.hp = 15;
                             this.maxHp = 15;
                             this.minDmg = 2;
                             this.maxDmg = 10;
                             this.critChance = 2;
                             break;
-                        case 1:
+                        case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                             this.hp = 18;
                             this.maxHp = 18;
                             this.minDmg = 2;
                             this.maxDmg = 11;
                             this.critChance = 3;
                             break;
-                        case 2:
+                        case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                             this.hp = 20;
                             this.maxHp = 20;
                             this.minDmg = 2;
                             this.maxDmg = 12;
                             this.critChance = 4;
                             break;
-                        case 3:
+                        case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                             this.hp = 22;
                             this.maxHp = 22;
                             this.minDmg = 2;
                             this.maxDmg = 14;
                             this.critChance = 5;
                             break;
-                        case 4:
+                        case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                             this.hp = 25;
                             this.maxHp = 25;
                             this.minDmg = 2;
@@ -471,35 +471,35 @@ namespace DelveDeeper.Monsters
                     {
                         default: //Note that default should hopefully never be run since we should catch it before this in CombatHelper
                             break;
-                        case 0:
+                        case (int)global::DelveDeeper.MonsterSaturationType.LIGHT:
                             this.hp = 30;
                             this.maxHp = 30;
                             this.minDmg = 10;
                             this.maxDmg = 30;
                             this.critChance = 2;
                             break;
-                        case 1:
+                        case (int)global::DelveDeeper.MonsterSaturationType.MEDIUM:
                             this.hp = 35;
                             this.maxHp = 35;
                             this.minDmg = 12;
                             this.maxDmg = 33;
                             this.critChance = 3;
                             break;
-                        case 2:
+                        case (int)global::DelveDeeper.MonsterSaturationType.HEAVY:
                             this.hp = 40;
                             this.maxHp = 40;
                             this.minDmg = 15;
                             this.maxDmg = 35;
                             this.critChance = 4;
                             break;
-                        case 3:
+                        case (int)global::DelveDeeper.MonsterSaturationType.INSANE:
                             this.hp = 50;
                             this.maxHp = 50;
                             this.minDmg = 18;
                             this.maxDmg = 38;
                             this.critChance = 5;
                             break;
-                        case 4:
+                        case (int)global::DelveDeeper.MonsterSaturationType.OVERLYINSANE:
                             this.hp = 60;
                             this.maxHp = 60;
                             this.minDmg = 20;
