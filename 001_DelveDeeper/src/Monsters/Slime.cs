@@ -350,7 +350,7 @@ namespace DelveDeeper.Monsters
         {
             switch (incSlimeType)
             {
-                case 1://GREEN
+                case (int)SlimeType.GREEN:
                     this.slimeType = SlimeType.GREEN;
                     this.move = 1;
                     this.movesRemaining = 1;
@@ -405,7 +405,7 @@ namespace DelveDeeper.Monsters
 
                     break;
 
-                case 2://BLUE
+                case (int)SlimeType.BLUE:
                     this.slimeType = SlimeType.BLUE;
                     this.move = 1;
                     this.movesRemaining = 1;
@@ -457,7 +457,7 @@ namespace DelveDeeper.Monsters
                     }
                     break;
 
-                case 3://RED
+                case (int)SlimeType.RED:
                     this.slimeType = SlimeType.RED;
                     this.move = 2;
                     this.movesRemaining = 2;
