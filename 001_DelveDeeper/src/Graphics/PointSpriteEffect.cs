@@ -120,7 +120,7 @@ namespace DelveDeeper.Graphics
         {
             origin = incOrigin;
             rate = incVelocity;
-            if (incFacing == 1)
+            if (incFacing == (int)Dwarf.Facing.RIGHT)
             {
                 isFacingRight = true;
             }
