@@ -797,15 +797,15 @@ namespace DelveDeeper.GamePhases
                     break;
                 case PauseMode.CONFIRM_ABANDON:
                     {
-                        // The yes box maps to CANCEL and the no box to ACCEPT, and the same
-                        // pairing is used for the clicks below. A click in the yes box goes back
-                        // to the pause menu. Only SELECT or a click in the no box, with ACCEPT
+                        // The yes box maps to ACCEPT and the no box to CANCEL, and the same
+                        // pairing is used for the clicks below. A click in the no box goes back
+                        // to the pause menu. Only SELECT or a click in the yes box, with ACCEPT
                         // highlighted, carries out the action.
                         if (this.currMouseY != this.prevMouseY || this.currMouseX != this.prevMouseX)
                         {
-                            if (this.yesBounds.Contains(this.game.cursor.GetLocation()))
+                            if (this.noBounds.Contains(this.game.cursor.GetLocation()))
                                 this.currMouseOver = MouseOverMode.CANCEL;
-                            else if (this.noBounds.Contains(this.game.cursor.GetLocation()))
+                            else if (this.yesBounds.Contains(this.game.cursor.GetLocation()))
                                 this.currMouseOver = MouseOverMode.ACCEPT;
                         }
                         if (this.delayCursor)
@@ -832,7 +832,7 @@ namespace DelveDeeper.GamePhases
                                 else this.currMouseOver = MouseOverMode.CANCEL;
 
                             }
-                            if (handler.IsCommandActive(Command.CANCEL) || (this.yesBounds.Contains(this.game.cursor.GetLocation()) && this.game.mouseState.LeftButton == ButtonState.Pressed && !this.delayCursor))
+                            if (handler.IsCommandActive(Command.CANCEL) || (this.noBounds.Contains(this.game.cursor.GetLocation()) && this.game.mouseState.LeftButton == ButtonState.Pressed && !this.delayCursor))
                             {
                                 this.delayCursor = true;
                                 this.previousCursorGT = this.game.curTime;
@@ -840,7 +840,7 @@ namespace DelveDeeper.GamePhases
                                 this.pauseMode = PauseMode.MENU;
                             }
                             
-                            if (handler.IsCommandActive(Command.SELECT) || (this.noBounds.Contains(this.game.cursor.GetLocation()) && this.game.mouseState.LeftButton == ButtonState.Pressed && !this.delayCursor))
+                            if (handler.IsCommandActive(Command.SELECT) || (this.yesBounds.Contains(this.game.cursor.GetLocation()) && this.game.mouseState.LeftButton == ButtonState.Pressed && !this.delayCursor))
                             {
                                 if (this.currMouseOver == MouseOverMode.ACCEPT)
                                 {
@@ -869,9 +869,9 @@ namespace DelveDeeper.GamePhases
                     {
                         if (this.currMouseY != this.prevMouseY || this.currMouseX != this.prevMouseX)
                         {
-                            if (this.yesBounds.Contains(this.game.cursor.GetLocation()))
+                            if (this.noBounds.Contains(this.game.cursor.GetLocation()))
                                 this.currMouseOver = MouseOverMode.CANCEL;
-                            else if(this.noBounds.Contains(this.game.cursor.GetLocation()))
+                            else if(this.yesBounds.Contains(this.game.cursor.GetLocation()))
                                 this.currMouseOver = MouseOverMode.ACCEPT;
                         }
                         if (this.delayCursor)
@@ -897,7 +897,7 @@ namespace DelveDeeper.GamePhases
 
                             }
                             if (handler.IsCommandActive(Command.CANCEL) || 
-                                (this.yesBounds.Contains( this.game.cursor.GetLocation()) && 
+                                (this.noBounds.Contains( this.game.cursor.GetLocation()) && 
                                 this.game.mouseState.LeftButton == ButtonState.Pressed && !this.delayCursor))
                             {
                                 this.delayCursor = true;
@@ -905,7 +905,7 @@ namespace DelveDeeper.GamePhases
                                 Sound.MenuSounds.Cancel.Play();
                                 this.pauseMode = PauseMode.MENU;
                             }
-                            if (handler.IsCommandActive(Command.SELECT) || (this.noBounds.Contains(this.game.cursor.GetLocation()) &&
+                            if (handler.IsCommandActive(Command.SELECT) || (this.yesBounds.Contains(this.game.cursor.GetLocation()) &&
                                 this.game.mouseState.LeftButton == ButtonState.Pressed && !this.delayCursor))
                             {
                                 if (this.currMouseOver == MouseOverMode.ACCEPT)

@@ -1080,9 +1080,9 @@ namespace DelveDeeper.GamePhases
                         (game.TitleSafeArea.Width - textCenter5.X) / 2 + (textCenter5.X - textCenter4.X) + game.TitleSafeArea.Left,
                         (verticalOffset) + textCenter1.Y + textCentor2.Y + verticalSpacer);
 
-                    noBounds = new Rectangle((int)trueOrigin3.X, (int)trueOrigin3.Y,
+                    yesBounds = new Rectangle((int)trueOrigin3.X, (int)trueOrigin3.Y,
                         (int)textCenter3.X, (int)textCenter3.Y);
-                    yesBounds = new Rectangle((int)trueOrigin4.X, (int)trueOrigin4.Y,
+                    noBounds = new Rectangle((int)trueOrigin4.X, (int)trueOrigin4.Y,
                         (int)textCenter4.X, (int)textCenter4.Y);
 
                     spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
@@ -1137,9 +1137,9 @@ namespace DelveDeeper.GamePhases
                         (game.TitleSafeArea.Width - textCenter5.X) / 2 + (textCenter5.X - textCenter4.X) + game.TitleSafeArea.Left,
                         (verticalOffset) + textCenter1.Y + textCentor2.Y + verticalSpacer);
 
-                    noBounds = new Rectangle((int)trueOrigin3.X, (int)trueOrigin3.Y,
+                    yesBounds = new Rectangle((int)trueOrigin3.X, (int)trueOrigin3.Y,
                         (int)textCenter3.X, (int)textCenter3.Y);
-                    yesBounds = new Rectangle((int)trueOrigin4.X, (int)trueOrigin4.Y,
+                    noBounds = new Rectangle((int)trueOrigin4.X, (int)trueOrigin4.Y,
                         (int)textCenter4.X, (int)textCenter4.Y);
 
                     spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
