@@ -70,41 +70,41 @@ namespace DelveDeeper.GamePhases
             switch (dwarfAIMode)
             {
                 case InputMode.CAMPSELECT:
-                    int currentPlayerIndex = playerData.UpdateCampSelect(this, miningCamps);
-                    if (currentPlayerIndex != -1)
+                    int campIndex = playerData.UpdateCampSelect(this, miningCamps);
+                    if (campIndex != -1)
                     {
                         // A mining camp covers three hexes, and all three become owned by the
                         // player who claimed it.
                         for (int i = 0; i < 3; i++)
                         {
-                            map.playableHexes[miningCamps[currentPlayerIndex].MapIndices[i]].Owner = playerData.GetCurrentPlayer();
+                            map.playableHexes[miningCamps[campIndex].MapIndices[i]].Owner = playerData.GetCurrentPlayer();
                         }
 
                         // Texture indices 2 to 5 give the camp its claimed look in the player's
                         // colour.
                         if (currentPlayer == PlayerColor.RED)
                         {
-                            miningCamps[currentPlayerIndex].SetTextureIndex(2, game.GraphicsDevice, PlayerColor.RED);
+                            miningCamps[campIndex].SetTextureIndex(2, game.GraphicsDevice, PlayerColor.RED);
                         }
                         else if (currentPlayer == PlayerColor.BLUE)
                         {
-                            miningCamps[currentPlayerIndex].SetTextureIndex(3, game.GraphicsDevice, PlayerColor.BLUE);
+                            miningCamps[campIndex].SetTextureIndex(3, game.GraphicsDevice, PlayerColor.BLUE);
                         }
                         else if (currentPlayer == PlayerColor.GREEN)
                         {
-                            miningCamps[currentPlayerIndex].SetTextureIndex(4, game.GraphicsDevice, PlayerColor.GREEN);
+                            miningCamps[campIndex].SetTextureIndex(4, game.GraphicsDevice, PlayerColor.GREEN);
                         }
                         else if (currentPlayer == PlayerColor.YELLOW)
                         {
-                            miningCamps[currentPlayerIndex].SetTextureIndex(5, game.GraphicsDevice, PlayerColor.YELLOW);
+                            miningCamps[campIndex].SetTextureIndex(5, game.GraphicsDevice, PlayerColor.YELLOW);
                         }
 
                         // The camera is centred on the camp's third hex at the zoomed-out depth.
                         // It is held there for 1.5 seconds so the claim can be seen before the
                         // next player acts.
-                        camera.Position = new Vector3(map.playableHexes[miningCamps[currentPlayerIndex].MapIndices[2]].Center.X,
+                        camera.Position = new Vector3(map.playableHexes[miningCamps[campIndex].MapIndices[2]].Center.X,
                             camera.DEPTH_OUT,
-                            map.playableHexes[miningCamps[currentPlayerIndex].MapIndices[2]].Center.Z);
+                            map.playableHexes[miningCamps[campIndex].MapIndices[2]].Center.Z);
                         this.holdCamLoc = camera.Position;
                         this.holdCamLength = 1500;
                         this.previousGT = gameTime.TotalGameTime.TotalMilliseconds;
