@@ -765,23 +765,23 @@ namespace DelveDeeper.GamePhases
         /// Modifies the position of the camera when a thumbstick on the controller is moved with an amount
         /// proportional to the amount of magnitude in the motion and the camera's current height
         /// </summary>
-        /// <param name="leftthumb">Combination of the displacements of the X and Z axes of the thumbstick
+        /// <param name="thumbstick">Combination of the displacements of the X and Z axes of the thumbstick
         /// (each on a range of -1 to 1)</param>
         /// <remarks>The X displacement moves the camera in the X-direction and the Y displacement
         /// moves it in the -Z direction
         /// </remarks>
-        private bool MoveCameraByThumbstick(Vector2 leftthumb)
+        private bool MoveCameraByThumbstick(Vector2 thumbstick)
         {
             // This returns false when the camera moved and true when the stick was idle, which is
             // the reverse of MoveCameraByKeyboard.
-            if (leftthumb.Length() != 0)
+            if (thumbstick.Length() != 0)
             {
                 this.isCentered = false;
                 //camera movement always needs to be slowed down top-down view by some proprtion of the height
                 this.camera.Position += new Vector3(
-                    leftthumb.X * (this.camera.Position.Y / 45),
+                    thumbstick.X * (this.camera.Position.Y / 45),
                     0,
-                    -leftthumb.Y * (this.camera.Position.Y / 45));
+                    -thumbstick.Y * (this.camera.Position.Y / 45));
                 return false;
             }
             return true;
