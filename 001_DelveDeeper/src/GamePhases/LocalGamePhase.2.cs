@@ -189,7 +189,7 @@ namespace DelveDeeper.GamePhases
                         // independent-axes dead zones. An AI player keeps handler 0 and an empty
                         // GamePadState.
                         var curHandler = this.game.handlers[0];
-                        bool success = true;
+                        bool useGamePad = true;
                         GamePadState stateInput = new GamePadState();
                         if (this.playerData.GetCurrentPlayerObject() != null && this.playerData.GetCurrentPlayerObject().isHuman)
                         {
@@ -216,12 +216,12 @@ namespace DelveDeeper.GamePhases
 
 
                         // A current player that is not on a gamepad uses handler 4 for keyboard
-                        // and mouse. success = false sends input to ProcessKeyboardMouseInput
+                        // and mouse. useGamePad = false sends input to ProcessKeyboardMouseInput
                         // instead of ProcessInput.
                         if (this.playerData.GetCurrentPlayerObject() != null && !this.playerData.players[this.playerData.CurrentPlayer].isGamePad)
                         {
                             curHandler = this.game.handlers[4];
-                            success = false;
+                            useGamePad = false;
                         }
                         // End game takes over the whole frame. The end screen is built and the
                         // music is stopped only once, the first time through. After that only
@@ -274,19 +274,19 @@ namespace DelveDeeper.GamePhases
                         }
                         #region input processing
                         
-                        // Both branches share the same mode and flag tests, and success alone
+                        // Both branches share the same mode and flag tests, and useGamePad alone
                         // picks gamepad or keyboard/mouse input. Input is ignored during camera
                         // auto-move, combat resolution, dwarf AI, end-of-turn maintenance,
                         // tutorial pauses, and while the game window is inactive.
                         if (!this.cameraAutoMove && this.inputMode != InputMode.COMBATRESOULITON && this.inputMode != InputMode.DWARFAI && this.inputMode != InputMode.EOT_MAINTENENCE_MINE && this.inputMode != InputMode.EOT_MAINTENENCE_SCORE_CAMP
                             && this.inputMode != InputMode.EOT_MAINTENENCE_SCORE_BANK && this.inputMode != InputMode.EOT_MAINTENENCE_LANTERN
-                            && this.acceptMoveInput && success != false && !this.pauseInputForPopUps && this.game.IsActive)
+                            && this.acceptMoveInput && useGamePad != false && !this.pauseInputForPopUps && this.game.IsActive)
                         {
                             ProcessInput(gameTime, stateInput, curHandler);
                         }
                         else if(!this.cameraAutoMove && this.inputMode != InputMode.COMBATRESOULITON && this.inputMode != InputMode.DWARFAI && this.inputMode != InputMode.EOT_MAINTENENCE_MINE && this.inputMode != InputMode.EOT_MAINTENENCE_SCORE_CAMP
                             && this.inputMode != InputMode.EOT_MAINTENENCE_SCORE_BANK && this.inputMode != InputMode.EOT_MAINTENENCE_LANTERN
-                            && this.acceptMoveInput && !success && !this.pauseInputForPopUps && this.game.IsActive)
+                            && this.acceptMoveInput && !useGamePad && !this.pauseInputForPopUps && this.game.IsActive)
                         {
                         
                             ProcessKeyboardMouseInput(gameTime,curHandler);
