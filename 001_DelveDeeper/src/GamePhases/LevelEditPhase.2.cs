@@ -77,7 +77,7 @@ namespace DelveDeeper.GamePhases
             dd = incGame;
             levelEditHexes = new List<LevelEditHex>();
             upperLeft = new Point(0,0);
-            len = new LevelEditNavagator(dd);
+            navigator = new LevelEditNavagator(dd);
 
             // do our height width things for the grid
             width = 20; height = 15;

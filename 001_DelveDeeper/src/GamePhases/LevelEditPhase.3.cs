@@ -101,14 +101,14 @@ namespace DelveDeeper.GamePhases {
                     // The navigator gets null for both arguments when nothing is selected, so it
                     // must tolerate an empty selection.
                     if (selectedHexId != -1)
-                        len.Update(levelEditHexes[selectedHexId], levelEditHexes);
+                        navigator.Update(levelEditHexes[selectedHexId], levelEditHexes);
                     else
-                        len.Update(null, null);
+                        navigator.Update(null, null);
 
                     // Once the navigator has switched itself off, the selection is dropped and
                     // SetUpPlayHexIds runs again, presumably to pick up changes made through the
                     // navigator.
-                    if (len.navigatorState == LevelEditNavagator.NavigatorState.NONE && selectedHexId != -1) {
+                    if (navigator.navigatorState == LevelEditNavagator.NavigatorState.NONE && selectedHexId != -1) {
                         levelEditHexes[selectedHexId].isSelected = false;
                         selectedHexId = -1;
                         SetUpPlayHexIds();

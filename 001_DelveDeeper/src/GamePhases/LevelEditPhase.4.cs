@@ -786,9 +786,9 @@ namespace DelveDeeper.GamePhases {
 			// The map name is drawn with no hover colour because it is not a button.
 			spriteBatch.DrawString(dd.tinyMenuFont, mapName, new Vector2(mapNameBounds.Left, newButtonBounds.Top + 5), Color.SaddleBrown);
 
-			// len is drawn after the menu bar and before any form, so it sits above the bar and
+			// navigator is drawn after the menu bar and before any form, so it sits above the bar and
 			// below the form overlay.
-			len.Draw(spriteBatch);
+			navigator.Draw(spriteBatch);
 
 			//MENU FORMS
 			if (formState != FormState.NONE) {

@@ -41,7 +41,7 @@ namespace DelveDeeper.GamePhases
         bool isEditingMapName, delayKeyboard, delayCursor;
         double previousCursorGt, previousKeyboardGt;
 
-        LevelEditNavagator len;
+        LevelEditNavagator navigator;
         Rectangle mainMenuBounds, newButtonBounds, saveButtonBounds, loadButtonBounds, quitButtonBounds, monsterPartyBounds, mapNameBounds;
 
         Rectangle newMapBounds, newMapAcceptBounds, newMapCancelBounds, newMapMapNameBounds, newMapMapDescriptionBounds;
