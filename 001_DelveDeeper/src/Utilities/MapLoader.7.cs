@@ -21,7 +21,7 @@ namespace DelveDeeper.Utilities
             // The base folder is the per-user local application data folder plus a "mapdata"
             // subfolder. For example, map "Hilltop" at Depth.STONE gives
             // <LocalApplicationData>\mapdata\Hilltop.mst.
-            string myDocuments = Path.Combine(Environment.GetFolderPath(
+            string mapDataFolder = Path.Combine(Environment.GetFolderPath(
                     Environment.SpecialFolder.LocalApplicationData), "mapdata");
             string filePath = "";
             // Each depth has its own file extension for the same map name: DIRT .mdi, STONE .mst,
@@ -33,16 +33,16 @@ namespace DelveDeeper.Utilities
                     // mapName goes into the file name unchanged, so it must be a valid file name.
                     // The names used below, with spaces and an apostrophe as in "Dragon's Gate",
                     // give names like "Dragon's Gate.mdi".
-                    filePath = Path.Combine(myDocuments, mapName + ".mdi");
+                    filePath = Path.Combine(mapDataFolder, mapName + ".mdi");
                     break;
                 case Depth.STONE:
-                    filePath = Path.Combine(myDocuments, mapName + ".mst");
+                    filePath = Path.Combine(mapDataFolder, mapName + ".mst");
                     break;
                 case Depth.DEEP:
-                    filePath = Path.Combine(myDocuments, mapName + ".mde");
+                    filePath = Path.Combine(mapDataFolder, mapName + ".mde");
                     break;
                 case Depth.SPECIAL:
-                    filePath = Path.Combine(myDocuments, mapName + ".mbo");
+                    filePath = Path.Combine(mapDataFolder, mapName + ".mbo");
                     break;
             }
 
