@@ -35,12 +35,12 @@ namespace DelveDeeper.Utilities
             List<Treasure> treasure = new List<Treasure>();
             try
             {
-                //Get our application data folder
-                String dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "mapdata\\" + mapName + ".t");
+                //Get the path of our treasure file in the application data folder
+                String filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "mapdata\\" + mapName + ".t");
                 
 
                 //Open our level file
-                FileStream fileStream = File.Open(dataFolder, FileMode.Open);
+                FileStream fileStream = File.Open(filePath, FileMode.Open);
 
                 //Create our serializer
                 XmlSerializer serializer = new XmlSerializer(typeof(List<Treasure>));
