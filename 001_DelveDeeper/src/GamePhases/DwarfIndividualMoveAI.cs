@@ -776,13 +776,13 @@ namespace DelveDeeper.GamePhases {
                     // IncrementalMovement are measured against it.
                     currentDestination = playableHexes[currentPath.nodes[0]].Center;
                     currentDirection = currentPath.directions[0];
-                    // These directions start by walking toward negative X, so they use animation
-                    // 3. All other directions use 2.
+                    // These directions start by walking toward negative X, so they use
+                    // RUNNING_LEFT. All other directions use RUNNING_RIGHT.
                     if ((currentDirection & Openings.LEFT) == Openings.LEFT || (currentDirection & Openings.UPPERLEFT) == Openings.UPPERLEFT || 
                         (currentDirection & Openings.LOWERRIGHT) == Openings.LOWERRIGHT)
-                        dwarf.SetAnimationType(3);
+                        dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     else
-                        dwarf.SetAnimationType(2);
+                        dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     // A move is spent only when a further hex is queued, not on the last step.
                     dwarf.MovesRemaining--;
                 }
@@ -830,9 +830,9 @@ namespace DelveDeeper.GamePhases {
             PlayerColor hexOwner = playableHexes[mapIndex].Owner;
             if (hexOwner != PlayerColor.NONE && hexOwner != dwarf.Owner)
             {
-                // The dwarf stops moving and switches to animation 1 for the fight.
+                // The dwarf stops moving and switches to the IDLE animation for the fight.
                 dwarf.Velocity = 0f;
-                dwarf.SetAnimationType(1);
+                dwarf.SetAnimationType((int)Dwarf.AnimationType.IDLE);
                 
                 for (int i = 0; i < combats.Count; i++)
                 {
@@ -956,8 +956,8 @@ namespace DelveDeeper.GamePhases {
             // Overshoot is clamped to the target X, so the later exact comparisons still match.
             if (currentDirection == Openings.RIGHT)
             {
-                dwarf.SetFacing(1);
-                dwarf.SetAnimationType(2);
+                dwarf.SetFacing((int)Dwarf.Facing.RIGHT);
+                dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                 origin.X += 5f;
                 dwarf.Velocity = 4f;
                 dwarf.Origin = origin;
@@ -970,8 +970,8 @@ namespace DelveDeeper.GamePhases {
             }
             else if (currentDirection == Openings.LEFT)
             {
-                dwarf.SetFacing(2);
-                dwarf.SetAnimationType(3);
+                dwarf.SetFacing((int)Dwarf.Facing.LEFT);
+                dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                 origin.X -= 5f;
                 dwarf.Velocity = -4f;
                 dwarf.Origin = origin;
@@ -993,7 +993,7 @@ namespace DelveDeeper.GamePhases {
                 // each phase snaps Z to centre + 12 or centre + 12 ± 300.
                 if (center.Z + 12f == origin.Z)
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 5f;
                     dwarf.Velocity = 4f;
                     dwarf.Origin = origin;
@@ -1009,7 +1009,7 @@ namespace DelveDeeper.GamePhases {
                 }
                 else if (center.Z + 12f - 300f == origin.Z)
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 5f;
                     dwarf.Velocity = -4f;
                     dwarf.Origin = origin;
@@ -1025,7 +1025,7 @@ namespace DelveDeeper.GamePhases {
                     // Phase 2 moves 2 X and 3.42857 Z per frame, which keeps the slope at
                     // RISE_COEFF. It snaps to the upper row and restores Y 0.5 once it gets there.
                     // Reaching the upper row from the stair takes about 300 / 3.43 ≈ 88 frames.
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 2f;
                     origin.Z -= 3.42857f;
                     dwarf.Velocity = 2f;
@@ -1045,7 +1045,7 @@ namespace DelveDeeper.GamePhases {
                 Vector3 center = playableHexes[dwarf.MapIndex].Center;
                 if (center.Z + 12f == origin.Z)
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 5f;
                     dwarf.Velocity = -4f;
                     dwarf.Origin = origin;
@@ -1061,7 +1061,7 @@ namespace DelveDeeper.GamePhases {
                 }
                 else if (center.Z + 12f - 300f == origin.Z)
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 5f;
                     dwarf.Velocity = 4f;
                     dwarf.Origin = origin;
@@ -1074,7 +1074,7 @@ namespace DelveDeeper.GamePhases {
                 }
                 else
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 2f;
                     origin.Z -= 3.42857f;
                     dwarf.Velocity = -2f;
@@ -1095,7 +1095,7 @@ namespace DelveDeeper.GamePhases {
                 Vector3 center = playableHexes[dwarf.MapIndex].Center;
                 if (center.Z + 12f == origin.Z)
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 5f;
                     dwarf.Velocity = 4f;
                     dwarf.Origin = origin;
@@ -1111,7 +1111,7 @@ namespace DelveDeeper.GamePhases {
                 }
                 else if (center.Z + 12f + 300f == origin.Z)
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 5f;
                     dwarf.Velocity = 4f;
                     dwarf.Origin = origin;
@@ -1124,7 +1124,7 @@ namespace DelveDeeper.GamePhases {
                 }
                 else
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 2f;
                     dwarf.Velocity = 2f;
                     origin.Z += 3.42857f;
@@ -1145,7 +1145,7 @@ namespace DelveDeeper.GamePhases {
                 Vector3 center = playableHexes[dwarf.MapIndex].Center;
                 if (center.Z + 12f == origin.Z)
                 {
-                    dwarf.SetAnimationType(2);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 5f;
                     dwarf.Velocity = 4f;
                     dwarf.Origin = origin;
@@ -1161,7 +1161,7 @@ namespace DelveDeeper.GamePhases {
                 }
                 else if (center.Z + 12f + 300f == origin.Z)
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 5f;
                     dwarf.Velocity = 4f;
                     dwarf.Origin = origin;
@@ -1174,7 +1174,7 @@ namespace DelveDeeper.GamePhases {
                 }
                 else
                 {
-                    dwarf.SetAnimationType(3);
+                    dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 2f;
                     dwarf.Velocity = -2f;
                     origin.Z += 3.42857f;
