@@ -1000,7 +1000,7 @@ namespace DelveDeeper.GamePhases {
                     if (origin.X >= center.X + 37.5f)
                     {
                         origin.X = center.X + 37.5f + 5f;
-                        origin.Z -= 8.571425f;
+                        origin.Z -= RISE_COEFF * 5;
                         origin.Y = 0.1f;
                         dwarf.Origin = origin;
                         dwarf.IsOnStairs = true;
@@ -1027,7 +1027,7 @@ namespace DelveDeeper.GamePhases {
                     // Reaching the upper row from the stair takes about 300 / 3.43 ≈ 88 frames.
                     dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 2f;
-                    origin.Z -= 3.42857f;
+                    origin.Z -= RISE_COEFF * 2;
                     dwarf.Velocity = 2f;
                     dwarf.Origin = origin;
                     if (origin.Z <= center.Z - 300f + 12f)
@@ -1052,7 +1052,7 @@ namespace DelveDeeper.GamePhases {
                     if (origin.X <= center.X - 37.5f)
                     {
                         origin.X = center.X - 37.5f - 5f;
-                        origin.Z -= 8.571425f;
+                        origin.Z -= RISE_COEFF * 5;
                         origin.Y = 0.1f;
                         dwarf.Origin = origin;
                         dwarf.IsOnStairs = true;
@@ -1076,7 +1076,7 @@ namespace DelveDeeper.GamePhases {
                 {
                     dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 2f;
-                    origin.Z -= 3.42857f;
+                    origin.Z -= RISE_COEFF * 2;
                     dwarf.Velocity = -2f;
                     dwarf.Origin = origin;
                     if (origin.Z <= center.Z - 300f + 12f)
@@ -1102,7 +1102,7 @@ namespace DelveDeeper.GamePhases {
                     if (origin.X <= center.X - 37.5f)
                     {
                         origin.X = center.X - 37.5f + 5f;
-                        origin.Z += 8.571425f;
+                        origin.Z += RISE_COEFF * 5;
                         origin.Y = 0.1f;
                         dwarf.Origin = origin;
                         dwarf.IsOnStairs = true;
@@ -1127,7 +1127,7 @@ namespace DelveDeeper.GamePhases {
                     dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_RIGHT);
                     origin.X += 2f;
                     dwarf.Velocity = 2f;
-                    origin.Z += 3.42857f;
+                    origin.Z += RISE_COEFF * 2;
                     dwarf.Origin = origin;
                     if (origin.Z >= center.Z + 300f + 12f)
                     {
@@ -1152,7 +1152,7 @@ namespace DelveDeeper.GamePhases {
                     if (origin.X >= center.X + 37.5f)
                     {
                         origin.X = center.X + 37.5f - 5f;
-                        origin.Z += 8.571425f;
+                        origin.Z += RISE_COEFF * 5;
                         origin.Y = 0.1f;
                         dwarf.Origin = origin;
                         dwarf.IsOnStairs = true;
@@ -1177,7 +1177,7 @@ namespace DelveDeeper.GamePhases {
                     dwarf.SetAnimationType((int)Dwarf.AnimationType.RUNNING_LEFT);
                     origin.X -= 2f;
                     dwarf.Velocity = -2f;
-                    origin.Z += 3.42857f;
+                    origin.Z += RISE_COEFF * 2;
                     dwarf.Origin = origin;
                     if (origin.Z >= center.Z + 300f + 12f)
                     {
