@@ -699,13 +699,13 @@ namespace DelveDeeper.GamePhases
                 {
                     switch ((int)relics[relicIndex].TextureLocX)
                     {
-                        case 1:
+                        case (int)Relic.ChestType.CHEAP:
                             DwarfMove.DustyGet.Play();
                             break;
-                        case 2:
+                        case (int)Relic.ChestType.NORMAL:
                             DwarfMove.NormalGet.Play();
                             break;
-                        case 3:
+                        case (int)Relic.ChestType.EXOTIC:
                             DwarfMove.EpicGet.Play();
                             break;
                     }
