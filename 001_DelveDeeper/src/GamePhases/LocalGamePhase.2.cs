@@ -291,7 +291,7 @@ namespace DelveDeeper.GamePhases
                         
                             ProcessKeyboardMouseInput(gameTime,curHandler);
                         }
-                        else if (!this.acceptMoveInput && this.curTime >= this.previousGT + 500)
+                        else if (!this.acceptMoveInput && this.curTime >= this.previousGT + MOVE_DELAY_LENGTH)
                         {
                             this.previousGT = this.curTime;
                             this.acceptMoveInput = true;
