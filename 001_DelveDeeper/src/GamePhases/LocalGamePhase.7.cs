@@ -460,7 +460,7 @@ namespace DelveDeeper.GamePhases
             // 804 = -3216, and a map 2 long gives exactly 0. The X bound leaves one extra tile
             // width past the last column.
             CAMERABOUNDSMAXX = TILE_WIDTH * map.Width + TILE_WIDTH;
-            CAMERABOUNDSMINZ = -402f * map.Length + 804f;
+            CAMERABOUNDSMINZ = -TILE_LENGTH * map.Length + 2 * TILE_LENGTH;
 
             // A fixed 16:9 aspect ratio is used whatever the window size.
             camera.Perspective(CAMERA_FOV, 16f / 9f, CAMERA_ZNEAR, CAMERA_ZFAR);

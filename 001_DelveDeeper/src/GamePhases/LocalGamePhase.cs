@@ -643,7 +643,7 @@ namespace DelveDeeper.GamePhases
                 // with Length 8, Z is StartDepth + 0.75 * 8 * -402 + 100.5 = StartDepth - 2311.5,
                 // and X is StartWidth + 3150.
                 camera.Position = new Vector3(map.StartWidth + 2975 +
-                    CAMERABOUNDSMINY, camera.DEPTH_NORMAL, map.StartDepth + 0.75f * map.Length * -402 + 402 / 4f);
+                    CAMERABOUNDSMINY, camera.DEPTH_NORMAL, map.StartDepth + 0.75f * map.Length * -TILE_LENGTH + TILE_LENGTH / 4f);
             }
             
 			isCentered = true;
