@@ -454,7 +454,7 @@ namespace DelveDeeper.GamePhases
                         // Only unowned camps can be taken. The owner is read from MapIndices[2],
                         // and all three hexes of the camp are then given to the player.
                         if (i == mouseTest &&
-                            (int)map.playableHexes[this.miningCamps[i].MapIndices[2]].Owner == 0)
+                            map.playableHexes[this.miningCamps[i].MapIndices[2]].Owner == PlayerColor.NONE)
                         {
                             Sound.Interface.CampSelect.Play();
                             //then this one's selected now

@@ -847,8 +847,8 @@ namespace DelveDeeper.GamePhases
                             {
                                 miningCampNum = i;
                                 // The camp under the cursor is tinted yellow when its hex has
-                                // owner value 0, and red otherwise.
-                                if ((int)map.playableHexes[selectedHex].Owner == 0)
+                                // owner NONE, and red otherwise.
+                                if (map.playableHexes[selectedHex].Owner == PlayerColor.NONE)
                                     miningCamps[i].effect.AmbientLightColor = new Vector3(1f, 1f, 0.25f);
                                 else
                                     miningCamps[i].effect.AmbientLightColor = Vector3.Right;
