@@ -146,8 +146,8 @@ namespace DelveDeeper.GamePhases
                         // equal to CAMERABOUNDSMINZ gives 0, and Z equal to 0 gives 100. If
                         // CAMERABOUNDSMINZ were -400, a camera at Z = -100 would give 100 * 300 /
                         // 400 = 75. The clamp keeps values outside those bounds in range.
-                        gameThemeLow.SetVariable("Depth", MathHelper.Clamp(100 * (float)(this.camera.Position.Z - CAMERABOUNDSMINZ) / (float)(-CAMERABOUNDSMINZ), 0, 100));
-                        gameThemeHigh.SetVariable("Depth", MathHelper.Clamp(100 * (float)(this.camera.Position.Z - CAMERABOUNDSMINZ) / (float)(-CAMERABOUNDSMINZ), 0, 100));
+                        gameThemeLow.SetVariable("Depth", MathHelper.Clamp(100 * (this.camera.Position.Z - CAMERABOUNDSMINZ) / (-CAMERABOUNDSMINZ), 0, 100));
+                        gameThemeHigh.SetVariable("Depth", MathHelper.Clamp(100 * (this.camera.Position.Z - CAMERABOUNDSMINZ) / (-CAMERABOUNDSMINZ), 0, 100));
 
                         #region monster loading
 

@@ -33,7 +33,7 @@ namespace DelveDeeper.GamePhases
 
             // A CurrentPlayer of -1 means no player. In that case AI selling is not switched on.
             // When it is switched on, the AI sell timer starts from the current time.
-            if (playerData.CurrentPlayer != -1 && !playerData.players[(int)playerData.CurrentPlayer].isHuman)
+            if (playerData.CurrentPlayer != -1 && !playerData.players[playerData.CurrentPlayer].isHuman)
             {
                 relicSell.isAiSell = true;
                 relicSell.PreviousAIGT = curTime;
@@ -915,7 +915,7 @@ namespace DelveDeeper.GamePhases
 
                     for (int u = 0; u < playerData.dwarves.Count; ++u)
                     {
-                        if ((int)map.playableHexes[miningCamps[k].MapIndices[0]].Owner == (int)playerData.dwarves[u].Owner)
+                        if (map.playableHexes[miningCamps[k].MapIndices[0]].Owner == playerData.dwarves[u].Owner)
                         {
                             playerData.dwarves[u].Init(game.GraphicsDevice, game.Content, game);
                             playerData.dwarves[u].homeBaseMapIndex = miningCamps[k].MapIndices[2];
@@ -983,12 +983,12 @@ namespace DelveDeeper.GamePhases
             int dwarfIndex = 0;
             for (int i = 0; i < playerData.dwarves.Count; ++i)
             {
-                if ((int)playerData.dwarves[i].Owner == (int)playerData.GetCurrentPlayer())
+                if (playerData.dwarves[i].Owner == playerData.GetCurrentPlayer())
                 {
                     // The menu value counts from 0 within the current player's dwarves.
                     // dwarfMenu_callback turns it back into a global index by adding five times
                     // the player number.
-                    dwarfMenu.AddItem((string)playerData.dwarves[i].Name, new MenuHandler(dwarfMenu_callback), dwarfIndex);
+                    dwarfMenu.AddItem(playerData.dwarves[i].Name, new MenuHandler(dwarfMenu_callback), dwarfIndex);
                     ++dwarfIndex;
                 }
             }
@@ -1001,7 +1001,7 @@ namespace DelveDeeper.GamePhases
         /// </summary>
         private void dwarfMenu_callback(Object dwarfIndex)
         {
-            int offSet = 5 * (int)playerData.CurrentPlayer;
+            int offSet = 5 * playerData.CurrentPlayer;
             int index = (int)dwarfIndex;
 
             Dwarf d = playerData.dwarves[offSet + index];
