@@ -258,42 +258,42 @@ namespace DelveDeeper.GamePhases {
             /* 00 */ measureString = dd.menuFont.MeasureString(creditStrings[0]);
             // The first line starts exactly at the viewport height, just out of view, and scrolls
             // in from there.
-            delveDeeperDevelopmentTeamBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), dd.Viewport.Height, (int)measureString.X, (int)measureString.Y);
+            delveDeeperDevelopmentTeamBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), dd.Viewport.Height, (int)measureString.X, (int)measureString.Y);
             /* 01 */ measureString = dd.menuFont.MeasureString(creditStrings[1]);
             // Lines in a group are 10 pixels apart; a new group starts 80 pixels below the
             // previous one.
-            delveDeeperDevelopmentTeamBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), delveDeeperDevelopmentTeamBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            delveDeeperDevelopmentTeamBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), delveDeeperDevelopmentTeamBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 02 */ measureString = dd.menuFont.MeasureString(creditStrings[2]);
-            leadDeveloperBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), delveDeeperDevelopmentTeamBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
+            leadDeveloperBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), delveDeeperDevelopmentTeamBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
             /* 03 */ measureString = dd.menuFont.MeasureString(creditStrings[3]);
-            leadDeveloperBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), leadDeveloperBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            leadDeveloperBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), leadDeveloperBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 04 */ measureString = dd.menuFont.MeasureString(creditStrings[4]);
-            artAndArtDirectionBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), leadDeveloperBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
+            artAndArtDirectionBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), leadDeveloperBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
             /* 05 */ measureString = dd.menuFont.MeasureString(creditStrings[5]);
-            artAndArtDirectionBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), artAndArtDirectionBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            artAndArtDirectionBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), artAndArtDirectionBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 06 */ measureString = dd.menuFont.MeasureString(creditStrings[6]);
-            supportingDevelopmentBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), artAndArtDirectionBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
+            supportingDevelopmentBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), artAndArtDirectionBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
             /* 07 */ measureString = dd.menuFont.MeasureString(creditStrings[7]);
-            supportingDevelopmentBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), supportingDevelopmentBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            supportingDevelopmentBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), supportingDevelopmentBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 08 */ measureString = dd.menuFont.MeasureString(creditStrings[8]);
-            musicBoundsBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), supportingDevelopmentBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
+            musicBoundsBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), supportingDevelopmentBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
             /* 09 */ measureString = dd.menuFont.MeasureString(creditStrings[9]);
-            musicBoundsBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), musicBoundsBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            musicBoundsBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), musicBoundsBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 10 */ measureString = dd.menuFont.MeasureString(creditStrings[10]);
-            musicBoundsBounds[2] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), musicBoundsBounds[1].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            musicBoundsBounds[2] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), musicBoundsBounds[1].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 11 */ measureString = dd.menuFont.MeasureString(creditStrings[11]);
-            soundEngineeringBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), musicBoundsBounds[2].Bottom + 80, (int)measureString.X, (int)measureString.Y);
+            soundEngineeringBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), musicBoundsBounds[2].Bottom + 80, (int)measureString.X, (int)measureString.Y);
             /* 12 */ measureString = dd.menuFont.MeasureString(creditStrings[12]);
-            soundEngineeringBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), soundEngineeringBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            soundEngineeringBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), soundEngineeringBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 13+ */ measureString = dd.menuFont.MeasureString(creditStrings[13]);
-            betaTestersBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), soundEngineeringBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
+            betaTestersBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), soundEngineeringBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
             /* 13+ */ measureString = dd.menuFont.MeasureString(creditStrings[14]);
-            betaTestersBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), betaTestersBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            betaTestersBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), betaTestersBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 13+ */ measureString = dd.menuFont.MeasureString(creditStrings[15]);
-            betaTestersBounds[2] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), betaTestersBounds[1].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            betaTestersBounds[2] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), betaTestersBounds[1].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             for (int x = 3; x < betaTestersBounds.Length; x++) {
                 measureString = dd.menuFont.MeasureString(creditStrings[13 + x]);
-                betaTestersBounds[x] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / (int)2), betaTestersBounds[x - 1].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+                betaTestersBounds[x] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), betaTestersBounds[x - 1].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             }
 
             /////////////////////////
@@ -311,34 +311,34 @@ namespace DelveDeeper.GamePhases {
                     case FadeInImage.BOWIE:
                         // Each rectangle is the texture's own size centred on the origin, e.g. a
                         // 64 by 48 texture at (300, 200) gives (268, 176, 64, 48).
-                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)((float)dd.bowieTexture.Width * .5f), fadeInOrigins[x].Y - (int)((float)dd.bowieTexture.Height * .5f), dd.bowieTexture.Width, dd.bowieTexture.Height);
+                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)(dd.bowieTexture.Width * .5f), fadeInOrigins[x].Y - (int)(dd.bowieTexture.Height * .5f), dd.bowieTexture.Width, dd.bowieTexture.Height);
                         break;
                     case FadeInImage.CUBE:
-                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)((float)dd.cubeTexture.Width * .5f), fadeInOrigins[x].Y - (int)((float)dd.cubeTexture.Height * .5f), dd.cubeTexture.Width, dd.cubeTexture.Height);
+                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)(dd.cubeTexture.Width * .5f), fadeInOrigins[x].Y - (int)(dd.cubeTexture.Height * .5f), dd.cubeTexture.Width, dd.cubeTexture.Height);
                         break;
                     case FadeInImage.DARK_DIVINER:
-                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)((float)dd.darkDivinerTexture.Width * .5f), fadeInOrigins[x].Y - (int)((float)dd.darkDivinerTexture.Height * .5f), dd.darkDivinerTexture.Width, dd.darkDivinerTexture.Height);
+                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)(dd.darkDivinerTexture.Width * .5f), fadeInOrigins[x].Y - (int)(dd.darkDivinerTexture.Height * .5f), dd.darkDivinerTexture.Width, dd.darkDivinerTexture.Height);
                         break;
                     case FadeInImage.DARK_GUARD:
-                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)((float)dd.darkGuardTexture.Width * .5f), fadeInOrigins[x].Y - (int)((float)dd.darkGuardTexture.Height * .5f), dd.darkGuardTexture.Width, dd.darkGuardTexture.Height);
+                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)(dd.darkGuardTexture.Width * .5f), fadeInOrigins[x].Y - (int)(dd.darkGuardTexture.Height * .5f), dd.darkGuardTexture.Width, dd.darkGuardTexture.Height);
                         break;
                     case FadeInImage.DWARVES:
-                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)((float)dd.dwarfTexture.Width * .5f), fadeInOrigins[x].Y - (int)((float)dd.dwarfTexture.Height * .5f), dd.dwarfTexture.Width, dd.dwarfTexture.Height);
+                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)(dd.dwarfTexture.Width * .5f), fadeInOrigins[x].Y - (int)(dd.dwarfTexture.Height * .5f), dd.dwarfTexture.Width, dd.dwarfTexture.Height);
                         break;
                     case FadeInImage.GOBLINS:
-                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)((float)dd.goblinTexture.Width * .5f), fadeInOrigins[x].Y - (int)((float)dd.goblinTexture.Height * .5f), dd.goblinTexture.Width, dd.goblinTexture.Height);
+                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)(dd.goblinTexture.Width * .5f), fadeInOrigins[x].Y - (int)(dd.goblinTexture.Height * .5f), dd.goblinTexture.Width, dd.goblinTexture.Height);
                         break;
                     case FadeInImage.GREEN_DRAGON:
-                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)((float)dd.greenDragonTexture.Width * .5f), fadeInOrigins[x].Y - (int)((float)dd.greenDragonTexture.Height * .5f), dd.greenDragonTexture.Width, dd.greenDragonTexture.Height);
+                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)(dd.greenDragonTexture.Width * .5f), fadeInOrigins[x].Y - (int)(dd.greenDragonTexture.Height * .5f), dd.greenDragonTexture.Width, dd.greenDragonTexture.Height);
                         break;
                     case FadeInImage.GREEN_RATMANCER:
-                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)((float)dd.greenRatmancerTexture.Width * .5f), fadeInOrigins[x].Y - (int)((float)dd.greenRatmancerTexture.Height * .5f), dd.greenRatmancerTexture.Width, dd.greenRatmancerTexture.Height);
+                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)(dd.greenRatmancerTexture.Width * .5f), fadeInOrigins[x].Y - (int)(dd.greenRatmancerTexture.Height * .5f), dd.greenRatmancerTexture.Width, dd.greenRatmancerTexture.Height);
                         break;
                     case FadeInImage.MIMIC:
-                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)((float)dd.mimicTexture.Width * .5f), fadeInOrigins[x].Y - (int)((float)dd.mimicTexture.Height * .5f), dd.mimicTexture.Width, dd.mimicTexture.Height);
+                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)(dd.mimicTexture.Width * .5f), fadeInOrigins[x].Y - (int)(dd.mimicTexture.Height * .5f), dd.mimicTexture.Width, dd.mimicTexture.Height);
                         break;
                     case FadeInImage.SLIMES:
-                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)((float)dd.slimeTexture.Width * .5f), fadeInOrigins[x].Y - (int)((float)dd.slimeTexture.Height * .5f), dd.slimeTexture.Width, dd.slimeTexture.Height);
+                        fadeInRectangles[x] = new Rectangle(fadeInOrigins[x].X - (int)(dd.slimeTexture.Width * .5f), fadeInOrigins[x].Y - (int)(dd.slimeTexture.Height * .5f), dd.slimeTexture.Width, dd.slimeTexture.Height);
                         break;
                 }
             }

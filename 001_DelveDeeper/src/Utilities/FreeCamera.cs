@@ -135,10 +135,10 @@ namespace DelveDeeper.Utilities
                 // Each arrow takes one 120-pixel cell of a horizontal strip (cells at 0, 120, 240,
                 // 360) and is drawn at 100 by 100; top and bottom bob vertically in opposite
                 // directions, right and left horizontally.
-                spriteBatch.Draw(arrowTexture, new Rectangle(arrows[0].X, arrows[0].Y + variation, arrows[0].Width, arrows[0].Height),new Rectangle(0, 0, (int)120, (int)120), Color.White);
-                spriteBatch.Draw(arrowTexture, new Rectangle(arrows[1].X + variation, arrows[1].Y, arrows[1].Width, arrows[1].Height),new Rectangle((int)120, 0, (int)120, (int)120), Color.White);
-                spriteBatch.Draw(arrowTexture, new Rectangle(arrows[2].X, arrows[2].Y - variation, arrows[2].Width, arrows[2].Height),new Rectangle((int)240, 0, (int)120, (int)120), Color.White);
-                spriteBatch.Draw(arrowTexture, new Rectangle(arrows[3].X - variation, arrows[3].Y, arrows[3].Width, arrows[3].Height),new Rectangle((int)360, 0, (int)120, (int)120), Color.White);
+                spriteBatch.Draw(arrowTexture, new Rectangle(arrows[0].X, arrows[0].Y + variation, arrows[0].Width, arrows[0].Height),new Rectangle(0, 0, 120, 120), Color.White);
+                spriteBatch.Draw(arrowTexture, new Rectangle(arrows[1].X + variation, arrows[1].Y, arrows[1].Width, arrows[1].Height),new Rectangle(120, 0, 120, 120), Color.White);
+                spriteBatch.Draw(arrowTexture, new Rectangle(arrows[2].X, arrows[2].Y - variation, arrows[2].Width, arrows[2].Height),new Rectangle(240, 0, 120, 120), Color.White);
+                spriteBatch.Draw(arrowTexture, new Rectangle(arrows[3].X - variation, arrows[3].Y, arrows[3].Width, arrows[3].Height),new Rectangle(360, 0, 120, 120), Color.White);
             spriteBatch.End();
         }
 
