@@ -267,8 +267,7 @@ namespace DelveDeeper.GamePhases
                         // pop-up finishes.
                         if (!this.pauseInputForPopUps)
                         {
-                            bool pp = this.tutorial.SetPauseWindowForPopUps();
-                            this.pauseInputForPopUps = pp;
+                            this.pauseInputForPopUps = this.tutorial.SetPauseWindowForPopUps();
 
                             if (this.pauseInputForPopUps) this.game.cursor.SwitchCursorType(Cursor.CursorType.DEFAULT_GOLD);
                         }
