@@ -93,7 +93,7 @@ namespace DelveDeeper.GamePhases {
         Rectangle[] leadDeveloperBounds = new Rectangle[2];
         Rectangle[] artAndArtDirectionBounds = new Rectangle[2];
         Rectangle[] supportingDevelopmentBounds = new Rectangle[2];
-        Rectangle[] musicBoundsBounds = new Rectangle[3];
+        Rectangle[] musicBounds = new Rectangle[3];
         Rectangle[] soundEngineeringBounds = new Rectangle[2];
         /// <summary>
         /// Thirty-four slots map to creditStrings[13] through creditStrings[46], covering the
@@ -220,9 +220,9 @@ namespace DelveDeeper.GamePhases {
             sb.DrawString(dd.menuFont, creditStrings[5], new Vector2(artAndArtDirectionBounds[1].Left, artAndArtDirectionBounds[1].Top), Color.White);
             sb.DrawString(dd.menuFont, creditStrings[6], new Vector2(supportingDevelopmentBounds[0].Left, supportingDevelopmentBounds[0].Top), Color.White);
             sb.DrawString(dd.menuFont, creditStrings[7], new Vector2(supportingDevelopmentBounds[1].Left, supportingDevelopmentBounds[1].Top), Color.White);
-            sb.DrawString(dd.menuFont, creditStrings[8], new Vector2(musicBoundsBounds[0].Left, musicBoundsBounds[0].Top), Color.White);
-            sb.DrawString(dd.menuFont, creditStrings[9], new Vector2(musicBoundsBounds[1].Left, musicBoundsBounds[1].Top), Color.White);
-            sb.DrawString(dd.menuFont, creditStrings[10], new Vector2(musicBoundsBounds[2].Left, musicBoundsBounds[2].Top), Color.White);
+            sb.DrawString(dd.menuFont, creditStrings[8], new Vector2(musicBounds[0].Left, musicBounds[0].Top), Color.White);
+            sb.DrawString(dd.menuFont, creditStrings[9], new Vector2(musicBounds[1].Left, musicBounds[1].Top), Color.White);
+            sb.DrawString(dd.menuFont, creditStrings[10], new Vector2(musicBounds[2].Left, musicBounds[2].Top), Color.White);
             sb.DrawString(dd.menuFont, creditStrings[11], new Vector2(soundEngineeringBounds[0].Left, soundEngineeringBounds[0].Top), Color.White);
             sb.DrawString(dd.menuFont, creditStrings[12], new Vector2(soundEngineeringBounds[1].Left, soundEngineeringBounds[1].Top), Color.White);
             for (int x = 0; x < betaTestersBounds.Length; x++) {
@@ -276,13 +276,13 @@ namespace DelveDeeper.GamePhases {
             /* 07 */ measureString = dd.menuFont.MeasureString(creditStrings[7]);
             supportingDevelopmentBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), supportingDevelopmentBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 08 */ measureString = dd.menuFont.MeasureString(creditStrings[8]);
-            musicBoundsBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), supportingDevelopmentBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
+            musicBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), supportingDevelopmentBounds[1].Bottom + 80, (int)measureString.X, (int)measureString.Y);
             /* 09 */ measureString = dd.menuFont.MeasureString(creditStrings[9]);
-            musicBoundsBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), musicBoundsBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            musicBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), musicBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 10 */ measureString = dd.menuFont.MeasureString(creditStrings[10]);
-            musicBoundsBounds[2] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), musicBoundsBounds[1].Bottom + 10, (int)measureString.X, (int)measureString.Y);
+            musicBounds[2] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), musicBounds[1].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 11 */ measureString = dd.menuFont.MeasureString(creditStrings[11]);
-            soundEngineeringBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), musicBoundsBounds[2].Bottom + 80, (int)measureString.X, (int)measureString.Y);
+            soundEngineeringBounds[0] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), musicBounds[2].Bottom + 80, (int)measureString.X, (int)measureString.Y);
             /* 12 */ measureString = dd.menuFont.MeasureString(creditStrings[12]);
             soundEngineeringBounds[1] = new Rectangle((int)((dd.Viewport.Width - measureString.X) / 2), soundEngineeringBounds[0].Bottom + 10, (int)measureString.X, (int)measureString.Y);
             /* 13+ */ measureString = dd.menuFont.MeasureString(creditStrings[13]);
@@ -374,9 +374,9 @@ namespace DelveDeeper.GamePhases {
             artAndArtDirectionBounds[1].Offset(moveRectangle);
             supportingDevelopmentBounds[0].Offset(moveRectangle);
             supportingDevelopmentBounds[1].Offset(moveRectangle);
-            musicBoundsBounds[0].Offset(moveRectangle);
-            musicBoundsBounds[1].Offset(moveRectangle);
-            musicBoundsBounds[2].Offset(moveRectangle);
+            musicBounds[0].Offset(moveRectangle);
+            musicBounds[1].Offset(moveRectangle);
+            musicBounds[2].Offset(moveRectangle);
             soundEngineeringBounds[0].Offset(moveRectangle);
             soundEngineeringBounds[1].Offset(moveRectangle);
             for (int x = 0; x < betaTestersBounds.Length; x++) {
