@@ -299,10 +299,10 @@ namespace DelveDeeper.GamePhases {
             /////////////////////////
             // seed fade in images //
             /////////////////////////
-            int fadehalfWidth = dd.Viewport.Width - 400;
-            int fadehalfHeight = dd.Viewport.Height - 200;
+            int fadeMaxX = dd.Viewport.Width - 400;
+            int fadeMaxY = dd.Viewport.Height - 200;
             for (int x = 0; x < fadeInOrigins.Length; x++) {
-                fadeInOrigins[x] = new Point(dd.randomClass.Next(200, fadehalfWidth), dd.randomClass.Next(100, fadehalfHeight));
+                fadeInOrigins[x] = new Point(dd.randomClass.Next(200, fadeMaxX), dd.randomClass.Next(100, fadeMaxY));
             }
             for (int x = 0; x < fadeInRectangles.Length; x++) {
                 // Next's upper bound is exclusive, so values run 0 to fadeInImageCount minus 1.
