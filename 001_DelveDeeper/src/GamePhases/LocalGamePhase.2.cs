@@ -320,7 +320,7 @@ namespace DelveDeeper.GamePhases
                                 // The current player is saved before MoveDwarf runs, so the
                                 // team-move transition happens only if that call did not hand the
                                 // turn to another player.
-                                var tempP = this.playerData.CurrentPlayer;
+                                var prevPlayer = this.playerData.CurrentPlayer;
                                 if (!this.mouseMovingDwarves[j].isEnteringCombat)
                                 {
                                     // CurrentPlayer * 5 is passed as the player's base index, so
@@ -344,7 +344,7 @@ namespace DelveDeeper.GamePhases
                                 j--;
                                 if(AllDwarvesMoved())
                                     NextPlayerOrCombat();
-                                else if (tempP == this.playerData.CurrentPlayer) 
+                                else if (prevPlayer == this.playerData.CurrentPlayer) 
                                     TransitionToDWARF_TEAMMOVE(true);
 
 

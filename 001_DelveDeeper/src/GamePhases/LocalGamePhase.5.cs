@@ -39,7 +39,7 @@ namespace DelveDeeper.GamePhases
             //around from the effect of key commands
             KeyboardState keyboardState = Keyboard.GetState();
             Vector3 tempPos;
-            int tempInt;
+            int prevPlayer;
 
             if (delayCursor)
             {
@@ -392,13 +392,13 @@ namespace DelveDeeper.GamePhases
                     this.CleanUpDwarfMoveHilights();
                     // MoveDwarf can end the player's turn, so the UI returns to team mode only if
                     // the same player is still current.
-                    tempInt = this.playerData.CurrentPlayer; //as backup so we can find out if we actually get back to the dwarf ui
+                    prevPlayer = this.playerData.CurrentPlayer; //as backup so we can find out if we actually get back to the dwarf ui
                     this.MoveDwarf(this.playerData.dwarves[this.curDwarf],
                         this.playerData.dwarves[this.curDwarf].MapIndex,
                         this.playerData.CurrentPlayer * 5,
                         this.curDwarf - this.playerData.CurrentPlayer * 5, Openings.NONE);
 
-                    if (tempInt == this.playerData.CurrentPlayer) //still the same player, so go back to the team UI
+                    if (prevPlayer == this.playerData.CurrentPlayer) //still the same player, so go back to the team UI
                     {
                         this.TransitionToDWARF_TEAMMOVE(true);
                     }
