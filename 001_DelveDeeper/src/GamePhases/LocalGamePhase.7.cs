@@ -879,8 +879,8 @@ namespace DelveDeeper.GamePhases
             // The count and the index are both adjusted by hand when a camp is removed. Otherwise
             // the next camp would slide into slot k and be skipped, or the loop would read past
             // the end of the list.
-            int miningcamps = miningCamps.Count;
-            for (int k = 0; k < miningcamps; ++k)
+            int campCount = miningCamps.Count;
+            for (int k = 0; k < campCount; ++k)
             {
                 // Each camp holds three map indices. Index 0 and the hex after it become outer
                 // hexes when the camp is unclaimed, and index 2 is the mine/home hex. The code
@@ -902,7 +902,7 @@ namespace DelveDeeper.GamePhases
                     blankHexes.Add(blank);
                     map.CleanUpMiningCamps(miningCamps[k].MapIndices);
                     miningCamps.Remove(miningCamps[k]);
-                    miningcamps--;
+                    campCount--;
                     k--;
                 }
                 else
