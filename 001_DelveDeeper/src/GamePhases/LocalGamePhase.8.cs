@@ -502,9 +502,9 @@ namespace DelveDeeper.GamePhases
 								treasurenumbersplacement.Y = 1.1f;
 
 								//Add Treasure Numbers
-								TreasureNumbers treasurenumbers = new TreasureNumbers(textHex.AvailableTreasure.TreasureType, treasurenumbersplacement);
-								treasurenumbers.Load(game.GraphicsDevice);
-								treasureNumbers.Add(treasurenumbers);
+								TreasureNumbers newNumbers = new TreasureNumbers(textHex.AvailableTreasure.TreasureType, treasurenumbersplacement);
+								newNumbers.Load(game.GraphicsDevice);
+								treasureNumbers.Add(newNumbers);
 
 								Vector2 treasureSparkleLoc0 = Vector2.Zero;
 								Vector2 treasureCenter = new Vector2(game.Viewport.Width * .5f, game.Viewport.Height * .5f);
@@ -956,9 +956,9 @@ namespace DelveDeeper.GamePhases
 						BOTDwarfIndex = i;
 
 						//Add NormalNumbers
-						NormalNumbers scorenumbers = new NormalNumbers(NormalNumbers.NumberType.HEALING, healed, new Vector3(holdCamLoc.X, 1.1f, holdCamLoc.Z));
-						scorenumbers.Load(game.GraphicsDevice);
-						normalNumbers.Add(scorenumbers);
+						NormalNumbers healNumbers = new NormalNumbers(NormalNumbers.NumberType.HEALING, healed, new Vector3(holdCamLoc.X, 1.1f, holdCamLoc.Z));
+						healNumbers.Load(game.GraphicsDevice);
+						normalNumbers.Add(healNumbers);
 					}
 				}
 			}
