@@ -615,26 +615,26 @@ namespace DelveDeeper.GamePhases {
         /// previous message in place.
         /// </summary>
         private void SetCurrentActionMessage() {
-            string cp = "";
+            string playerName = "";
             // With no current player (-1), the name is empty and the message begins with the bare
             // verb, as in " is healing".
             if (playerData.CurrentPlayer != -1) {
-                cp = playerData.players[playerData.CurrentPlayer].Name;
+                playerName = playerData.players[playerData.CurrentPlayer].Name;
             }
             switch (inputMode) {
                 case InputMode.DWARFAI:
                     // AI turns get their own wording, because the AI tracks its own sub-mode in
                     // dwarfAIMode.
-                    SetCurrentAIActionMessage(cp);
+                    SetCurrentAIActionMessage(playerName);
                     break;
                 case InputMode.BOT_MAINTENENCE_HEALING:
-                    currentActionMessage = cp + " is healing";
+                    currentActionMessage = playerName + " is healing";
                     break;
                 case InputMode.CAMPSELECT:
-                    currentActionMessage = cp + " is selecting a starting camp";
+                    currentActionMessage = playerName + " is selecting a starting camp";
                     break;
                 case InputMode.COMBATRESOULITON:
-                    currentActionMessage = cp + " is in combat";
+                    currentActionMessage = playerName + " is in combat";
                     break;
                 case InputMode.DWARF_INDIVIDUALMOVE:
                     // Names the moving dwarf rather than the team, so it depends on curDwarf
@@ -642,7 +642,7 @@ namespace DelveDeeper.GamePhases {
                     currentActionMessage = playerData.dwarves[curDwarf].Name + " is moving";
                     break;
                 case InputMode.DWARF_TEAMMOVE:
-                    currentActionMessage = cp + " is selecting a dwarf to move";
+                    currentActionMessage = playerName + " is selecting a dwarf to move";
                     break;
                 case InputMode.ENEMYMOVE:
                     // The alternate line appears on turns whose position in the cycle, CurrentTurn
@@ -655,25 +655,25 @@ namespace DelveDeeper.GamePhases {
                     }
                     break;
                 case InputMode.EOT_MAINTENENCE_MINE:
-                    currentActionMessage = cp + " is mining";
+                    currentActionMessage = playerName + " is mining";
                     break;
                 case InputMode.EOT_MAINTENENCE_LANTERN:
-                    currentActionMessage = cp + " is placing lanterns";
+                    currentActionMessage = playerName + " is placing lanterns";
                     break;
                 case InputMode.EOT_MAINTENENCE_SCORE_BANK:
-                    currentActionMessage = cp + " is visiting a gnome bank";
+                    currentActionMessage = playerName + " is visiting a gnome bank";
                     break;
                 case InputMode.EOT_MAINTENENCE_SCORE_CAMP:
-                    currentActionMessage = cp + " is selling their loot";
+                    currentActionMessage = playerName + " is selling their loot";
                     break;
                 case InputMode.RELICSELL:
-                    currentActionMessage = cp + " is selling some relics";
+                    currentActionMessage = playerName + " is selling some relics";
                     break;
                 case InputMode.TILEDROP:
-                    currentActionMessage = cp + " is placing a tile";
+                    currentActionMessage = playerName + " is placing a tile";
                     break;
                 case InputMode.TILESELECT:
-                    currentActionMessage = cp + " is selecting a tile";
+                    currentActionMessage = playerName + " is selecting a tile";
                     break;
                 default:
                     break;
