@@ -309,14 +309,14 @@ namespace DelveDeeper.GamePhases
 
                 // The fudge factor is taken from the attacking and defending owners before the
                 // combat is built, because the constructor needs it.
-                int ff =
+                int fudgeFactor =
                     playerData.GetFudgeFactor(testDwarf.Owner,
                     map.playableHexes[testIndex].Owner);
 
                 Combat.Combat newCombat = new Combat.Combat(
                     map.playableHexes[testIndex].Owner,
                     testDwarf.Owner, map.playableHexes[testIndex],
-                    testIndex, ff);
+                    testIndex, fudgeFactor);
                 newCombat.Init(game.Content);
                 newCombat.AddAttacker(testDwarf, testAttackerIndex, direction);
                 newCombat.AddDefenceDwarves(playerData.dwarves);
