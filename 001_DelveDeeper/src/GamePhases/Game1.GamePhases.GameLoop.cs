@@ -523,9 +523,9 @@ namespace DelveDeeper.GamePhases
                 {
                     battleOverlay.updated = false;
                     combats[0].IsResolving = true;
-                    Vector3 rebase = combats[0].playHex.Center;
-                    camera.Position = new Vector3(rebase.X, camera.Position.Y,
-                        rebase.Z);
+                    Vector3 hexCenter = combats[0].playHex.Center;
+                    camera.Position = new Vector3(hexCenter.X, camera.Position.Y,
+                        hexCenter.Z);
                     battleOverlay.CombatUpdate(combats[0]);
                 }
                 else
