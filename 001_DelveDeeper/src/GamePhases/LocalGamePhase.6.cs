@@ -714,8 +714,8 @@ namespace DelveDeeper.GamePhases
             {
                 if (laneStartLocate == testHexLocate)
                 {
-                    Vector3 laneRelicPickUpLoc = map.GetNearestCenter(playerData.dwarves[curDwarf].Origin);
-                    int curMapHexIndex = map.GetCurrentHex(laneRelicPickUpLoc, true);
+                    Vector3 nearestCenter = map.GetNearestCenter(playerData.dwarves[curDwarf].Origin);
+                    int curMapHexIndex = map.GetCurrentHex(nearestCenter, true);
                     // The controller layout is set before the -1 check, so it is also called with
                     // -1.
                     SetControllerLayoutForCurDwarf(curMapHexIndex);
@@ -731,7 +731,7 @@ namespace DelveDeeper.GamePhases
                     Openings leftHandOps = map.playableHexes[curMapHexIndex + 1].Openings;
                     Openings rightHandOps = map.playableHexes[curMapHexIndex - 1].Openings;
 
-                    return playerData.dwarves[curDwarf].MoveDwarf(x, curOps, leftHandOps, rightHandOps, laneRelicPickUpLoc, curMapHexIndex);
+                    return playerData.dwarves[curDwarf].MoveDwarf(x, curOps, leftHandOps, rightHandOps, nearestCenter, curMapHexIndex);
                 }
                 testHexLocate -= 300;
             }
@@ -761,8 +761,8 @@ namespace DelveDeeper.GamePhases
             {
                 if (zMinBound <= dwarfLoc.Z && zMaxBound >= dwarfLoc.Z)  //starting from zMin and going up to zMax, this will be the first (i) boundary test that returns true
                 {
-                    Vector3 vertRelicPickUpLoc = map.GetNearestCenter(playerData.dwarves[curDwarf].Origin);
-                    int curMapHexIndex = map.GetCurrentHex(vertRelicPickUpLoc, true);
+                    Vector3 nearestCenter = map.GetNearestCenter(playerData.dwarves[curDwarf].Origin);
+                    int curMapHexIndex = map.GetCurrentHex(nearestCenter, true);
                     SetControllerLayoutForCurDwarf(curMapHexIndex);
 
                     if (curMapHexIndex == -1)
@@ -772,7 +772,7 @@ namespace DelveDeeper.GamePhases
 
                     // Passes the upper and lower edges of the band the dwarf is in (zMin + 300
                     // equals zMax) as the limits for moving on the stairs.
-                    return realDwarf.MoveStairs(leftThumb, vertRelicPickUpLoc, map.playableHexes[curMapHexIndex].Stairs, zMinBound + 300, zMaxBound, curMapHexIndex);
+                    return realDwarf.MoveStairs(leftThumb, nearestCenter, map.playableHexes[curMapHexIndex].Stairs, zMinBound + 300, zMaxBound, curMapHexIndex);
                 }
                 zMaxBound = zMinBound;
                 zMinBound = zMinBound - 300;
