@@ -176,10 +176,10 @@ namespace DelveDeeper.GamePhases
                 //If in team move mode, camera will have already been moved as a result of that player's
                 //order to a dwarf and this could really mess things up if processed here as well
                 //So in game move mode, move camera only, not dwarf along with controls
-                bool ret1 = MoveCameraByKeyboard(keyboardState);
-                bool ret2 = MoveCameraByMouseEdge();
+                bool movedByKeyboard = MoveCameraByKeyboard(keyboardState);
+                bool movedByMouseEdge = MoveCameraByMouseEdge();
                 // The camera snaps back to the grid only on frames with no keyboard movement.
-                if (ret1 || ret2)
+                if (movedByKeyboard || movedByMouseEdge)
                 {
                     this.snapToGrid = false;
                     this.isCentered = false;
