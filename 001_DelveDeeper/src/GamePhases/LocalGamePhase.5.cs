@@ -407,7 +407,7 @@ namespace DelveDeeper.GamePhases
                     !(this.controllerLayout.AText == null))
                 {
                     //loot a relic or treasure pile the dwarf is standing on
-                    bool breakout = false;
+                    bool looted = false;
 
                     BoundingSphere bs = new BoundingSphere(
                         this.playerData.dwarves[this.curDwarf].Origin, 1f);
@@ -419,12 +419,12 @@ namespace DelveDeeper.GamePhases
                         if (bs.Intersects(this.relics[i].Bbox) && !relics[i].IsCarried)
                         {
                             this.LootRelic(i, this.playerData.dwarves[this.curDwarf].MapIndex);
-                            breakout = true;
+                            looted = true;
                             break;
                         }
                     }
 
-                    if (!breakout)
+                    if (!looted)
                     {
                         for (int i = 0; i < this.treasurePiles.Count; i++)
                         {
@@ -432,7 +432,7 @@ namespace DelveDeeper.GamePhases
                             {
                                 this.LootTreasurePile(i,
                                     this.playerData.dwarves[this.curDwarf].MapIndex);
-                                breakout = true;
+                                looted = true;
                                 break;
                             }
                         }
