@@ -386,35 +386,34 @@ namespace DelveDeeper.GamePhases
                         {
                             delayAnalog[i] = false;
                         }
-                        GamePadState state = new GamePadState();
-                        KeyboardState state2 = new KeyboardState();
-                        state2 = Keyboard.GetState();
+                        GamePadState padState = new GamePadState();
+                        KeyboardState keyState = Keyboard.GetState();
                         // Seat 4 (keyboard/mouse) has no gamepad case, so its GamePadState stays
                         // default with nothing pressed. It can only confirm through Space, Enter
                         // or the mouse.
                         switch (i)
                         {
                             case 0:
-                                state = GamePad.GetState(PlayerIndex.One, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.One, GamePadDeadZone.Circular);
                                 break;
 
                             case 1:
-                                state = GamePad.GetState(PlayerIndex.Two, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.Two, GamePadDeadZone.Circular);
                                 break;
 
                             case 2:
-                                state = GamePad.GetState(PlayerIndex.Three, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.Three, GamePadDeadZone.Circular);
                                 break;
 
                             case 3:
-                                state = GamePad.GetState(PlayerIndex.Four, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.Four, GamePadDeadZone.Circular);
                                 break;
 
                         }
                         // Keyboard and mouse are tested in every seat's iteration. Any seat whose
                         // delay has expired can therefore act on a keyboard or mouse press.
-                        if (state.Buttons.A == ButtonState.Pressed || state.Buttons.B == ButtonState.Pressed || state2.IsKeyDown(Keys.Space) ||
-                           state2.IsKeyDown(Keys.Enter) || game.mouseState.LeftButton == ButtonState.Pressed)
+                        if (padState.Buttons.A == ButtonState.Pressed || padState.Buttons.B == ButtonState.Pressed || keyState.IsKeyDown(Keys.Space) ||
+                           keyState.IsKeyDown(Keys.Enter) || game.mouseState.LeftButton == ButtonState.Pressed)
                         {
                             if (!delayAnalog[i])
                             {
@@ -436,30 +435,29 @@ namespace DelveDeeper.GamePhases
                         {
                             delayAnalog[i] = false;
                         }
-                        GamePadState state = new GamePadState();
-                        KeyboardState state2 = new KeyboardState();
-                        state2 = Keyboard.GetState();
+                        GamePadState padState = new GamePadState();
+                        KeyboardState keyState = Keyboard.GetState();
                         switch (i)
                         {
                             case 0:
-                                state = GamePad.GetState(PlayerIndex.One, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.One, GamePadDeadZone.Circular);
                                 break;
 
                             case 1:
-                                state = GamePad.GetState(PlayerIndex.Two, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.Two, GamePadDeadZone.Circular);
                                 break;
 
                             case 2:
-                                state = GamePad.GetState(PlayerIndex.Three, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.Three, GamePadDeadZone.Circular);
                                 break;
 
                             case 3:
-                                state = GamePad.GetState(PlayerIndex.Four, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.Four, GamePadDeadZone.Circular);
                                 break;
 
                         }
-                        if (state.Buttons.A == ButtonState.Pressed || state.Buttons.B == ButtonState.Pressed || state2.IsKeyDown(Keys.Space) ||
-                           state2.IsKeyDown(Keys.Enter) || game.mouseState.LeftButton == ButtonState.Pressed)
+                        if (padState.Buttons.A == ButtonState.Pressed || padState.Buttons.B == ButtonState.Pressed || keyState.IsKeyDown(Keys.Space) ||
+                           keyState.IsKeyDown(Keys.Enter) || game.mouseState.LeftButton == ButtonState.Pressed)
                         {
                             if (!delayAnalog[i])
                             {
@@ -529,26 +527,26 @@ namespace DelveDeeper.GamePhases
                     // passes a default, disconnected pad state.
                     for (int j = 0; j < game.handlers.Length; j++)
                     {
-                        GamePadState state = new GamePadState();
+                        GamePadState padState = new GamePadState();
                         switch (j)
                         {
                             case 0:
-                                state = GamePad.GetState(PlayerIndex.One, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.One, GamePadDeadZone.Circular);
                                 break;
 
                             case 1:
-                                state = GamePad.GetState(PlayerIndex.Two, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.Two, GamePadDeadZone.Circular);
                                 break;
 
                             case 2:
-                                state = GamePad.GetState(PlayerIndex.Three, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.Three, GamePadDeadZone.Circular);
                                 break;
 
                             case 3:
-                                state = GamePad.GetState(PlayerIndex.Four, GamePadDeadZone.Circular);
+                                padState = GamePad.GetState(PlayerIndex.Four, GamePadDeadZone.Circular);
                                 break;
                         }
-                        creditsScreen.TestForClickThrough(game.curTime, game.mouseState, state);
+                        creditsScreen.TestForClickThrough(game.curTime, game.mouseState, padState);
                     }
                     creditsScreen.Update(game.curTime);
                     // The finished flag is reset before closing, so opening credits again starts a
@@ -2454,26 +2452,26 @@ namespace DelveDeeper.GamePhases
             bool[] isPopulated = new bool[teamSelections.Length];
             for (int i = 0; i < isPopulated.Length; i++)
             {
-                GamePadState state = new GamePadState();
+                GamePadState padState = new GamePadState();
                 switch (i)
                 {
                     case 0:
-                        state = GamePad.GetState(PlayerIndex.One);
+                        padState = GamePad.GetState(PlayerIndex.One);
                         break;
                     case 1:
-                        state = GamePad.GetState(PlayerIndex.Two);
+                        padState = GamePad.GetState(PlayerIndex.Two);
                         break;
                     case 2:
-                        state = GamePad.GetState(PlayerIndex.Three);
+                        padState = GamePad.GetState(PlayerIndex.Three);
                         break;
                     case 3:
-                        state = GamePad.GetState(PlayerIndex.Four);
+                        padState = GamePad.GetState(PlayerIndex.Four);
                         break;
                     default:
                         break;
                 }
 
-                if (state.IsConnected)
+                if (padState.IsConnected)
                 {
                     isPopulated[i] = true;
                 }
