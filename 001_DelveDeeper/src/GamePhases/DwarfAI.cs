@@ -422,8 +422,7 @@ namespace DelveDeeper.GamePhases
 
             if (treasureTypeToPlace != TreasureType.NONE)
             {
-                Treasure t = new Treasure(treasureTypeToPlace, treasureValue, depth);
-                return t;
+                return new Treasure(treasureTypeToPlace, treasureValue, depth);
             }
 
             return null;
@@ -479,8 +478,7 @@ namespace DelveDeeper.GamePhases
 
             if (needsRelic)
             {
-                Relic r = new Relic(depth, randomClass, monsterSaturation);
-                return r;
+                return new Relic(depth, randomClass, monsterSaturation);
             }
 
             return null;

@@ -215,9 +215,8 @@ namespace DelveDeeper.GamePhases
     {
       // This is true only on the frame the key goes down, so holding F12 toggles fullscreen a
       // single time.
-      bool result = currentKeyboardState.IsKeyDown(key) &&
+      return currentKeyboardState.IsKeyDown(key) &&
           prevKeyboardState.IsKeyUp(key);
-      return result;
     }
 
     private void ProcessInput()

@@ -821,8 +821,7 @@ namespace DelveDeeper.GamePhases
         /// <returns>Whether or not the camera was edge-moved; always false</returns>
         private bool MoveCameraByMouseEdge()
         {
-            bool toReturn = false;
-            return toReturn;
+            return false;
         }
 
         private void PreformMouseDragMove()

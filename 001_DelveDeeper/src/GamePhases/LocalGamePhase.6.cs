@@ -547,9 +547,7 @@ namespace DelveDeeper.GamePhases
                                                               camera.ProjectionMatrix,
                                                               camera.ViewMatrix,
                                                               Matrix.CreateTranslation(curTileMax));
-            Rectangle returnRec = new Rectangle((int)UL.X, (int)UL.Y, (int)(LR.X - UL.X), (int)(LR.Y - UL.Y));
-
-            return returnRec;
+            return new Rectangle((int)UL.X, (int)UL.Y, (int)(LR.X - UL.X), (int)(LR.Y - UL.Y));
         }
 
         /// <summary>
