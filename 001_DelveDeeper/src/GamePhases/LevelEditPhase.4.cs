@@ -20,8 +20,7 @@ namespace DelveDeeper.GamePhases {
 			// hexes in yellow. All of them go down before any tile art, so the art, which is
 			// HEX_Z_OFFSET taller than the hex, can overlap neighbouring fills without being
 			// covered by them.
-			foreach (LevelEditHex levelEditHex in levelEditHexes) {
-				LevelEditHex h = levelEditHex;
+			foreach (LevelEditHex h in levelEditHexes) {
 				// A selected empty hex takes the yellow branch below instead of its own colour.
 				if (h.isNothing && !h.isSelected) {
 					// Screen position is map position minus upperLeft, the scroll offset. Every
@@ -35,8 +34,7 @@ namespace DelveDeeper.GamePhases {
 
 			// Second pass draws the tile art. Empty hexes are skipped here because the first pass
 			// already painted them.
-			foreach (LevelEditHex levelEditHex in levelEditHexes) {
-				LevelEditHex h = levelEditHex;
+			foreach (LevelEditHex h in levelEditHexes) {
 				if (h.isNothing) {
 					continue;
 				}

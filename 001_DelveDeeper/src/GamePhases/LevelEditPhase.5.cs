@@ -161,9 +161,8 @@ namespace DelveDeeper.GamePhases
                 int[] relicHexIds = new int[numRelics];
                 int[] relicDepths = new int[numRelics];
                 marker = 0;
-                foreach (LevelEditHex le in levelEditHexes)
+                foreach (LevelEditHex curHex in levelEditHexes)
                 {
-                    LevelEditHex curHex = le;
                     foreach (Depth d in curHex.relics)
                     {
                         relicHexIds[marker] = curHex.playHexId;
@@ -189,9 +188,8 @@ namespace DelveDeeper.GamePhases
                 int[] monsterHexIds = new int[numMonsters];
                 int[] monsterTypes = new int[numMonsters];
                 marker = 0;
-                foreach (LevelEditHex le in levelEditHexes)
+                foreach (LevelEditHex curHex in levelEditHexes)
                 {
-                    LevelEditHex curHex = le;
                     foreach (MonsterType mt in curHex.monsters)
                     {
                         monsterHexIds[marker] = curHex.playHexId;
