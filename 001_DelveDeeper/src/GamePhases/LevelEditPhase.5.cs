@@ -50,7 +50,6 @@ namespace DelveDeeper.GamePhases
                 } //end catch
 
                 BinaryWriter bw = new BinaryWriter(stream);
-                ASCIIEncoding ascii = new ASCIIEncoding();
 
                 //the int array containing the tile type ids that can be looked up in the
                 //tile info table
@@ -739,7 +738,6 @@ namespace DelveDeeper.GamePhases
             if (loadFormMapList.Count > boxIndex + loadFormMapTopIndex)
             {
                 string s = loadFormMapList[boxIndex + loadFormMapTopIndex];
-                Vector2 v = dd.cookies14.MeasureString(s);
                 // The hovered row is drawn in white and the others in brown.
                 sb.DrawString(dd.cookies14, s, new Vector2(10 + loadFormMapsBounds[boxIndex].X + 2,
                     loadFormMapsBounds[boxIndex].Top + 2), loadFormMapsBounds[boxIndex].Contains(mouseX, mouseY) ?
