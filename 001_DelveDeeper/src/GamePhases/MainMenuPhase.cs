@@ -2842,8 +2842,7 @@ namespace DelveDeeper.GamePhases
         {
             lines.Clear();
             string tempstring = "";
-            char[] chars = new char[mapDescriptions[selectedMap].Length];
-            chars = mapDescriptions[selectedMap].ToCharArray();
+            char[] chars = mapDescriptions[selectedMap].ToCharArray();
             Vector2 size = Vector2.Zero;
             for (int i = 0; i < chars.Length; i++)
             {
@@ -2859,9 +2858,10 @@ namespace DelveDeeper.GamePhases
                     // 'a', so the broken word starts the next line whole.
                     i -= (tempstring.Length - space - 1);
                     tempstring = tempstring.Substring(0, space);
-                    // A copy is stored because tempstring is reassigned right after. The line has
-                    // no trailing space because Substring stops before it.
-                    lines.Add((string)tempstring.Clone());
+                    // Strings are immutable, so reassigning tempstring right after leaves the
+                    // stored line as it is. The line has no trailing space because Substring
+                    // stops before it.
+                    lines.Add(tempstring);
                     tempstring = "";
                 }
                 // The last character always flushes the remaining text as the final line. Without
