@@ -89,7 +89,6 @@ namespace JalneNex.MapData
 			this.depth_deep = depth_deep;
 			this.depth_stone = depth_stone;
 			this.backgroundType = backgroundType;
-			this.playableHexMap = new int[width,height];
 			this.playableHexMap = playableHexMap;
 			this.mineralCount = mineralCount;
 			this.mineralPlayHexIds = mineralPlayHexIds;
