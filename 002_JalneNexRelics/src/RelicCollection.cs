@@ -357,10 +357,8 @@ namespace JalneNex.Relics {
 
 			// Relic records use 460-byte slots here: the 458 bytes RelicData.Deserialize reads
 			// plus 2 unread trailing bytes.
-			byte[] tmp = new byte[460];
-			
 			// Read in the bundle itself...
-			tmp = rdr.ReadBytes(460);
+			byte[] tmp = rdr.ReadBytes(460);
 			if(tmp.Length < 460)
 				throw new RelicReadException("Not enough data");
 			
