@@ -1,7 +1,7 @@
 namespace DelveDeeper.Utilities 
 {
 	/// <summary>
-	/// Declared as Command though this file is Command2.cs; values follow declaration order.
+	/// The input commands that InputHandler.IsCommandActive tests for; values follow declaration order.
 	/// </summary>
 	public enum Command
 	{	

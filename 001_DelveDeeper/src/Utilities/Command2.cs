@@ -1,7 +1,8 @@
 namespace DelveDeeper.Utilities 
 {
 	/// <summary>
-	/// Declared as Command2 though this file is Command.cs; members are used by value order.
+	/// A second command set, with INTERACT and END_PHASE where Command has SELECT and ENDTURN,
+	/// and no TOGGLEGRID. Nothing in the game uses it.
 	/// </summary>
 	public enum Command2
 	{	
