@@ -24,9 +24,9 @@ namespace DelveDeeper
         // Camera heights above the board (y = 0) that the match zooms between. With the 90 degree
         // horizontal field of view on the 1280-pixel-wide screen a height h shows h / 640 world
         // units per pixel: the mouse drag multiplier (0.5 at DEPTH_NEAR to 4.0 at DEPTH_WAY_OUT,
-        // LocalGamePhase.5.cs) then moves the board exactly with the cursor, and each band doubles
-        // the height as the zoom step (13.125, 26.25, 52.5) doubles. At DEPTH_NORMAL a tile shows
-        // at its own size, 350 by 402 pixels.
+        // LocalGamePhase.PreformMouseDragMove) then moves the board exactly with the cursor, and
+        // each band doubles the height as the zoom step (13.125, 26.25, 52.5) doubles. At
+        // DEPTH_NORMAL a tile shows at its own size, 350 by 402 pixels.
         public readonly float DEPTH_NEAR = 320f;
         public readonly float DEPTH_NORMAL = 640f;
         public readonly float DEPTH_OUT = 1280f;

@@ -590,8 +590,7 @@ namespace DelveDeeper.Utilities
 
 
 
-                // FileMode.Open never creates the file: SeralizeRelics (MapLoader.4) writes it
-                // first.
+                // FileMode.Open never creates the file: SeralizeRelics writes it first.
                 FileStream fileStreamFile = File.Open(filePath, FileMode.Open);
                 XmlSerializer serializer = new XmlSerializer(
                     typeof(List<Relic>));
