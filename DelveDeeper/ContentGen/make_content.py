@@ -2,7 +2,7 @@
 """Writes blank placeholder content for the game: every texture, font and XACT
 file the code loads, in the formats MonoGame 3.8.3 reads.
 
-Usage: make_content.py OUTDIR   (the build runs it into 001_DelveDeeper/Content)
+Usage: make_content.py OUTDIR   (the build runs it into DelveDeeper/Content)
 
 Textures are one plain colour each, fonts draw each character as a plain white box and
 every sound cue plays a short silent wave. If mgfx.py sits beside this file,
