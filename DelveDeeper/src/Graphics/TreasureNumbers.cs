@@ -16,7 +16,7 @@ namespace DelveDeeper.Graphics
         /// <summary>
         /// Milliseconds between animation frames.
         /// </summary>
-        const float NEXT_FLAME_DELAY = 100;
+        const float FRAME_DELAY = 100;
 
         const float WIDTH = 50;
         const float LENGTH = 40;
@@ -83,7 +83,7 @@ namespace DelveDeeper.Graphics
             // rate.
             origin.Z -= 1;
 
-            if (gt.TotalGameTime.TotalMilliseconds > previousGT + NEXT_FLAME_DELAY)
+            if (gt.TotalGameTime.TotalMilliseconds > previousGT + FRAME_DELAY)
             {
                 textureLocX += 1;
                 // Wraps after column 7 so the strip loops.
