@@ -24,7 +24,7 @@ namespace DelveDeeper.Graphics
         /// </summary>
         static Vector3 alphaColor = new Vector3(0.0f, 0.25f, 0.25f);
 
-        static bool posR;
+        static bool isRedRising;
 
         public Vector3 Origin
         {
@@ -50,12 +50,12 @@ namespace DelveDeeper.Graphics
         /// </summary>
         public void Update(double gt)
         {
-            if (posR)
+            if (isRedRising)
             {
                 alphaColor.X += 0.01f;
                 if (alphaColor.X >= 1.0f)
                 {
-                    posR = false;
+                    isRedRising = false;
                 }
             }
 
@@ -64,7 +64,7 @@ namespace DelveDeeper.Graphics
                 alphaColor.X -= 0.01f;
                 if (alphaColor.X <= 0.5f)
                 {
-                    posR = true;
+                    isRedRising = true;
                 }
             }
         }
