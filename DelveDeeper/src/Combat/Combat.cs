@@ -2374,7 +2374,7 @@ namespace DelveDeeper.Combat
         }
         /// <summary>
         /// Chooses the opposing unit with the lowest Move as the target; ties go to the earliest
-        /// index. Units in state 0 or KOED are skipped. Returns false and leaves bestAttackIndex at
+        /// index. Units in state UNUSED or KOED are skipped. Returns false and leaves bestAttackIndex at
         /// -1 when nobody qualifies.
         /// </summary>
         private bool MakeAttack(bool isAttacker)

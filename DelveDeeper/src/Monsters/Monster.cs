@@ -327,7 +327,7 @@ namespace DelveDeeper.Monsters
                 mapIndex = currentPath.nodes[0];
                 currentPath.nodes.RemoveAt(0);
                 currentPath.directions.RemoveAt(0);
-                UpdateAnimationType(2);
+                UpdateAnimationType((int)MonsterAnimationType.Walking);
 
                 // Running out of nodes ends the walk on the hex just entered, even if moves are
                 // left.
