@@ -234,6 +234,25 @@ public class MatchTests
 		}
 	}
 
+	// End Turn with nothing to mine or sell hands over to the next seat at once, and turns the
+	// keyboard's input off; the Q that ended the turn then no longer reads as End Turn.
+	[Fact]
+	public void EndTurnHandsOverAndItsKeyIsNotReadWhileInputIsOff()
+	{
+		Play(Script);
+		IEnumerable<int> Script(DelveDeeper.DelveDeeper game)
+		{
+			foreach (int w in ToMatch(game)) yield return w;
+			LocalGamePhase p = (LocalGamePhase)game.gamePhaseManager.curPhase;
+			foreach (int w in ThroughCampSelect(p)) yield return w;
+			foreach (int w in ToTeamMove(p)) yield return w;
+			foreach (int w in Press(Keys.Q)) yield return w;
+			Assert.Equal(1, Get<PlayersData>(p, "playerData").CurrentPlayer);
+			Assert.False(game.handlers[4].AllowInput);
+			Assert.False(game.handlers[4].IsCommandActive(Command.ENDTURN));
+		}
+	}
+
 	// A pile on a hex, with the treasures given, at the end of the board's pile list.
 	static TreasurePile AddPile(LocalGamePhase p, int hex, params TreasureType[] treasures)
 	{

@@ -18,10 +18,12 @@ namespace DelveDeeper.Utilities
 			GamePadState gp = GamePad.GetState(pi);
 			bool isdown = false;
 			
-			// Returning here leaves each triggered flag as it was, so IsCommandActive keeps
-			// reporting the last checked state while input is off.
-			if (!allowInput)
+			// While input is off, no command reads as active; the latched inputs are kept.
+			if (!allowInput) {
+				foreach (var command in commands)
+					command.Value.triggered = false;
 				return;
+			}
 			
 			foreach (var command in commands) {
 				command.Value.triggered = false;
@@ -73,8 +75,11 @@ namespace DelveDeeper.Utilities
 			KeyboardState kb = Keyboard.GetState();
 			bool isdown = false;
 			
-			if (!allowInput)
+			if (!allowInput) {
+				foreach (var command in commands)
+					command.Value.triggered = false;
 				return;
+			}
 			
 			foreach (var command in commands) {
 				command.Value.triggered = false;
