@@ -58,7 +58,10 @@ namespace JalneNex.Relics {
 				ResetCollections();
 
 			// With the pool still empty after a refill (no loaded relic has this scarcity),
-			// Next(0, 0) returns 0 and the index throws ArgumentOutOfRangeException.
+			// there is no relic to give.
+			if(list.Count == 0)
+				return null;
+
 			choice = list[rnd.Next(0, list.Count)];
 			// Remove drops the first equal entry, which is this object since RelicData uses
 			// reference equality.

@@ -54,6 +54,10 @@ public class RelicCollectionTests : IDisposable
 			(helm.Title, helm.Description, helm.Cost, helm.AtkMod, helm.HPMod, helm.CritMod, helm.Value, helm.Type, helm.bundle.Name));
 		Assert.Same(helm, rc.GetNextUncommon());
 		Assert.Equal("Crown", rc.GetNextRare().Title);
+
+		// Without the Crown's bundle no relic is rare, and there is none to give.
+		File.Delete(Path.Combine(dir, "b.rel"));
+		Assert.Null(RelicCollection.Load(dir).GetNextRare());
 	}
 
 	[Fact]
